@@ -1,0 +1,36 @@
+using System;
+using System.Linq;
+
+using JalraTro.ViewModels;
+
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace JalraTro.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class FormsPage : ContentPage
+    {
+        public FormsPage()
+        {
+            InitializeComponent();
+            BindingContext = new MainViewModel(LoadType.Forms);
+            ((MainViewModel)BindingContext).FormFieldsStackLayout = FormFieldsStackLayout;
+            // Handler subscribes to the global Shell event with a lambda and is never removed, so
+            // it lives as long as the Shell and fires on every navigation.
+            Shell.Current.Navigating += (sender, e) =>
+              {
+                  // Any route containing "forms" triggers a reload, including nested routes.
+                  if (e.Target.Location.OriginalString.Contains("forms"))
+                      ((MainViewModel)BindingContext).RefreshCommand.Execute(LoadType.Forms.ToString());
+              };
+        }
+
+        void CheckBox_CheckedChanged(System.Object sender, Xamarin.Forms.CheckedChangedEventArgs e)
+        {
+            // Unchecking never sets the flag back.
+            if (e.Value)
+                ((MainViewModel)BindingContext).IsContactsNotSelected = false;
+        }
+    }
+}

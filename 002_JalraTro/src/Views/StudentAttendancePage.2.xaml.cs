@@ -1,0 +1,50 @@
+using JalraTro.Model;
+using JalraTro.Model.ScholasticsService;
+using JalraTro.Resx;
+using JalraTro.Utilities;
+using JalraTro.ViewModel;
+using JalraTro.ViewModel.Students;
+using Xamarin.CommunityToolkit.Extensions;
+using Xamarin.CommunityToolkit.Helpers;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace JalraTro.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class StudentAttendancePage : ContentPage
+    {
+        public StudentAttendancePage()
+        {
+            InitializeComponent();
+        }
+
+        public StudentAttendancePage(WeeklyAttendance weeklyAttendance)
+        {
+            InitializeComponent();
+            // The view model is built from the attendance handed in.
+            BindingContext = new StudentAttendanceViewModel(weeklyAttendance);
+        }
+
+        private Label CreateNoDailyAttendanceMsg()
+        {
+            // The resource lookup throws if "TextBluePrimary" is absent or is not a Color.
+            var label = new Label
+            {
+                Margin = new Thickness(0, 15),
+                FontFamily = "Roboto-Light",
+                TextColor = (Color)Application.Current.Resources["TextBluePrimary"],
+                HorizontalOptions = LayoutOptions.Center
+            };
+            // The cast selects the generic ProvideValue, which returns a BindingBase that
+            // SetBinding accepts; a null service provider is passed because no XAML context exists
+            // here.
+            var translation = (IMarkupExtension<BindingBase>)new TranslateExtension { Text = "NoDailyAttendanceMsgLabel" };
+            // Binding the text, rather than assigning a string, keeps the message tied to the
+            // translation source.
+            label.SetBinding(Label.TextProperty, translation.ProvideValue(null));
+            return label;
+        }
+    }
+}

@@ -1,0 +1,36 @@
+using JalraTro.ViewModels;
+using Xamarin.CommunityToolkit.Helpers;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace JalraTro.Views
+{
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	[XamlFilePath("Views/Students/StudentContactsPage.xaml")]
+	public partial class StudentContactsPage : ContentPage
+	{
+		/// <summary>
+		/// Valid only while BindingContext stays the MainViewModel set in the constructor;
+		/// otherwise the cast throws.
+		/// </summary>
+		MainViewModel viewModel => (MainViewModel)BindingContext;
+		public StudentContactsPage()
+		{
+			InitializeComponent();
+			BindingContext = new MainViewModel(LoadType.Contacts);
+		}
+
+		protected override void OnAppearing()
+		{
+			base.OnAppearing();
+
+			// Reloads only if a parent's student list is set, or another sub-menu is selected; a
+			// blank selection or the contacts entry skips the reload.
+			if ((viewModel.UserData.IsParent && viewModel.StudentList != null)
+				|| (!string.IsNullOrWhiteSpace(viewModel.SelectedStudentSubNavigation) && viewModel.SelectedStudentSubNavigation != LocalizationResourceManager.Current.GetValue("ContactsLabel")))
+			{
+				viewModel.Load(LoadType.Contacts, "-1");
+			}
+		}
+	}
+}
