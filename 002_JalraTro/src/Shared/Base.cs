@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
+using System.Runtime.CompilerServices;
 using Xamarin.Forms;
 using Xamarin.Essentials;
 using JalraTro.Models;
@@ -21,7 +22,7 @@ namespace JalraTro.Shared
         /// Property names are passed as strings and must match the public property names exactly,
         /// or bindings will not refresh.
         /// </summary>
-        protected void OnPropertyChanged(string propertyName)
+        protected void OnPropertyChanged([CallerMemberName] string propertyName = null)
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }

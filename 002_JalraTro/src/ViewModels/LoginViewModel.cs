@@ -11,7 +11,6 @@ using System.Text;
 using System.Windows.Input;
 using Plugin.LatestVersion;
 using JalraTro.Shared;
-using DisplayThings.Loaders;
 using IdentityModel.Client;
 using IdentityModel.OidcClient;
 using System.Text.RegularExpressions;

@@ -169,7 +169,7 @@ namespace JalraTro.ViewModels
             }
         }
 
-        public async Task GetDiscussionRecord(int discussionId)
+        public async Task GetDiscussionRecord(int discussionId = 0)
         {
             IsBusy = true;
             // An empty collection is set first so the list is blank while loading and stays empty

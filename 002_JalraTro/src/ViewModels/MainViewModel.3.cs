@@ -12,8 +12,24 @@ namespace JalraTro.ViewModels
 {
     public partial class MainViewModel : BaseViewModel
     {
+        private StudentBuildingSchoolLevelCycleDay selectedStudentBuildingSchoolLevelCycleDayForAssignment;
+        private ObservableCollection<StudentBuildingSchoolLevelCycleDay> studentBuildingSchoolLevelCycleDaysForAssignment;
+        private ObservableCollection<MarkingPeriod> markingPeriodAssignmentRecords;
+        private bool showAssignmentsMarkingPeriodAverage;
+        private MarkingPeriod selectedMarkingPeriodAssignment;
+        private ObservableCollection<Course> studentAssignmentCourseList;
+        private Course selectedAssignmentCourse;
+        private List<Assignment> assignments;
+        private ObservableCollection<Assignment> assignmentCourseItems;
+        private int totalAssignmentRecords;
+        private bool isLoadMoreLabelVisible;
+        private bool isShowStudentBuildingSchoolLevelCycleDaySelectionPanelForAssignment;
+        private bool isShowAssignmentCourseSelectionPanel;
+        private bool assignmentDetailsDialogVisibility;
+        private Assignment selectedAssignment;
+
         #region Grades
-        public async Task GetStudentGradesList(string courseId, int buildingSchoolLevelId, int? markingPeriodId)
+        public async Task GetStudentGradesList(string courseId, int buildingSchoolLevelId, int? markingPeriodId = null)
         {
             var gradesResults = await StudentGradesModel.GetStudentGradesList(this.Student.StudentPersonGuid, buildingSchoolLevelId, markingPeriodId);
             // The error is reported first. On a failed response nothing below runs, so the lists

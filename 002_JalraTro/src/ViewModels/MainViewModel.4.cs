@@ -1,6 +1,4 @@
 using Newtonsoft.Json;
-using JalraTro.Bindings;
-using JalraTro.HelperClasses;
 using JalraTro.Models;
 using JalraTro.Services;
 using System;
@@ -13,8 +11,6 @@ using Xamarin.CommunityToolkit.Helpers;
 using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using static JalraTro.Models.Announcement;
-using static JalraTro.Models.TodayAttendance;
 
 namespace JalraTro.ViewModels
 {

@@ -8,21 +8,49 @@ using System.Windows.Input;
 using JalraTro.Services;
 using Xamarin.Forms;
 using Newtonsoft.Json;
-using JalraTro.Helper;
 using JalraTro.Models;
 using JalraTro.Views;
 using Xamarin.Essentials;
+using Contact = JalraTro.Models.Contact;
 using Xamarin.CommunityToolkit.Helpers;
 
 namespace JalraTro.ViewModels
 {
     public partial class MainViewModel : BaseViewModel
     {
+        private bool contactViewVisibility;
+        private bool callOrderViewVisibility;
+        private bool studentAddressViewVisibility;
+        private ObservableCollection<ContactMenu> studentContactMenus;
+        private StudentContact studentContacts;
+        private Contact contact;
+        private bool displayIconDefinitions;
+        private int selectedContactMenuId;
+        private ObservableCollection<UserDefinedForm> formsCollection;
+        private ObservableCollection<UserDefinedFormPerson> formPersonCollection;
+        private string formsTitle;
+        private bool isFormsListVisible;
+        private string personTitle;
+        private string personTitleInitials;
+        private bool personTitleVisibility;
+        private UserDefinedForm formDetails;
+        private StackLayout formFieldsStackLayout;
+        private bool isFormPersonsMenuVisible;
+        private bool formFieldsVisibility;
+        private bool formPersonSelectionVisibility;
+        private ObservableCollection<UserDefinedDropDownItem> formDropdownItems;
+        private bool isFormDropdownItemsVisible;
+        private string formDropdownItemPlaceHolder;
+        private bool isContactsNotSelected;
+        private bool displayFormContactsConfirmation;
+        private bool isFormSuccessVisible;
+        private ObservableCollection<UserDefinedFormPerson> formPersonSelectedCollection;
+
 
         /// <summary>
         /// Get Student schedule by selected cycle day
         /// </summary>
-        public async Task GetStudentScheduleList(string cycleDay, int buildingSchoolLevelId, int? semesterId)
+        public async Task GetStudentScheduleList(string cycleDay, int buildingSchoolLevelId, int? semesterId = null)
         {
             JalraTro.Models.ScheduleResults studentSchedule = await JalraTro.Models.StudentScheduleModel.GetStudentScheduleList(Student.StudentPersonGuid, buildingSchoolLevelId, semesterId);
             // Errors are shown before the status check, so a failed request shows a message and

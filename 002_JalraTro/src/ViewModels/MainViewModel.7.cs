@@ -8,7 +8,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Plugin.LatestVersion;
 using JalraTro.Controls;
-using JalraTro.Globals;
 using JalraTro.Models;
 using Xamarin.CommunityToolkit.Helpers;
 using Xamarin.Essentials;

@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using JalraTro.Models;
 using JalraTro.Shared;
-using JalraTro.Shared.Models;
 using Xamarin.CommunityToolkit.Helpers;
 using Xamarin.Essentials;
 using Xamarin.Forms;

@@ -1,4 +1,3 @@
-using JalraTro.ViewModels.Stuffs;
 using Xamarin.Forms;
 
 namespace JalraTro.ViewModels.Students

@@ -1,0 +1,10 @@
+namespace JalraTro.Models
+{
+    public enum AttendanceType
+    {
+        All,
+        Absent,
+        ArrivedLateArrival,
+        LeftEarlyDismissal
+    }
+}

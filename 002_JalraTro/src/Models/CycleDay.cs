@@ -1,0 +1,15 @@
+namespace JalraTro.Models
+{
+    public class CycleDay
+    {
+        public string Name { get; set; }
+
+        public string NameFormatted
+        {
+            get
+            {
+                return Name;
+            }
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace JalraTro.Models
+{
+    public enum FormFieldType
+    {
+        Text,
+        Dropdown,
+        Integer,
+        Float,
+        Checkbox,
+        Date
+    }
+}
