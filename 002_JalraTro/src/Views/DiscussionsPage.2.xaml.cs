@@ -6,27 +6,8 @@ using Xamarin.Forms.Xaml;
 
 namespace JalraTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DiscussionsPage : ContentPage
     {
-        public DiscussionsPage()
-        {
-            InitializeComponent();
-        }
-
-        /// <summary>
-        /// Shell navigation handler; re-runs OnAppearing when the navigation target is the
-        /// discussions route, so its content reloads.
-        /// </summary>
-        private void OnShellNavigating(object sender, ShellNavigatingEventArgs e)
-        {
-            // Substring match on the target URI, so any route whose location contains
-            // "discussions" triggers the reload.
-            if (e.Target.Location.OriginalString.Contains("discussions"))
-            {
-                OnAppearing();
-            }
-        }
 
         /// <summary>
         /// Builds a new template on every read of the property.

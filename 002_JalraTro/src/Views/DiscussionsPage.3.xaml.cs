@@ -9,17 +9,8 @@ using Xamarin.Forms.Xaml;
 
 namespace JalraTro.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class DiscussionsPage : ContentPage
 	{
-		public IList DataTemplateList { get; }
-
-		DiscussionsViewModel _viewModel;
-
-		public DiscussionsPage()
-		{
-			InitializeComponent();
-		}
 
 		View CreateDiscussionTemplate()
 		{
@@ -132,16 +123,6 @@ namespace JalraTro.Views
 			itemLayout.Children.Add(separator);
 
 			return itemLayout;
-		}
-
-		object FindResource(string key)
-		{
-			// Page resources win over application resources. If neither has the key, the
-			// application dictionary's indexer throws, and a value that is not a Color fails the
-			// casts above.
-			if (Resources != null && Resources.TryGetValue(key, out var value))
-				return value;
-			return Application.Current.Resources[key];
 		}
 
 		static Binding Translate(string key)

@@ -1,14 +1,9 @@
-using JalraTro.Data;
-using JalraTro.Helpers;
 using JalraTro.Services;
 using JalraTro.Models;
 using JalraTro.ViewModels;
 using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using JalraTro.UserControls;
-using JalraTro.UserControls.CustomKeyboard;
-
 namespace JalraTro.Views
 {
     public partial class DiscussionsPage : ContentPage

@@ -1,9 +1,4 @@
-using Plugin.LatestVersion.Enums;
-using JalraTro.ApiClient;
-using JalraTro.Map;
 using JalraTro.Services;
-using JalraTro.Services.Error;
-using JalraTro.Storage;
 using JalraTro.ViewModels;
 using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
@@ -12,14 +7,8 @@ using Xamarin.Forms.Xaml;
 
 namespace JalraTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DiscussionsPage : ContentPage
     {
-
-        public DiscussionsPage()
-        {
-            InitializeComponent();
-        }
 
         /// <summary>
         /// Each read builds a new DataTemplate, so callers never share one instance; the template
@@ -62,14 +51,5 @@ namespace JalraTro.Views
             return label;
         }
 
-        private Color GetResourceColor(string key)
-        {
-            if (Resources != null && Resources.TryGetValue(key, out var value))
-                return (Color)value;
-            // Falls back to the application-wide dictionary when the page has none or lacks the
-            // key; the indexer throws KeyNotFoundException if neither holds it, and a non-Color
-            // value makes the cast throw.
-            return (Color)Application.Current.Resources[key];
-        }
     }
 }

@@ -7,15 +7,9 @@ using Xamarin.Forms.Xaml;
 
 namespace JalraTro.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 
 	public partial class FacultyParentPage : ContentPage
 	{
-		public FacultyParentPage()
-		{
-
-			InitializeComponent();
-		}
 
         /// <summary>
         /// Builds a fresh template on every read: a thin divider line with a centred message
@@ -48,30 +42,6 @@ namespace JalraTro.Views
 
             return stack;
         });
-
-        private object FindStaticResource(string key)
-        {
-            // The page's own resources take precedence; application resources are the fallback,
-            // and that lookup throws if the key is absent there too.
-            if (Resources != null && Resources.TryGetValue(key, out object value))
-                return value;
-            return Application.Current.Resources[key];
-        }
-
-        private async void PlanningLegendTap(object sender, EventArgs e)
-        {
-            Grid grid = (Grid)sender;
-            // The tapped grid is picked out by AutomationId; any other id opens nothing.
-            switch (grid.AutomationId)
-            {
-                case "dayTypeView":
-                    await Navigation.PushModalAsync(new LegendHolderPage(LegendType.COLOR_LEGEND));
-                    break;
-                case "attendView":
-                    await Navigation.PushModalAsync(new LegendHolderPage(LegendType.ATTENDANCE_LEGEND));
-                    break;
-            }
-        }
 
     }
 }

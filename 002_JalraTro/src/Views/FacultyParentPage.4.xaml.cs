@@ -1,7 +1,5 @@
-using JalraTro.Helper;
 using JalraTro.Models;
 using JalraTro.Services;
-using JalraTro.ViewModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

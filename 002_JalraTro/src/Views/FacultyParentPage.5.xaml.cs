@@ -12,6 +12,9 @@ namespace JalraTro.Views
     {
         private sealed partial class ax
         {
+            internal object[] parentValues;
+            internal FacultyParentPage root;
+
             /// <summary>
             /// This builds one student card: a separator line, a header with photo and details, and
             /// a locator block. Children are added in order, so the stack order matches the order

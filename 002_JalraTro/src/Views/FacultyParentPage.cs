@@ -7,16 +7,8 @@ using Xamarin.CommunityToolkit.Extensions;
 
 namespace JalraTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FacultyParentPage : ContentPage
     {
-        ///
-        /// Initiate all UI components
-        /// 
-        public FacultyParentPage()
-        {
-            InitializeComponent();
-        }
 
         ///
         /// Look up a resource of the page or of the application

@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace JalraTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FormsPage : ContentPage
     {
         private DataTemplate CreateNoFormsTemplate()

@@ -9,6 +9,9 @@ namespace JalraTro.Views
     {
         private sealed partial class ba
         {
+            internal object[] parentValues;
+            internal FormsPage root;
+
             /// <summary>
             /// Builds one list entry in code: a grid row with the form name, one of two mutually
             /// exclusive person rows, and the due count, followed by a divider. Bindings resolve
@@ -201,9 +204,7 @@ namespace JalraTro.Views
                 foreach (var parent in parentValues)
                 {
                     object value;
-                    // IsResourcesCreated is checked first so the lookup does not force an empty
-                    // dictionary into existence on every parent.
-                    if (parent is IResourcesProvider provider && provider.IsResourcesCreated && provider.Resources.TryGetValue(key, out value))
+                    if (parent is VisualElement provider && provider.Resources.TryGetValue(key, out value))
                         return value;
                     if (parent is ResourceDictionary dictionary && dictionary.TryGetValue(key, out value))
                         return value;

@@ -1,29 +1,15 @@
 using IdentityModel.OidcClient;
 using JalraTro.Models;
 using JalraTro.Services;
-using JalraTro.Services.FormService;
-using JalraTro.Views.Base;
-using JalraTro.Views.Popups;
 using Plugin.GoogleClient;
 using Plugin.GoogleClient.Shared;
-using JalraTro.Helpers;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace JalraTro.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class FormsPage : ContentPage
 	{
-		public FormsPage()
-		{
-			InitializeComponent();
-		}
-
-		void CheckBox_CheckedChanged(System.Object sender, Xamarin.Forms.CheckedChangedEventArgs e)
-		{
-			DisplayAlert("", e.Value.ToString(), "OK");
-		}
 
 		// Row with a check box and the person's name, used to select persons.
 		DataTemplate CreatePersonSelectionTemplate()

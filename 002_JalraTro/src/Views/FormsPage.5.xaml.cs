@@ -1,7 +1,5 @@
 using Newtonsoft.Json;
-using JalraTro.Model;
 using JalraTro.Services;
-using JalraTro.ViewModels.Forms;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -8,23 +8,11 @@ using global::Xamarin.Forms.Xaml;
 using global::JalraTro;
 using global::JalraTro.Views.Converter;
 using global::Xamarin.CustomControls;
-using global::Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 
 namespace JalraTro.Views
 {
 	public partial class StudentAssignmentsPage
 	{
-		private void __InitComponentRuntime()
-		{
-			global::Xamarin.Forms.Xaml.Extensions.LoadFromXaml(this, typeof(global::JalraTro.Views.StudentAssignmentsPage));
-			// Looked up before CreateMarkingPeriodItem runs, since its tap binding uses this page
-			// as source.
-			studentAssignmentsPage = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.ContentPage>(this, "studentAssignmentsPage");
-			MarkingPeriodList = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.FlexLayout>(this, "MarkingPeriodList");
-			MarkingPeriodListDD = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.FlexLayout>(this, "MarkingPeriodListDD");
-			activityIndicatorMessage = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.Label>(this, "activityIndicatorMessage");
-			activityIndicator = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.ActivityIndicator>(this, "activityIndicator");
-		}
 
 		/// <summary>
 		/// Builds one tappable marking period entry: the name followed by a thin vertical divider.

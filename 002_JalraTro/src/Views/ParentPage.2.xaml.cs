@@ -1,6 +1,5 @@
 using JalraTro.Models;
 
-using JalraTro.Helper;
 using JalraTro.Services;
 
 using Xamarin.Forms;
@@ -8,7 +7,6 @@ using Xamarin.CustomControls;
 using Xamarin.Forms.Xaml;
 using Xamarin.CommunityToolkit.Extensions;
 
-using JalraTro.Services.Push;
 using JalraTro.Views.Converter;
 
 namespace JalraTro.Views

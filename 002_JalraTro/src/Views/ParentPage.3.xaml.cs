@@ -5,13 +5,8 @@ using Xamarin.Forms.Xaml;
 
 namespace JalraTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ParentPage : ContentPage
     {
-        public ParentPage()
-        {
-            InitializeComponent();
-        }
 
         private DataTemplate CreateStudentItemTemplate()
         {

@@ -2,7 +2,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 namespace JalraTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ParentPage : ContentPage
     {
         /// <summary>

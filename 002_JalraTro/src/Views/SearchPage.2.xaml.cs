@@ -8,31 +8,8 @@ using Xamarin.Forms.Xaml;
 
 namespace JalraTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SearchPage : ContentPage
     {
-        public SearchPage()
-        {
-            InitializeComponent();
-            // Shell.Current must already exist when this page is constructed.
-            Shell.Current.Navigating += ViewController_Navigating;
-        }
-
-        private void ViewController_Navigating(object sender, ShellNavigatingEventArgs e)
-        {
-            // Both URIs are matched by substring, so this fires only when navigating from a search
-            // route to a search route. That happens, for example, when search is re-selected while
-            // already showing.
-            if (e.Target.Location.OriginalString.Contains("search") &&
-                e.Current.Location.OriginalString.Contains("search"))
-            {
-                // The cast throws if the BindingContext is not a SearchViewModel.
-                SearchViewModel dc = (SearchViewModel)BindingContext;
-                dc.SearchText = null;
-
-                base.OnAppearing();
-            }
-        }
 
         private DataTemplate CreateNoCycleDayDataTemplate()
         {

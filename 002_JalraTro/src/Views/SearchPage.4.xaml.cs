@@ -14,15 +14,9 @@ using Xamarin.CommunityToolkit.Extensions;
 
 namespace JalraTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SearchPage : ContentPage
     {
        
-
-        public SearchPage()
-        {
-            InitializeComponent();
-        }
 
         /// <summary>
         /// Looks in the page's own resources first, then the application's. The application indexer

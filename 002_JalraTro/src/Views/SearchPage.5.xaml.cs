@@ -5,13 +5,8 @@ using JalraTro.Views;
 
 namespace JalraTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SearchPage : ContentPage
     {
-        public SearchPage ()
-        {
-            
-        }
 
         private static DataTemplate CreateMessageTemplate()
         {

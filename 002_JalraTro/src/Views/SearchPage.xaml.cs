@@ -1,7 +1,6 @@
 using JalraTro.ViewModels;
 using System;
 using System.Collections.ObjectModel;
-using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

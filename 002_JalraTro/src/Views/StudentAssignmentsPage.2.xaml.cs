@@ -3,13 +3,8 @@ using Xamarin.Forms.Xaml;
 
 namespace JalraTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class StudentAssignmentsPage : ContentPage
     {
-        public StudentAssignmentsPage()
-        {
-            InitializeComponent();
-        }
 
         // Navigation entry: a tappable label that hands its item to the page's navigation command
         private DataTemplate CreateNavigationItemTemplate()
@@ -46,18 +41,5 @@ namespace JalraTro.Views
             });
         }
 
-        /// <summary>
-        /// Looks in the page's resources first, then the application's, so a page-level key
-        /// overrides an app-wide one.
-        /// </summary>
-        private object FindStaticResource(string key)
-        {
-            if (Resources != null && Resources.TryGetValue(key, out var value))
-                return value;
-            if (Application.Current?.Resources != null && Application.Current.Resources.TryGetValue(key, out value))
-                return value;
-            // Returns null when neither dictionary holds the key.
-            return null;
-        }
     }
 }

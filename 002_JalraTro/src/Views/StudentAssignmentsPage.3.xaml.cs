@@ -6,13 +6,8 @@ using Xamarin.Forms.Xaml;
 namespace JalraTro.Views
 {
 	[DesignTimeVisible(false)]
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class StudentAssignmentsPage : ContentPage
 	{
-		public StudentAssignmentsPage()
-		{
-			InitializeComponent();
-		}
 
 		private DataTemplate CreateBuildingSchoolLevelItemTemplate()
 		{

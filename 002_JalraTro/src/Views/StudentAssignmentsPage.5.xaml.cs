@@ -6,10 +6,6 @@ namespace JalraTro.Views
 {
     public partial class StudentAssignmentsPage : ContentPage
     {
-        public StudentAssignmentsPage()
-        {
-            InitializeComponent();
-        }
 
         private DataTemplate CreateCourseItemTemplate()
         {

@@ -4,7 +4,6 @@ using JalraTro.ViewModels.Students;
 
 namespace JalraTro.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class StudentAttendancePage : ContentPage
 	{
 		public StudentAttendancePage ()

@@ -1,17 +1,11 @@
 using JalraTro.Services;
-using JalraTro.Views.Models;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace JalraTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class StudentAttendancePage : ContentPage
 	{
-        public StudentAttendancePage ()
-		{
-			InitializeComponent();
-		}
 
         /// <summary>
         /// The factory runs once per realized cell, so each row gets its own views and tap

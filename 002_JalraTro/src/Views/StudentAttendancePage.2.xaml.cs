@@ -1,9 +1,3 @@
-using JalraTro.Model;
-using JalraTro.Model.ScholasticsService;
-using JalraTro.Resx;
-using JalraTro.Utilities;
-using JalraTro.ViewModel;
-using JalraTro.ViewModel.Students;
 using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.CommunityToolkit.Helpers;
 using Xamarin.Essentials;
@@ -12,20 +6,8 @@ using Xamarin.Forms.Xaml;
 
 namespace JalraTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class StudentAttendancePage : ContentPage
     {
-        public StudentAttendancePage()
-        {
-            InitializeComponent();
-        }
-
-        public StudentAttendancePage(WeeklyAttendance weeklyAttendance)
-        {
-            InitializeComponent();
-            // The view model is built from the attendance handed in.
-            BindingContext = new StudentAttendanceViewModel(weeklyAttendance);
-        }
 
         private Label CreateNoDailyAttendanceMsg()
         {

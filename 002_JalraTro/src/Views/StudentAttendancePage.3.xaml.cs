@@ -7,7 +7,7 @@ namespace JalraTro.Views
         /// <summary>
         /// Builds one absence row, which is filled from the item it is bound to.
         /// </summary>
-        object LoadDataTemplate()
+        object CreateDailyAbsenceRow()
         {
             // Two auto-height rows: row 0 holds the date and reason side by side, row 1 the
             // separator. The date column is fixed at 145 and the reason column takes the rest of

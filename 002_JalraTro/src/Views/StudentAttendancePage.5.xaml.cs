@@ -7,10 +7,11 @@ namespace JalraTro.Views
 
 	public partial class StudentAttendancePage : global::Xamarin.Forms.ContentPage
 	{	
-		public StudentAttendancePage () => InitializeComponent ();
 
 		private sealed partial class CourseAttendanceTemplate
 		{
+			internal StudentAttendancePage root;
+
 			/// <summary>
 			/// Builds one course card: name, a separator, the absence summary row, then the absence
 			/// list.
@@ -135,10 +136,8 @@ namespace JalraTro.Views
 				courseAbsenceListGrid.BackgroundColor = (Color)FindResource("LayoutPrimaryBackground");
 				// The empty template replaces the items when AbsenceList has no entries, and both
 				// templates receive root so they can reach page-level resources and bindings.
-				BindableLayout.SetEmptyViewTemplate(courseAbsenceListGrid,
-					new DataTemplate(new AbsenceEmptyTemplate { root = root }.LoadDataTemplate));
-				BindableLayout.SetItemTemplate(courseAbsenceListGrid,
-					new DataTemplate(new AbsenceItemTemplate { root = root }.LoadDataTemplate));
+				BindableLayout.SetEmptyViewTemplate(courseAbsenceListGrid, root.NoPeriodAbsenceTemplate);
+				BindableLayout.SetItemTemplate(courseAbsenceListGrid, new DataTemplate(root.CreateCourseAbsenceRow));
 				stack.Children.Add(courseAbsenceListGrid);
 
 				var nameScope = new NameScope();

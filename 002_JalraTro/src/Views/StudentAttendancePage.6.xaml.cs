@@ -7,13 +7,8 @@ using Xamarin.Forms.Xaml;
 
 namespace JalraTro.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class StudentAttendancePage : ContentPage
 	{
-		public StudentAttendancePage ()
-		{
-			InitializeComponent ();
-		}
 
 		/// <summary>
 		/// Builds a new template on every read, so each use creates fresh labels.

@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace JalraTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class StudentAttendancePage : ContentPage
     {
 
@@ -13,7 +12,7 @@ namespace JalraTro.Views
 		/// Builds one absence row: date and reason side by side in row 0, with a 1-unit separator
 		/// beneath them in row 1.
 		/// </summary>
-		object LoadDataTemplate()
+		object CreateCourseAbsenceRow()
 		{
 			// The date column sizes to its text and the reason column takes the rest, so long
 			// reasons wrap instead of pushing the date.

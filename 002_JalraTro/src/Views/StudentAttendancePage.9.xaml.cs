@@ -1,15 +1,11 @@
 using JalraTro.Services;
 using JalraTro.ViewModels;
-using JalraTro.ViewModels.AnnouncementsView;
-using JalraTro.ViewModels.AttendanceView;
-using JalraTro.ViewModels.EventsView;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace JalraTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class StudentAttendancePage : ContentPage
     {
         // Item template for the list of attendance types; tapping an item runs the page's selection command.
@@ -55,16 +51,5 @@ namespace JalraTro.Views
             });
         }
 
-        private object FindStaticResource(string key)
-        {
-            if (Resources != null && Resources.TryGetValue(key, out var value))
-            {
-                return value;
-            }
-
-            // Falls back to application resources; this indexer throws if the key is missing there
-            // too.
-            return Application.Current.Resources[key];
-        }
     }
 }

@@ -5,20 +5,6 @@ namespace JalraTro.Views
 {
     public partial class StudentContactsPage : ContentPage
     {
-        void __InitComponentRuntime ()
-        {
-#pragma warning disable 0436
-            global::Xamarin.Forms.Xaml.Extensions.LoadFromXaml (this, typeof(global::JalraTro.Views.StudentContactsPage));
-            // These lookups must run after LoadFromXaml, since names only resolve once the XAML
-            // tree exists; the template below relies on studentContactsPage and
-            // StudentContactMenusList being set.
-            studentContactsPage = this.FindByName<global::Xamarin.Forms.ContentPage> ("studentContactsPage");
-            StudentContactMenusList = this.FindByName<global::Xamarin.Forms.FlexLayout> ("StudentContactMenusList");
-            callOrderList = this.FindByName<global::Xamarin.CustomControls.RepeaterView> ("callOrderList");
-            activityIndicatorMessage = this.FindByName<global::Xamarin.Forms.Label> ("activityIndicatorMessage");
-            activityIndicator = this.FindByName<global::Xamarin.Forms.ActivityIndicator> ("activityIndicator");
-#pragma warning restore 0436
-        }
 
         DataTemplate CreateStudentContactMenuItemTemplate ()
         {

@@ -1,20 +1,12 @@
-using JalraTro.Constants;
-using JalraTro.Services.LocalSettings;
 using JalraTro.ViewModels.Students;
-using JalraTro.Views.Popups;
 using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace JalraTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class StudentContactsPage : ContentPage
     {
-        public StudentContactsPage()
-        {
-            InitializeComponent();
-        }
 
         /// <summary>
         /// Builds the template shown when a student has no contact records. Each use of the factory

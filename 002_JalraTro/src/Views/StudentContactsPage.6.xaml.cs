@@ -7,6 +7,9 @@ namespace JalraTro.Views
     {
         private sealed partial class ck
         {
+            internal object[] parentValues;
+            internal StudentContactsPage root;
+
             /// <summary>
             /// Builds one list row in code. The template must return a new cell per call, so
             /// nothing created here is shared between rows.

@@ -1,11 +1,9 @@
 using Xamarin.Essentials;
-using JalraTro.Views.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace JalraTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class StudentContactsPage : ContentPage
     {
         private DataTemplate CreateStudentNavigationItemTemplate()
@@ -47,15 +45,5 @@ namespace JalraTro.Views
             });
         }
 
-        /// <summary>
-        /// The page's resources win; otherwise the app-wide lookup is used, which throws if the key
-        /// exists in neither.
-        /// </summary>
-        private object FindResource(string key)
-        {
-            if (Resources != null && Resources.TryGetValue(key, out var value))
-                return value;
-            return Application.Current.Resources[key];
-        }
     }
 }

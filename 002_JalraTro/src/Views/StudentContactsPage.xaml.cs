@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 namespace JalraTro.Views
 {
 	[XamlCompilation(XamlCompilationOptions.Compile)]
-	[XamlFilePath("Views/Students/StudentContactsPage.xaml")]
 	public partial class StudentContactsPage : ContentPage
 	{
 		/// <summary>

@@ -1,7 +1,6 @@
 using System;
-using JalraTro.Helpers;
 using JalraTro.Models;
-using JalraTro.Service;
+using JalraTro.ViewModels;
 using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -10,6 +9,14 @@ namespace JalraTro.Views
 {
     public partial class StudentCourseInfoPage : ContentPage
     {
+        public StudentCourseInfoPage(MainViewModel viewModel)
+        {
+            InitializeComponent();
+            BindableLayout.SetItemTemplate(FacultyList, CreateFacultyEmailTemplate());
+            TeacherPageDailyPostsGrid.EmptyTextTemplate = CreateNoDailyNotesTemplate();
+            BindingContext = viewModel;
+        }
+
         // Teacher row: name followed by an underlined e-mail address that can be tapped.
         private DataTemplate CreateFacultyEmailTemplate()
         {

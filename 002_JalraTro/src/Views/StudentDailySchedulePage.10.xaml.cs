@@ -5,6 +5,9 @@ namespace JalraTro.Views {
     public partial class StudentDailySchedulePage : ContentPage {
 
         private sealed partial class StudentCellTemplate {
+            internal object[] parentValues;
+            internal StudentDailySchedulePage root;
+
             internal object LoadDataTemplate() {
                 // Returns null when the template is used outside a StudentDailySchedulePage;
                 // FindColor then falls back to application resources.

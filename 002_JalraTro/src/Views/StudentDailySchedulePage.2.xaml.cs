@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace JalraTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class StudentDailySchedulePage : ContentPage
     {
     }

@@ -3,7 +3,6 @@ using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
-using JalraTro.FriendlyCalendarService;
 using System.Runtime.CompilerServices;
 using JalraTro.Views.Converter;
 
@@ -13,6 +12,9 @@ namespace JalraTro.Views
     {
         private sealed partial class ct
         {
+            internal object[] parentValues;
+            internal StudentDailySchedulePage root;
+
             /// <summary>
             /// Builds one schedule entry. It has three rows and two columns, with a star-sized text
             /// column and an auto-sized right column for room, period and times, and it ends with a
@@ -220,6 +222,38 @@ namespace JalraTro.Views
                 // The caller's elements come first and the inherited parents follow. If
                 // parentValues is null, only the given elements are returned.
                 return elements.Concat(parentValues ?? new object[0]).ToArray();
+            }
+        }
+
+        /// <summary>
+        /// One faculty line of a course row: the name, and the e-mail address that opens a new
+        /// message when tapped.
+        /// </summary>
+        private sealed partial class cu
+        {
+            internal object[] parentValues;
+            internal StudentDailySchedulePage root;
+
+            internal object LoadDataTemplate()
+            {
+                var label = new Label
+                {
+                    FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label)),
+                    FontFamily = "Roboto-Light"
+                };
+                var formattedText = new FormattedString();
+                var nameSpan = new Span();
+                nameSpan.SetBinding(Span.TextProperty, new Binding("FacultyNameEmailFormatted"));
+                formattedText.Spans.Add(nameSpan);
+                var emailSpan = new Span { TextDecorations = TextDecorations.Underline };
+                emailSpan.SetBinding(Span.TextProperty, new Binding("Email"));
+                var emailTap = new TapGestureRecognizer();
+                emailTap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext.EmailCommand", source: root));
+                emailTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("Email"));
+                emailSpan.GestureRecognizers.Add(emailTap);
+                formattedText.Spans.Add(emailSpan);
+                label.FormattedText = formattedText;
+                return label;
             }
         }
     }

@@ -1,6 +1,5 @@
 using JalraTro.Models;
 using JalraTro.Services;
-using JalraTro.Views.Popups.Students;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.CommunityToolkit.Extensions;

@@ -1,4 +1,3 @@
-using JalraTro.Extensions;
 using JalraTro.Models;
 using JalraTro.ViewModels;
 using Xamarin.Forms;
@@ -9,7 +8,7 @@ namespace JalraTro.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class StudentDailySchedulePage : ContentPage
     {
-        private StudentDailyScheduleViewModel _viewModel;
+        private MainViewModel _viewModel;
         public StudentDailySchedulePage()
         {
             // Must run before BindingContext is set, because it builds the XAML elements the
@@ -17,7 +16,7 @@ namespace JalraTro.Views
             InitializeComponent();
             // The same instance serves as the page's BindingContext and is kept in _viewModel, so
             // code-behind and XAML bindings share one state.
-            BindingContext = _viewModel = new StudentDailyScheduleViewModel();
+            BindingContext = _viewModel = new MainViewModel(LoadType.Schedule);
         }
     }
 }

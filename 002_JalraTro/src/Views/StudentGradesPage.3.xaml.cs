@@ -1,10 +1,6 @@
 using System;
-using Autofac;
-using SchoolTool.SharedCode.ServiceProxies.Exceptions;
-using JalraTro.Constants;
 using JalraTro.Services;
 using JalraTro.ViewModels;
-using JalraTro.ViewModels.Student;
 using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -12,14 +8,8 @@ using ContentPage = Xamarin.Forms.ContentPage;
 
 namespace JalraTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class StudentGradesPage : ContentPage
     {
-        public StudentGradesPage(StudentGradesViewModel viewModel)
-        {
-            InitializeComponent();
-            BindingContext = viewModel;
-        }
 
         private DataTemplate CreateNoGradeToDisplayTemplate()
         {

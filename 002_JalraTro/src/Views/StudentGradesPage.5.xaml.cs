@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace JalraTro.Views;
 
-[XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class StudentGradesPage : ContentPage
 {
     /// <summary>
@@ -53,14 +52,4 @@ public partial class StudentGradesPage : ContentPage
         });
     }
 
-    private object FindStaticResource(string key)
-    {
-        if (Resources != null && Resources.TryGetValue(key, out var value))
-        {
-            return value;
-        }
-
-        // Falls back to application resources; a key missing from both throws here.
-        return Application.Current.Resources[key];
-    }
 }

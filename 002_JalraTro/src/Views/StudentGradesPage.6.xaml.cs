@@ -1,9 +1,7 @@
-using JalraTro.Helpers;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace JalraTro.Views {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class StudentGradesPage : ContentPage {
         private DataTemplate CreateBuildingSchoolLevelTemplate() {
             return new DataTemplate(() => {

@@ -1,15 +1,10 @@
 using JalraTro.Models;
 using JalraTro.Services;
 using JalraTro.ViewModels.Students;
-using JalraTro.ViewModels.MasterPage;
-
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using JalraTro.ViewModels.BiometricAttendanceEvents;
-
 namespace JalraTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class StudentGradesPage : ContentPage
     {
         /// <summary>
@@ -76,18 +71,5 @@ namespace JalraTro.Views
             });
         }
 
-        /// <summary>
-        /// Page resources win over application resources. A key missing from both makes the indexer
-        /// on Application.Current.Resources throw.
-        /// </summary>
-        private object FindStaticResource(string key)
-        {
-            if (Resources != null && Resources.TryGetValue(key, out var value))
-            {
-                return value;
-            }
-
-            return Application.Current.Resources[key];
-        }
     }
 }

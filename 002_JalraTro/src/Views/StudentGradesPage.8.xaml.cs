@@ -37,13 +37,5 @@ namespace JalraTro.Views
             });
         }
 
-        private object FindStaticResource(string key)
-        {
-            // Page resources win over application resources. A key missing from both makes the
-            // indexer throw rather than return null.
-            if (Resources != null && Resources.TryGetValue(key, out object value))
-                return value;
-            return Application.Current.Resources[key];
-        }
     }
 }

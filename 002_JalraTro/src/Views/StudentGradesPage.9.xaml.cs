@@ -1,4 +1,3 @@
-using JalraTro.Model;
 using JalraTro.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -6,7 +5,6 @@ using Xamarin.Essentials;
 
 namespace JalraTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class StudentGradesPage : ContentPage
     {
         /// <summary>
@@ -87,15 +85,5 @@ namespace JalraTro.Views
             });
         }
 
-        /// <summary>
-        /// Page resources take precedence over application resources; a key missing from both makes
-        /// the application dictionary indexer throw.
-        /// </summary>
-        private object FindResource(string key)
-        {
-            if (Resources != null && Resources.TryGetValue(key, out var value))
-                return value;
-            return Application.Current.Resources[key];
-        }
     }
 }

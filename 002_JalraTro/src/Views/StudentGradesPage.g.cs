@@ -12,6 +12,8 @@ namespace JalraTro.Views
         {
             internal sealed partial class df
             {
+                internal object[] parentValues;
+
                 internal object LoadDataTemplate()
                 {
                     var itemLayout = new StackLayout

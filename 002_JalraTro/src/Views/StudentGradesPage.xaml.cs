@@ -14,7 +14,7 @@ namespace JalraTro.Views
             InitializeComponent();
 
             // Each page instance gets its own view model.
-            BindingContext = new StudentGradesViewModel();
+            BindingContext = new MainViewModel(LoadType.Grades);
         }
     }
 }

@@ -12,7 +12,7 @@ namespace JalraTro.Views
 		/// <summary>
 		/// Load the data template
 		/// </summary>
-        object LoadDataTemplate()
+        object CreateLocationView()
 		{
 			// Builds the template as an outer grid with two auto rows. Row 0 holds the building or
 			// school level, and row 1 holds either the plain today line or the location block.

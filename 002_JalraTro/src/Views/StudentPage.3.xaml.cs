@@ -1,7 +1,5 @@
 using System;
 using JalraTro.Models;
-using JalraTro.ViewModels.ViewModel;
-using JalraTro.WebService;
 using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.CustomControls;
 using Xamarin.Essentials;
@@ -10,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace JalraTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class StudentPage : ContentPage
     {
         private DataTemplate CreateNoAttendanceDataTemplate()

@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace JalraTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class StudentPage : ContentPage
     {
         #region Methods
@@ -11,7 +10,7 @@ namespace JalraTro.Views
         /// <summary>
         /// Builds the row template of the student list.
         /// </summary>
-        private DataTemplate LoadDataTemplate()
+        private DataTemplate CreateStudentNavigationTemplate()
         {
             // The factory runs once per row created, so each row gets its own grid, tap recognizer
             // and label.

@@ -1,4 +1,5 @@
 using System.Runtime.CompilerServices;
+using JalraTro.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -14,6 +15,7 @@ namespace JalraTro.Views
         {
             // Must run first, since named controls stay null until it returns.
             InitializeComponent();
+            BindingContext = new MainViewModel(LoadType.Student);
         }
     }
 }
