@@ -7,7 +7,7 @@ using JalraTro.Droid;
 using Android.Content.Res;
 using Android.Graphics;
 
-[assembly: ExportRendererAttribute(typeof(SearchBar), typeof(SearchBarRenderer))]
+[assembly: ExportRendererAttribute(typeof(SearchBar), typeof(JalraTro.Droid.SearchBarRenderer))]
 namespace JalraTro.Droid
 {
     public class SearchBarRenderer : Xamarin.Forms.Platform.Android.SearchBarRenderer
@@ -34,7 +34,7 @@ namespace JalraTro.Droid
                     // yield null and the next call would throw.
                     int searchPlateId = Resources.GetIdentifier("android:id/search_plate", null, null); // get a reference to the search_plate view
                     var searchPlateView = Control.FindViewById(searchPlateId);
-                    searchPlateView.SetBackgroundColor(Color.Transparent); // remove the underlining
+                    searchPlateView.SetBackgroundColor(Android.Graphics.Color.Transparent); // remove the underlining
                     #endregion removing underlining
                 }
             }

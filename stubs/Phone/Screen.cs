@@ -1,0 +1,301 @@
+// Stand-in for the phone's display: what the shown page, its flyout and an open dialog put on the screen, as lines of text.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Text;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xamarin.Forms.Platform.Android;
+
+namespace JalraTro.Phone
+{
+    // One thing on the screen: its text, the names it can be found by, and the element behind it.
+    public class Shown
+    {
+        public string Text;
+        public List<string> Names = new List<string>();
+        public Element Element;
+        public int Row = -1;
+        public Action Tap;
+    }
+
+    public class Screen
+    {
+        // The views made from CollectionView templates, kept per item as the platform keeps them.
+        static readonly ConditionalWeakTable<ItemsView, Dictionary<object, View>> itemViews = new ConditionalWeakTable<ItemsView, Dictionary<object, View>>();
+        int rows;
+
+        public string Title;
+        public List<Shown> Items = new List<Shown>();
+        public List<Shown> Flyout;
+        public Dialog Dialog;
+
+        public static Screen Read(Page page)
+        {
+            var screen = new Screen();
+            screen.Dialog = Dialogs.Current;
+            if (page == null)
+                return screen;
+            screen.Title = page.Title;
+            if (Shell.GetTitleView(page) is View titleView)
+                screen.Walk(titleView, -1);
+            foreach (ToolbarItem item in page.ToolbarItems)
+                screen.Add(item, Button(item.Text, item), -1, () => ((IMenuItemController)item).Activate(), item.Text);
+            screen.Walk(page, -1);
+            if (Shell.Current is Shell shell && (shell.FlyoutIsPresented || shell.FlyoutBehavior == FlyoutBehavior.Locked))
+            {
+                screen.Flyout = new List<Shown>();
+                foreach (List<Element> group in ((IShellController)shell).GenerateFlyoutGrouping())
+                {
+                    foreach (Element element in group)
+                    {
+                        string title = element is BaseShellItem item ? item.Title : (element as MenuItem)?.Text;
+                        var shown = new Shown { Text = title, Element = element, Tap = () => ((IShellController)shell).OnFlyoutItemSelected(element) };
+                        shown.Names.Add(title);
+                        screen.Flyout.Add(shown);
+                    }
+                }
+            }
+            return screen;
+        }
+
+        public override string ToString()
+        {
+            var text = new StringBuilder();
+            text.AppendLine("== " + Title + " ==");
+            for (int i = 0; i < Items.Count; i++)
+            {
+                if (Items[i].Row < 0)
+                {
+                    text.AppendLine(Items[i].Text);
+                    continue;
+                }
+                int row = Items[i].Row;
+                var parts = new List<string>();
+                for (; i < Items.Count && Items[i].Row == row; i++)
+                    parts.Add(Items[i].Text);
+                i--;
+                text.AppendLine("- " + string.Join(" | ", parts));
+            }
+            if (Flyout != null)
+            {
+                text.AppendLine("-- menu --");
+                foreach (Shown item in Flyout)
+                    text.AppendLine(item.Text);
+            }
+            if (Dialog != null)
+            {
+                text.AppendLine("-- dialog --");
+                if (!string.IsNullOrEmpty(Dialog.Title))
+                    text.AppendLine(Dialog.Title);
+                if (!string.IsNullOrEmpty(Dialog.Message))
+                    text.AppendLine(Dialog.Message);
+                text.AppendLine(string.Join(" ", Dialog.Buttons.Select(b => "<" + b + ">")));
+            }
+            return text.ToString();
+        }
+
+        static string Button(string text, Element element)
+        {
+            return "<" + (!string.IsNullOrEmpty(text) ? text : element.AutomationId ?? element.StyleId ?? "button") + ">";
+        }
+
+        static string Transform(string text, TextTransform transform)
+        {
+            if (text == null)
+                return null;
+            return transform == TextTransform.Uppercase ? text.ToUpper() : transform == TextTransform.Lowercase ? text.ToLower() : text;
+        }
+
+        void Add(Element element, string text, int row, Action tap, params string[] names)
+        {
+            var shown = new Shown { Text = text, Element = element, Row = row, Tap = tap };
+            shown.Names.AddRange(names.Concat(new[] { element.StyleId, element.AutomationId }).Where(n => !string.IsNullOrEmpty(n)));
+            Items.Add(shown);
+        }
+
+        void Walk(Element element, int row)
+        {
+            if (element is VisualElement visual && !visual.IsVisible)
+                return;
+            switch (element)
+            {
+                case Label label:
+                    string text = label.FormattedText != null ? string.Concat(label.FormattedText.Spans.Select(s => s.Text)) : label.Text;
+                    text = Transform(text, label.TextTransform);
+                    if (!string.IsNullOrEmpty(text))
+                        Add(label, text, row, null, text);
+                    return;
+                case Button button:
+                    Add(button, Button(Transform(button.Text, button.TextTransform), button), row, null, button.Text);
+                    return;
+                case ImageButton imageButton:
+                    Add(imageButton, Button(null, imageButton), row, null);
+                    return;
+                case SearchBar searchBar:
+                    Add(searchBar, Input(searchBar, searchBar.Placeholder, searchBar.Text, false), row, null, searchBar.Placeholder);
+                    return;
+                case Entry entry:
+                    Add(entry, Input(entry, entry.Placeholder, entry.Text, entry.IsPassword), row, null, entry.Placeholder);
+                    return;
+                case Editor editor:
+                    Add(editor, Input(editor, editor.Placeholder, editor.Text, false), row, null, editor.Placeholder);
+                    return;
+                case Switch toggle:
+                    Add(toggle, toggle.IsToggled ? "[x]" : "[ ]", row, null);
+                    return;
+                case CheckBox checkBox:
+                    Add(checkBox, checkBox.IsChecked ? "[x]" : "[ ]", row, null);
+                    return;
+                case Picker picker:
+                    string selected = picker.SelectedIndex >= 0 && picker.SelectedIndex < picker.Items.Count ? picker.Items[picker.SelectedIndex] : "";
+                    Add(picker, "{" + picker.Title + ": " + selected + "}", row, null, picker.Title);
+                    return;
+                case DatePicker datePicker:
+                    Add(datePicker, "{" + datePicker.Date.ToString(datePicker.Format) + "}", row, null);
+                    return;
+                case WebView webView:
+                    string url = webView.Source is UrlWebViewSource source ? source.Url : webView.Source is HtmlWebViewSource ? "html" : "";
+                    Add(webView, "(web: " + url + ")", row, null);
+                    return;
+                case ActivityIndicator indicator:
+                    if (indicator.IsRunning)
+                        Add(indicator, "(loading)", row, null);
+                    return;
+                case ListView listView:
+                    WalkListView(listView);
+                    return;
+                case ItemsView itemsView:
+                    WalkItemsView(itemsView);
+                    return;
+            }
+            // A layout that repeats a template per item (BindableLayout, RepeaterView) shows each item as a row.
+            bool repeats = row < 0 && element is Layout layout && (BindableLayout.GetItemsSource(layout) != null || layout.GetType().GetProperty("ItemTemplate")?.PropertyType == typeof(DataTemplate));
+            foreach (Element child in ((IElementController)element).LogicalChildren.ToList())
+                Walk(child, repeats ? rows++ : row);
+        }
+
+        // "[placeholder: text]"; a field without a placeholder goes by its x:Name or AutomationId.
+        static string Input(Element field, string placeholder, string text, bool password)
+        {
+            if (password && text != null)
+                text = new string('*', text.Length);
+            string name = !string.IsNullOrEmpty(placeholder) ? placeholder : field.AutomationId ?? field.StyleId;
+            return "[" + name + ": " + text + "]";
+        }
+
+        void WalkListView(ListView listView)
+        {
+            var controller = (IListViewController)listView;
+            if (controller.HeaderElement != null)
+                Walk(controller.HeaderElement, -1);
+            var templated = ((ITemplatedItemsView<Cell>)listView).TemplatedItems;
+            if (listView.IsGroupingEnabled)
+            {
+                for (int g = 0; g < templated.Count; g++)
+                {
+                    var group = templated.GetGroup(g);
+                    if (group.HeaderContent != null)
+                        WalkCell(group.HeaderContent, rows++, null);
+                    for (int i = 0; i < group.Count; i++)
+                    {
+                        int groupIndex = g, index = i;
+                        Cell cell = group[i];
+                        WalkCell(cell, rows++, () => listView.NotifyRowTapped(groupIndex, index, cell));
+                    }
+                }
+            }
+            else
+            {
+                for (int i = 0; i < templated.Count; i++)
+                {
+                    int index = i;
+                    Cell cell = templated[i];
+                    WalkCell(cell, rows++, () => listView.NotifyRowTapped(index, cell));
+                }
+            }
+            if (controller.FooterElement != null)
+                Walk(controller.FooterElement, -1);
+        }
+
+        void WalkCell(Cell cell, int row, Action tap)
+        {
+            int first = Items.Count;
+            switch (cell)
+            {
+                case ViewCell viewCell when viewCell.View != null:
+                    Walk(viewCell.View, row);
+                    break;
+                case TextCell textCell:
+                    if (!string.IsNullOrEmpty(textCell.Text))
+                        Add(textCell, textCell.Text, row, null, textCell.Text);
+                    if (!string.IsNullOrEmpty(textCell.Detail))
+                        Add(textCell, textCell.Detail, row, null, textCell.Detail);
+                    break;
+                case SwitchCell switchCell:
+                    Add(switchCell, switchCell.On ? "[x]" : "[ ]", row, null, switchCell.Text);
+                    Add(switchCell, switchCell.Text, row, null, switchCell.Text);
+                    break;
+            }
+            // A row with nothing to show still takes its place on the screen.
+            if (Items.Count == first)
+                Add(cell, "", row, null);
+            // A tap on a row goes to the row unless something inside it takes the tap.
+            foreach (Shown shown in Items.Skip(first))
+                shown.Tap = shown.Tap ?? tap;
+        }
+
+        void WalkItemsView(ItemsView itemsView)
+        {
+            List<object> items = itemsView.ItemsSource?.Cast<object>().ToList() ?? new List<object>();
+            if (items.Count == 0)
+            {
+                if (itemsView.EmptyView is string empty)
+                    Add(itemsView, empty, -1, null, empty);
+                else if (itemsView.EmptyView is View emptyView)
+                    Walk(emptyView, -1);
+                return;
+            }
+            Dictionary<object, View> views = itemViews.GetOrCreateValue(itemsView);
+            foreach (object stale in views.Keys.Where(k => !items.Contains(k)).ToList())
+            {
+                itemsView.RemoveLogicalChild(views[stale]);
+                views.Remove(stale);
+            }
+            foreach (object item in items)
+            {
+                if (!views.TryGetValue(item, out View view))
+                {
+                    DataTemplate template = itemsView.ItemTemplate;
+                    if (template is DataTemplateSelector selector)
+                        template = selector.SelectTemplate(item, itemsView);
+                    object content = template?.CreateContent() ?? new Label { Text = item?.ToString() };
+                    view = content is ViewCell cell ? cell.View : (View)content;
+                    view.BindingContext = item;
+                    itemsView.AddLogicalChild(view);
+                    views[item] = view;
+                }
+                Action tap = null;
+                if (itemsView is SelectableItemsView selectable && selectable.SelectionMode != SelectionMode.None)
+                {
+                    tap = () =>
+                    {
+                        if (selectable.SelectionMode == SelectionMode.Single)
+                            selectable.SelectedItem = item;
+                        else if (selectable.SelectedItems.Contains(item))
+                            selectable.SelectedItems.Remove(item);
+                        else
+                            selectable.SelectedItems.Add(item);
+                    };
+                }
+                int first = Items.Count, row = rows++;
+                Walk(view, row);
+                if (Items.Count == first)
+                    Add(view, "", row, null);
+                foreach (Shown shown in Items.Skip(first))
+                    shown.Tap = shown.Tap ?? tap;
+            }
+        }
+    }
+}
