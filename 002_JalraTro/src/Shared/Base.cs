@@ -405,10 +405,9 @@ namespace JalraTro.Shared
                 return "ENGLISH";
             }
 
-            // Writes under the "SelectedLanguage" key; the getter reads "SelectedLanguageCulture".
             set
             {
-                SetProperty("SelectedLanguage", value);
+                SetProperty("SelectedLanguageCulture", value);
                 OnPropertyChanged("SelectedLanguage");
             }
         }
