@@ -37,18 +37,29 @@ namespace JalraTro.Phone
 
         public TimeSpan IdleTimeout { get; set; } = TimeSpan.FromSeconds(60);
 
+        [System.Runtime.InteropServices.DllImport("libc")]
+        private static extern int setenv(string name, string value, int overwrite);
+
+        /// <summary>
+        /// The phone trusts the server stand-in's certificate. OpenSSL reads the process
+        /// environment, which Environment.SetEnvironmentVariable does not change on Linux, and
+        /// only before its first use in the process.
+        /// </summary>
+        public static void TrustServerCertificate()
+        {
+            string server = Environment.GetEnvironmentVariable("JALRATRO_SERVER_DIR");
+            if (string.IsNullOrEmpty(server))
+                server = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".jalratro", "server");
+            setenv("SSL_CERT_FILE", Path.Combine(server, "localhost.pem"), 1);
+            Environment.SetEnvironmentVariable("SSL_CERT_FILE", Path.Combine(server, "localhost.pem"));
+        }
+
         // Starts the app and returns what the screen shows once it is idle.
         public string Start()
         {
             if (loop != null)
                 throw new InvalidOperationException("The app is running already.");
-            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("SSL_CERT_FILE")))
-            {
-                string server = Environment.GetEnvironmentVariable("JALRATRO_SERVER_DIR");
-                if (string.IsNullOrEmpty(server))
-                    server = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".jalratro", "server");
-                Environment.SetEnvironmentVariable("SSL_CERT_FILE", Path.Combine(server, "localhost.pem"));
-            }
+            TrustServerCertificate();
             Type launcher = FindLauncher(head) ?? throw new InvalidOperationException("No [Activity(MainLauncher = true)] activity found.");
             originalOut = Console.Out;
             output = new StringWriter();

@@ -139,7 +139,11 @@ namespace JalraTro.Server
             JToken token;
             try
             {
-                token = JToken.Parse(text);
+                // Date-looking strings stay text (a message or an answer may look like a date).
+                using (var reader = new JsonTextReader(new StringReader(text)) { DateParseHandling = DateParseHandling.None })
+                {
+                    token = JToken.ReadFrom(reader);
+                }
             }
             catch (JsonException)
             {

@@ -1,6 +1,9 @@
+using System;
+using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
 using JalraTro.Models;
+using JalraTro.Server;
 using Xamarin.Essentials;
 using Xunit;
 
@@ -10,15 +13,23 @@ namespace JalraTro.Tests
     public class RestServiceTests
     {
         [Fact]
-        public async Task UnreachableServerGivesAResultCarryingTheFailure()
+        public async Task AnErrorAnswerGivesAResultCarryingIt()
         {
-            Preferences.Set("UserURL", "https://localhost:1/");
+            var server = SchoolServer.Create(port: 0);
+            await server.StartAsync();
+            try
+            {
+                Preferences.Set("UserURL", $"https://localhost:{new Uri(server.Urls.First()).Port}/");
 
-            ApplicationInfo result = await LoginModel.GetSchoolToolApplicationInfo();
+                HomeResults result = await HomeModel.GetHomeDetail();
 
-            Assert.NotNull(result.ResponseMessage);
-            Assert.Equal(HttpStatusCode.ServiceUnavailable, result.ResponseMessage.StatusCode);
-            Assert.False(string.IsNullOrWhiteSpace(result.ResponseMessage.ReasonPhrase));
+                Assert.Equal(HttpStatusCode.Unauthorized, result.ResponseMessage.StatusCode);
+                Assert.False(string.IsNullOrWhiteSpace(result.ResponseMessage.ReasonPhrase));
+            }
+            finally
+            {
+                await server.StopAsync();
+            }
         }
     }
 }

@@ -18,12 +18,16 @@ namespace JalraTro.Tests
     internal static class TestSetup
     {
         /// <summary>
-        /// The phone's folder lives in a fresh temporary directory for each test run.
+        /// The phone's and the server's folders live in a fresh temporary directory for each test
+        /// run, and the phone trusts the server before anything in the process uses TLS.
         /// </summary>
         [ModuleInitializer]
         internal static void Init()
         {
-            Environment.SetEnvironmentVariable("JALRATRO_PHONE_DIR", Path.Combine(Path.GetTempPath(), "jalratro-tests", Guid.NewGuid().ToString("N")));
+            string folder = Path.Combine(Path.GetTempPath(), "jalratro-tests", Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("JALRATRO_PHONE_DIR", Path.Combine(folder, "phone"));
+            Environment.SetEnvironmentVariable("JALRATRO_SERVER_DIR", Path.Combine(folder, "server"));
+            JalraTro.Phone.PhoneSession.TrustServerCertificate();
         }
     }
 }

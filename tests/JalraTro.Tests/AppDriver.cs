@@ -1,0 +1,71 @@
+using System;
+using System.IO;
+using System.Linq;
+using JalraTro.Phone;
+using JalraTro.Server;
+using Microsoft.AspNetCore.Builder;
+
+namespace JalraTro.Tests
+{
+    /// <summary>
+    /// Starts the school server stand-in and the app on the phone stand-in, and drives the app
+    /// through the phone's commands, as a user would.
+    /// </summary>
+    public sealed class AppDriver : IDisposable
+    {
+        private readonly WebApplication server;
+        private PhoneSession phone = new PhoneSession();
+
+        public AppDriver(string dataPath = null)
+        {
+            // Each run of the app starts on a new phone.
+            Environment.SetEnvironmentVariable("JALRATRO_PHONE_DIR", Path.Combine(Path.GetTempPath(), "jalratro-tests", Guid.NewGuid().ToString("N")));
+            server = SchoolServer.Create(dataPath, 0);
+            server.StartAsync().GetAwaiter().GetResult();
+            Port = new Uri(server.Urls.First()).Port;
+            Screen = phone.Start();
+        }
+
+        public int Port { get; }
+
+        public string Screen { get; private set; }
+
+        public string Do(string command)
+        {
+            return Screen = phone.Do(command);
+        }
+
+        /// <summary>
+        /// Enters the server's address on the login page and saves it.
+        /// </summary>
+        public string SaveUrl()
+        {
+            Do($"type UserUrlEntry localhost:{Port}");
+            return Do("tap SaveUrl");
+        }
+
+        public string LogIn(string userName, string password)
+        {
+            SaveUrl();
+            Do($"type Username {userName}");
+            Do($"type Password {password}");
+            return Do("tap Log In");
+        }
+
+        /// <summary>
+        /// Quits the app and starts it again on the same phone.
+        /// </summary>
+        public string Restart()
+        {
+            phone.Stop();
+            phone = new PhoneSession();
+            return Screen = phone.Start();
+        }
+
+        public void Dispose()
+        {
+            phone.Stop();
+            server.StopAsync().GetAwaiter().GetResult();
+        }
+    }
+}
