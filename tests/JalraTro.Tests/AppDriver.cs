@@ -4,6 +4,7 @@ using System.Linq;
 using JalraTro.Phone;
 using JalraTro.Server;
 using Microsoft.AspNetCore.Builder;
+using Newtonsoft.Json.Linq;
 
 namespace JalraTro.Tests
 {
@@ -27,6 +28,18 @@ namespace JalraTro.Tests
         }
 
         public int Port { get; }
+
+        /// <summary>
+        /// A copy of the server's data file with a change, for a server set up another way.
+        /// </summary>
+        public static string DataWith(Action<JObject> change)
+        {
+            JObject school = JObject.Parse(File.ReadAllText("school.json"));
+            change(school);
+            string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            File.WriteAllText(path, school.ToString());
+            return path;
+        }
 
         public string Screen { get; private set; }
 

@@ -1,5 +1,3 @@
-using System.IO;
-using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace JalraTro.Tests
@@ -108,11 +106,7 @@ namespace JalraTro.Tests
         [Fact]
         public void ResumingAfterTheSessionTimeoutShowsTheLoginPage()
         {
-            string data = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-            JObject school = JObject.Parse(File.ReadAllText("school.json"));
-            school["People"][0]["Timeout"] = 0;
-            File.WriteAllText(data, school.ToString());
-            using (var app = new AppDriver(data))
+            using (var app = new AppDriver(AppDriver.DataWith(school => school["People"][0]["Timeout"] = 0)))
             {
                 app.LogIn("alee", "ann123");
                 app.Do("sleep");
