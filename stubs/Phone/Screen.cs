@@ -46,6 +46,15 @@ namespace JalraTro.Phone
             if (Shell.Current is Shell shell && (shell.FlyoutIsPresented || shell.FlyoutBehavior == FlyoutBehavior.Locked))
             {
                 screen.Flyout = new List<Shown>();
+                // The menu's header, as the Shell renderer builds it from its template.
+                if (shell.FlyoutHeaderTemplate?.CreateContent() is View header)
+                {
+                    header.BindingContext = shell.BindingContext;
+                    header.Parent = shell;
+                    var headerScreen = new Screen();
+                    headerScreen.Walk(header, -1);
+                    screen.Flyout.AddRange(headerScreen.Items);
+                }
                 foreach (List<Element> group in ((IShellController)shell).GenerateFlyoutGrouping())
                 {
                     foreach (Element element in group)

@@ -126,5 +126,17 @@ namespace JalraTro.Tests
                 Assert.Contains("(web: https://help.example.com/jalratro/1.0.0/help)", app.Do("tap Help"));
             }
         }
+
+        [Fact]
+        public void TheMenuClosesFromItsHeader()
+        {
+            using (var app = new AppDriver())
+            {
+                app.LogIn("tsmith", "tom123");
+                Assert.Contains("-- menu --", app.Do("flyout"));
+
+                Assert.DoesNotContain("-- menu --", app.Do("tap CloseMenu"));
+            }
+        }
     }
 }
