@@ -98,7 +98,7 @@ namespace JalraTro.ViewModels
                         // not listed.
                         if (courseId != "-1" && selectedCourse != null)
                         {
-                            courses.Insert(0, new Course { CourseName = LocalizationResourceManager.Current.GetValue("ViewAllLabel"), CourseID = " - 1" });
+                            courses.Insert(0, new Course { CourseName = LocalizationResourceManager.Current.GetValue("ViewAllLabel"), CourseID = "-1" });
                         }
 
                         // An unknown or "-1" courseId falls back to a "view all" selection, so
