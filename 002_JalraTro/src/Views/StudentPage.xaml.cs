@@ -15,6 +15,19 @@ namespace JalraTro.Views
         {
             // Must run first, since named controls stay null until it returns.
             InitializeComponent();
+
+            // The pieces build their templates from the named controls, so they are plugged in
+            // only now that InitializeComponent has created them.
+            MessagesList.ItemTemplate = new DataTemplate(new MessageItemTemplate().LoadDataTemplate);
+            StudentListView.ItemTemplate = new DataTemplate(new StudentItemTemplate { root = this }.LoadDataTemplate);
+            SubNavigationList.ItemTemplate = CreateStudentNavigationTemplate();
+            CurrentLocationView.Content = (View)CreateLocationView();
+            BindableLayout.SetItemTemplate(OtherLocationsList, new DataTemplate(CreateLocationView));
+            BindableLayout.SetItemTemplate(TodayAttendanceList, CreateAbsenceDataTemplate());
+            BindableLayout.SetEmptyViewTemplate(TodayAttendanceList, CreateNoAttendanceDataTemplate());
+            BindableLayout.SetItemTemplate(TodayAssignmentsList, new DataTemplate(CreateAssignmentView));
+            BindableLayout.SetEmptyViewTemplate(TodayAssignmentsList, CreateNoAssignmentDataTemplate());
+
             BindingContext = new MainViewModel(LoadType.Student);
         }
     }
