@@ -13,8 +13,28 @@ namespace JalraTro.Views
             // below reaches them.
             InitializeComponent();
 
+            // The pieces build their templates from the named controls, so they are plugged in
+            // only now that InitializeComponent has created them.
+            StudentListView.ItemTemplate = CreateStudentCellTemplate();
+            SubNavigationList.ItemTemplate = CreateStudentNavigationTemplate();
+            EnrollmentList.ItemTemplate = CreateBuildingSchoolLevelTemplate();
+            BindableLayout.SetItemTemplate(MarkingPeriodListDD, CreateMarkingPeriodTemplate());
+            CourseList.ItemTemplate = CreateGradeCourseTemplate();
+            GradesList.EmptyTextTemplate = CreateNoGradeToDisplayTemplate();
+            // The grade card's inner lists are templated in the markup, where they reach these
+            // through the page.
+            FacultyTemplate = new DataTemplate(new DataTemplateFactory.FacultyEmailTemplate { parentValues = new object[] { this }, root = this }.LoadDataTemplate);
+            CommentTemplate = new DataTemplate(new DataTemplateFactory.PlainTextTemplate { parentValues = new object[] { this }, root = this }.LoadDataTemplate);
+            DescriptorTemplate = new DataTemplate(new dc.df { parentValues = new object[] { this } }.LoadDataTemplate);
+
             // Each page instance gets its own view model.
             BindingContext = new MainViewModel(LoadType.Grades);
         }
+
+        public DataTemplate FacultyTemplate { get; private set; }
+
+        public DataTemplate CommentTemplate { get; private set; }
+
+        public DataTemplate DescriptorTemplate { get; private set; }
     }
 }
