@@ -1,0 +1,145 @@
+using System.Linq;
+using System.Text.Json.Nodes;
+using Xunit;
+
+namespace JalraTro.Tests
+{
+    [Collection("Phone")]
+    public class StudentTests
+    {
+        // J17: the student's home shows the current location and today's attendance and assignments.
+        [Fact]
+        public void StudentHomeShowsLocationAndToday()
+        {
+            using var driver = new StudentDriver();
+            string screen = driver.LogIn("alee", "ann123");
+
+            Assert.Contains("== Ann Lee ==", screen);
+            Assert.Contains("Current Location", screen);
+            Assert.Contains("Room 310 (Ms. Wong)", screen);
+            Assert.Contains("Arrived at 8:20 AM", screen);
+            Assert.Contains("Due Today: Homework set 12", screen);
+
+            screen = driver.Do("tap Show Other Locations");
+            Assert.Contains("Hide Other Locations", screen);
+            Assert.Contains("County Career Center", screen);
+        }
+
+        // J18, J19: the sub-navigation leads to grades; another marking period, a course and a descriptor's details.
+        [Fact]
+        public void GradesFollowTheMarkingPeriodAndCourse()
+        {
+            using var driver = new StudentDriver();
+            driver.LogIn("alee", "ann123");
+            driver.Do("tap STUDENT HOME");
+            string screen = driver.Do("tap GRADES");
+            Assert.Contains("- Q1", screen);
+            Assert.Contains("- FINAL", screen);
+
+            screen = driver.Do("tap Q1");
+            Assert.Contains("- Algebra II | Marking Period Grade | 88%", screen);
+            Assert.Contains("- Chemistry | Marking Period Grade | 85%", screen);
+
+            driver.Do("tap View All");
+            screen = driver.Do("tap CHEMISTRY");
+            Assert.Contains("- Chemistry | Marking Period Grade | 85%", screen);
+            Assert.DoesNotContain("- Algebra II |", screen);
+
+            driver.Do("tap Chemistry");
+            screen = driver.Do("tap VIEW ALL");
+            Assert.Contains("- Algebra II | Marking Period Grade | 88%", screen);
+
+            driver.Do("tap Q2");
+            driver.Do("tap Studio Art");
+            screen = driver.Do("tap Drawing");
+            Assert.Contains("Descriptor Details", screen);
+            screen = driver.Do("tap Close");
+            Assert.DoesNotContain("Descriptor Details", screen);
+        }
+
+        // J20: a course's teacher page opens over the grades and closes again.
+        [Fact]
+        public void TeacherPageOpensAndComesBack()
+        {
+            using var driver = new StudentDriver();
+            driver.LogIn("alee", "ann123");
+            driver.Do("tap STUDENT HOME");
+            driver.Do("tap GRADES");
+            driver.Do("tap Q2");
+            string screen = driver.Do("tap Algebra II");
+            Assert.Contains("Great improvement on quizzes.", screen);
+
+            screen = driver.Do("tap TeacherPage");
+            Assert.Contains("== Teacher Page ==", screen);
+            Assert.Contains("Quiz 8 moved to next Monday.", screen);
+
+            screen = driver.Do("tap Back");
+            Assert.DoesNotContain("== Teacher Page ==", screen);
+            Assert.Contains("GRADES", screen);
+        }
+
+        // J16: a parent switches between two children on the home and grades screens.
+        [Fact]
+        public void ParentSwitchesChildOnHomeAndGrades()
+        {
+            using var driver = new StudentDriver();
+            driver.LogIn("blee", "bob123");
+            driver.Do("flyout");
+            string screen = driver.Do("tap Ann Lee");
+            Assert.Contains("== Ann Lee ==", screen);
+
+            driver.Do("tap AL");
+            screen = driver.Do("tap CARL LEE");
+            Assert.Contains("== Carl Lee ==", screen);
+            Assert.Contains("Lincoln Middle School 6-8", screen);
+
+            driver.Do("tap STUDENT HOME");
+            screen = driver.Do("tap GRADES");
+            Assert.Contains("- T1", screen);
+
+            driver.Do("tap CL");
+            screen = driver.Do("tap ANN LEE");
+            Assert.Contains("== Ann Lee ==", screen);
+            Assert.Contains("- Q1", screen);
+        }
+
+        // A marking period in which the student has no courses shows the empty text.
+        [Fact]
+        public void MarkingPeriodWithoutGradesShowsTheEmptyText()
+        {
+            // Ann keeps only Physical Education, which meets in the second semester (Q3, Q4).
+            string data = StudentDriver.ChangedData(school =>
+            {
+                JsonNode ann = school["Students"].AsArray().First(s => (string)s["StudentID"] == "1001");
+                ann["Sections"] = new JsonArray(105);
+            });
+            using var driver = new StudentDriver(data);
+            driver.LogIn("alee", "ann123");
+            driver.Do("tap STUDENT HOME");
+            driver.Do("tap GRADES");
+
+            string screen = driver.Do("tap Q1");
+
+            Assert.Contains("There are no grades to display for Q1", screen);
+            Assert.DoesNotContain("- Physical Education |", screen);
+        }
+
+        // Final: with all courses the cards are hidden; a chosen course shows its whole-year card.
+        [Fact]
+        public void FinalShowsAChosenCoursesYear()
+        {
+            using var driver = new StudentDriver();
+            driver.LogIn("alee", "ann123");
+            driver.Do("tap STUDENT HOME");
+            driver.Do("tap GRADES");
+
+            string screen = driver.Do("tap FINAL");
+            Assert.DoesNotContain("- Algebra II |", screen);
+
+            driver.Do("tap View All");
+            screen = driver.Do("tap ALGEBRA II");
+            Assert.Contains("- Algebra II | Gradebook Average | ", screen);
+            Assert.DoesNotContain("- Chemistry |", screen);
+        }
+    }
+}
