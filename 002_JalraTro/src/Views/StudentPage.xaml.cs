@@ -1,5 +1,6 @@
 using System.Runtime.CompilerServices;
 using JalraTro.ViewModels;
+using Xamarin.CommunityToolkit.Helpers;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -29,6 +30,21 @@ namespace JalraTro.Views
             BindableLayout.SetEmptyViewTemplate(TodayAssignmentsList, CreateNoAssignmentDataTemplate());
 
             BindingContext = new MainViewModel(LoadType.Student);
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+
+            // The shell keeps this page, so coming back after the sub-navigation or a parent's
+            // child switch reloads it, as the other student pages do.
+            var model = (MainViewModel)BindingContext;
+            if (model.UserData.IsParent && model.StudentList != null
+                || !string.IsNullOrWhiteSpace(model.SelectedStudentSubNavigation)
+                && model.SelectedStudentSubNavigation != LocalizationResourceManager.Current.GetValue("StudentHomeLabel"))
+            {
+                model.Load(LoadType.Student);
+            }
         }
     }
 }
