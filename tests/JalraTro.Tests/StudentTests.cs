@@ -55,6 +55,11 @@ namespace JalraTro.Tests
             Assert.Contains("Descriptor Details", screen);
             screen = driver.Do("tap Close");
             Assert.DoesNotContain("Descriptor Details", screen);
+
+            driver.Do("tap GRADES");
+            screen = driver.Do("tap STUDENT HOME");
+            Assert.Contains("Current Location", screen);
+            Assert.Contains("\nSTUDENT HOME\n", screen);
         }
 
         // J20: a course's teacher page opens over the grades and closes again.
