@@ -62,7 +62,9 @@ namespace JalraTro.Tests
             SaveUrl();
             Do($"type Username {userName}");
             Do($"type Password {password}");
-            return Do("tap Log In");
+            Do("tap Log In");
+            // The phone asks once whether the app may send notifications.
+            return Screen.Contains("<Don't allow>") ? Do("tap Don't allow") : Screen;
         }
 
         /// <summary>
