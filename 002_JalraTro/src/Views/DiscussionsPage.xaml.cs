@@ -15,6 +15,12 @@ namespace JalraTro.Views
         public DiscussionsPage()
         {
             InitializeComponent();
+            BindableLayout.SetItemTemplate(DiscussionsList, new DataTemplate(CreateDiscussionTemplate));
+            BindableLayout.SetEmptyViewTemplate(DiscussionsList, NoDiscussionsTemplate);
+            MessagesList.ItemTemplate = (DataTemplate)LoadDataTemplate();
+            MessagesList.EmptyTextTemplate = CreateNoMessageFoundTemplate();
+            BindableLayout.SetItemTemplate(ParticipantsList, ParticipantNameTemplate);
+            BindableLayout.SetEmptyViewTemplate(ParticipantsList, NoParticipantTemplate);
             BindingContext = new MainViewModel(LoadType.Discussion);
             Shell.Current.Navigating += (sender, e) => 
             {
