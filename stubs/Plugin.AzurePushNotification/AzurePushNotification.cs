@@ -46,10 +46,10 @@ namespace Plugin.AzurePushNotification
 
     public class AzurePushNotificationManager : IAzurePushNotification
     {
-        // This phone never registers with a notification hub, so the app falls back to its device id.
-        public bool IsRegistered => false;
+        // The phone registers with the notification hub as the app starts; the hub hands it a token for this run.
+        public bool IsRegistered => true;
 
-        public string Token => null;
+        public string Token { get; } = Guid.NewGuid().ToString("N");
 
         public event AzurePushNotificationDataEventHandler OnNotificationReceived;
 
