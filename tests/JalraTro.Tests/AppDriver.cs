@@ -57,14 +57,19 @@ namespace JalraTro.Tests
             return Do("tap SaveUrl");
         }
 
-        public string LogIn(string userName, string password)
+        /// <summary>
+        /// Logs in, answers the phone's notification permission question with "Don't allow" and
+        /// a new account's push question with the given answer (none leaves it open).
+        /// </summary>
+        public string LogIn(string userName, string password, string pushAnswer = "Don't Allow")
         {
             SaveUrl();
             Do($"type Username {userName}");
             Do($"type Password {password}");
             Do("tap Log In");
-            // The phone asks once whether the app may send notifications.
-            return Screen.Contains("<Don't allow>") ? Do("tap Don't allow") : Screen;
+            if (Screen.Contains("<Don't allow>"))
+                Do("tap Don't allow");
+            return pushAnswer != null && Screen.Contains("<" + pushAnswer + ">") ? Do("tap " + pushAnswer) : Screen;
         }
 
         /// <summary>

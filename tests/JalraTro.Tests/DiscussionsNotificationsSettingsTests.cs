@@ -15,7 +15,7 @@ namespace JalraTro.Tests
         /// </summary>
         static string LogInAnn(AppDriver app, string answer = "Don't Allow")
         {
-            Assert.Contains(PushQuestion, app.LogIn("alee", "ann123"));
+            Assert.Contains(PushQuestion, app.LogIn("alee", "ann123", null));
             return app.Do("tap " + answer);
         }
 

@@ -46,6 +46,7 @@ namespace JalraTro.Tests
                 {
                     app.SaveUrl();
                     Assert.Contains("== Ann Lee ==", app.Do("tap Sign in with Microsoft"));
+                    app.Do("tap Don't Allow");
                     app.Do("flyout");
 
                     string screen = app.Do("tap Log Out");
