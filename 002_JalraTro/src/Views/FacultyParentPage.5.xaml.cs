@@ -80,7 +80,7 @@ namespace JalraTro.Views
                     TextColor = GetTemplateResource<Color>("NavigationSecondary"),
                     FontSize = 36d,
                     TextTransform = TextTransform.Uppercase,
-                    FontFamily = GetTemplateResource<string>("FontAwesomeFontFamily"),
+                    FontFamily = (string)GetTemplateResource<OnPlatform<string>>("FontAwesomeFontFamily"),
                     VerticalOptions = LayoutOptions.Center,
                     Margin = new Thickness(10d)
                 };
@@ -188,7 +188,7 @@ namespace JalraTro.Views
                     TextColor = GetTemplateResource<Color>("TextBluePrimary"),
                     FontSize = 34d,
                     TextTransform = TextTransform.Uppercase,
-                    FontFamily = GetTemplateResource<string>("FontAwesomeFontFamily"),
+                    FontFamily = (string)GetTemplateResource<OnPlatform<string>>("FontAwesomeFontFamily"),
                     VerticalOptions = LayoutOptions.Start,
                     HorizontalOptions = LayoutOptions.Center,
                     Margin = new Thickness(0d)

@@ -105,7 +105,7 @@ namespace JalraTro.Views
                 TextColor = FindResource<Color>("NavigationSecondary"),
                 FontSize = 36,
                 TextTransform = TextTransform.Uppercase,
-                FontFamily = FindResource<string>("FontAwesomeFontFamily"),
+                FontFamily = (string)FindResource<OnPlatform<string>>("FontAwesomeFontFamily"),
                 VerticalOptions = LayoutOptions.Center,
                 Margin = new Thickness(10)
             };
@@ -247,7 +247,7 @@ namespace JalraTro.Views
                 TextColor = FindResource<Color>("TextBluePrimary"),
                 FontSize = 34,
                 TextTransform = TextTransform.Uppercase,
-                FontFamily = FindResource<string>("FontAwesomeFontFamily"),
+                FontFamily = (string)FindResource<OnPlatform<string>>("FontAwesomeFontFamily"),
                 VerticalOptions = LayoutOptions.Start,
                 HorizontalOptions = LayoutOptions.Center,
                 Margin = new Thickness(0)

@@ -107,7 +107,7 @@ namespace JalraTro.Views
                 TextColor = ResourceColor("NavigationSecondary"),
                 FontSize = 36,
                 TextTransform = TextTransform.Uppercase,
-                FontFamily = (string)FindResource("FontAwesomeFontFamily"),
+                FontFamily = (string)(OnPlatform<string>)FindResource("FontAwesomeFontFamily"),
                 VerticalOptions = LayoutOptions.Center,
                 Margin = new Thickness(10)
             };
@@ -236,7 +236,7 @@ namespace JalraTro.Views
                 TextColor = ResourceColor("TextBluePrimary"),
                 FontSize = 34,
                 TextTransform = TextTransform.Uppercase,
-                FontFamily = (string)FindResource("FontAwesomeFontFamily"),
+                FontFamily = (string)(OnPlatform<string>)FindResource("FontAwesomeFontFamily"),
                 VerticalOptions = LayoutOptions.Start,
                 HorizontalOptions = LayoutOptions.Center,
                 Margin = new Thickness(0)

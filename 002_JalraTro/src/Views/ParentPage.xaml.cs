@@ -17,6 +17,9 @@ namespace JalraTro.Views
         public ParentPage()
         {
             InitializeComponent();
+            MessagesList.ItemTemplate = new DataTemplate(loadView);
+            BindableLayout.SetItemTemplate(StudentLocationsList, CreateStudentItemTemplate());
+            BindableLayout.SetEmptyViewTemplate(StudentLocationsList, CreateNoStudentTemplate());
             BindingContext = new ParentViewModel();
             Shell.Current.Navigating += (sender, e) =>
             {
@@ -32,7 +35,7 @@ protected override void OnAppearing()
 {
     base.OnAppearing();
     // Runs on every appearance, not just the first.
-    DependencyService.Get<IPostNotificationPermissionService>().CheckAndRequestPermissions();
+    DependencyService.Get<IPostNotificationPermissionService>()?.CheckAndRequestPermissions();
     ((ParentViewModel)BindingContext)?.RefreshParentCommand?.Execute(null);
 }
 

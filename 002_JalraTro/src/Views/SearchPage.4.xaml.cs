@@ -39,7 +39,7 @@ namespace JalraTro.Views
         {
             var stringNullOrEmptyConverter = (IValueConverter)GetStaticResource("StringNullOrEmptyBoolConverter");
             var textBluePrimary = (Color)GetStaticResource("TextBluePrimary");
-            var fontAwesome = (string)GetStaticResource("FontAwesomeFontFamily");
+            var fontAwesome = (string)(OnPlatform<string>)GetStaticResource("FontAwesomeFontFamily");
 
             var root = new StackLayout
             {

@@ -13,6 +13,10 @@ namespace JalraTro.Views
         public SearchPage()
         {
             InitializeComponent();
+            MessagesList.ItemTemplate = CreateMessageTemplate();
+            BindableLayout.SetItemTemplate(SchoolLevelCycleDayList, new DataTemplate(new SchoolLevelTemplate().LoadDataTemplate));
+            BindableLayout.SetEmptyViewTemplate(SchoolLevelCycleDayList, CreateNoCycleDayDataTemplate());
+            BindableLayout.SetItemTemplate(SearchRecordsList, new DataTemplate(LoadStudentResultTemplate));
 
             BindingContext = new SearchViewModel();
 
