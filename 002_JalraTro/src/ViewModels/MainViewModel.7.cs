@@ -327,6 +327,9 @@ namespace JalraTro.ViewModels
 
                             var intInput = new Controls.ExtendedEntry
                             {
+                                // Named like the field's other views, as the entry has no
+                                // placeholder.
+                                AutomationId = $"{FormDetails.ID}.{formItem.ID}",
                                 Keyboard = Keyboard.Numeric,
                                 TextColor = Color.FromHex("#003764"),
                                 BackgroundColor = Color.Transparent,
@@ -398,6 +401,9 @@ namespace JalraTro.ViewModels
 
                             var floatInput = new Controls.ExtendedEntry
                             {
+                                // Named like the field's other views, as the entry has no
+                                // placeholder.
+                                AutomationId = $"{FormDetails.ID}.{formItem.ID}",
                                 Keyboard = Keyboard.Numeric,
                                 TextColor = Color.FromHex("#003764"),
                                 BackgroundColor = Color.Transparent,
@@ -521,7 +527,9 @@ namespace JalraTro.ViewModels
                             if (personField != null && DateTime.TryParse(personField.Value, out DateTime pDateValue))
                             {
                                 dateValue = pDateValue;
-                                formItem.Response = dateValue;
+                                // Kept as the text an edit gives, so a saved date left as
+                                // loaded is sent the same way.
+                                formItem.Response = pDateValue.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
                             }
 
                             var datePicker = new Controls.NullableDatePicker

@@ -89,7 +89,7 @@ namespace JalraTro.Views
                 chevronLabel.SetValue(Label.TextColorProperty, FindResource("TextBlueSecondary"));
                 chevronLabel.FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label));
                 chevronLabel.TextTransform = TextTransform.Uppercase;
-                chevronLabel.SetValue(Label.FontFamilyProperty, FindResource("FontAwesomeFontFamily"));
+                chevronLabel.SetValue(Label.FontFamilyProperty, (string)(OnPlatform<string>)FindResource("FontAwesomeFontFamily"));
                 chevronLabel.VerticalTextAlignment = TextAlignment.Center;
                 multiplePersonsLayout.Children.Add(chevronLabel);
                 grid.Children.Add(multiplePersonsLayout);

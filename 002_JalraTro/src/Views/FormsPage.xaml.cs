@@ -14,6 +14,14 @@ namespace JalraTro.Views
         public FormsPage()
         {
             InitializeComponent();
+            // The pieces' templates bind through the page's names, so they are joined once the
+            // XAML has made them.
+            BindableLayout.SetItemTemplate(FormsListGrid, new DataTemplate(new ba { parentValues = new object[] { this }, root = this }.LoadDataTemplate));
+            BindableLayout.SetEmptyViewTemplate(FormsListGrid, CreateNoFormsTemplate());
+            BindableLayout.SetItemTemplate(FormPersonsMenuStackLayout, CreatePersonLinkTemplate());
+            BindableLayout.SetItemTemplate(FormDropdownItemsStackLayout, FormDropDownItemTemplate());
+            BindableLayout.SetItemTemplate(FormPersonSelectionStackLayout, CreatePersonSelectionTemplate());
+            BindableLayout.SetItemTemplate(FormPersonSelectedStackLayout, PersonNameItemTemplate());
             BindingContext = new MainViewModel(LoadType.Forms);
             ((MainViewModel)BindingContext).FormFieldsStackLayout = FormFieldsStackLayout;
             // Handler subscribes to the global Shell event with a lambda and is never removed, so
