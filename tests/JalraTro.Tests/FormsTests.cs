@@ -1,0 +1,130 @@
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace JalraTro.Tests
+{
+    [Collection("Phone")]
+    public class FormsTests
+    {
+        const string Required = "This field is required.";
+        const string RequiredChoice = "This field is required. Please select an option.";
+        const string Nurse = "May the nurse give over-the-counter medication?*";
+
+        static void OpenForms(AppDriver app, string userName, string password)
+        {
+            app.LogIn(userName, password);
+            app.Do("tap Allow");
+            app.Do("flyout");
+            app.Do("tap Forms");
+        }
+
+        // The screen's line that starts with the text, without its line end.
+        static string Row(string screen, string start)
+        {
+            return screen.Replace("\r", "").Split('\n').First(line => line.StartsWith(start));
+        }
+
+        [Fact]
+        public void AParentFillsAFormForBothChildrenAndARequiredFormLetsItsUserGoHome()
+        {
+            using (var app = new AppDriver())
+            {
+                OpenForms(app, "blee", "bob123");
+                Assert.EndsWith("| 2 | DUE", Row(app.Screen, "- EMERGENCY INFORMATION"));
+                app.Do("tap Select One");
+                app.Do("tap Ann Lee");
+                app.Do("tap Select a blood type");
+                app.Do("tap A+");
+                app.Do("type 4.43 2");
+                app.Do("type 4.44 1.55");
+                app.Do($"toggle {Nurse}");
+                Assert.Contains(Required, app.Do("tap Save and Continue"));
+                app.Do("type Type here... Pollen");
+                app.Do("tap Save and Continue");
+                app.Do("toggle Carl Lee");
+                string confirmation = app.Do("tap Confirm");
+                Assert.Contains("- [x] | Ann Lee", confirmation);
+                Assert.Contains("- [x] | Carl Lee", confirmation);
+                Assert.Contains("Your form has been submitted successfully.", app.Do("tap Submit"));
+
+                Assert.EndsWith("| 0 | DUE", Row(app.Do("tap Return to Forms"), "- EMERGENCY INFORMATION"));
+                app.Do("tap Select One");
+                string reopened = app.Do("tap Carl Lee");
+                Assert.Contains("[Type here...: Pollen]", reopened);
+                Assert.Contains("Blood type\nA+", reopened.Replace("\r", ""));
+                Assert.Contains("[4.43: 2]", reopened);
+                Assert.Contains("[4.44: 1.55]", reopened);
+                Assert.Contains(Nurse + "\n[x]", reopened.Replace("\r", ""));
+            }
+
+            using (var app = new AppDriver())
+            {
+                Assert.Contains("== Forms ==", app.LogIn("eford", "eve123"));
+                app.Do("tap Finn Ford");
+                app.Do("type Type here... None");
+                app.Do("tap Save and Continue");
+                app.Do("tap Confirm");
+                app.Do("tap Submit");
+
+                Assert.Contains("== My Students ==", app.Do("tap Continue"));
+            }
+        }
+
+        [Fact]
+        public void ARequiredFieldLeftEmptyBlocksTheSave()
+        {
+            using (var app = new AppDriver())
+            {
+                app.LogIn("eford", "eve123");
+                app.Do("tap Finn Ford");
+                string screen = app.Do("tap Save and Continue");
+
+                Assert.Contains(Required, screen);
+                Assert.DoesNotContain("<Confirm>", screen);
+            }
+        }
+
+        [Fact]
+        public void ADropdownLeftOnItsPlaceholderCountsAsEmpty()
+        {
+            string data = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            JObject school = JObject.Parse(File.ReadAllText("school.json"));
+            JObject form = school["Forms"].Cast<JObject>().First(f => (int)f["ID"] == 4);
+            form["Fields"].Cast<JObject>().First(f => (int)f["ID"] == 42)["Required"] = true;
+            File.WriteAllText(data, school.ToString());
+            using (var app = new AppDriver(data))
+            {
+                app.LogIn("eford", "eve123");
+                app.Do("tap Finn Ford");
+                app.Do("type Type here... None");
+                string placeholder = app.Do("tap Save and Continue");
+                app.Do("tap Select a blood type");
+                string chosen = app.Do("tap O-");
+
+                Assert.Contains(RequiredChoice, placeholder);
+                Assert.DoesNotContain("<Confirm>", placeholder);
+                Assert.DoesNotContain(RequiredChoice, chosen);
+                Assert.Contains("<Confirm>", app.Do("tap Save and Continue"));
+            }
+        }
+
+        [Fact]
+        public void AnswersSavedComeBackPreFilled()
+        {
+            using (var app = new AppDriver())
+            {
+                OpenForms(app, "mgarcia", "maria123");
+                string screen = app.Do("tap Dana Garcia").Replace("\r", "");
+
+                Assert.Contains("[Type here...: Peanut allergy]", screen);
+                Assert.Contains("Blood type\nO+", screen);
+                Assert.Contains("[4.43: 0]", screen);
+                Assert.Contains("[4.44: 1.62]", screen);
+                Assert.Contains(Nurse + "\n[x]", screen);
+                Assert.Contains("{08/20/2024}", screen);
+            }
+        }
+    }
+}
