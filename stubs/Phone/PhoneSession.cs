@@ -399,7 +399,10 @@ namespace JalraTro.Phone
                 if (label >= 0)
                 {
                     bool IsToggle(int i) => i >= 0 && i < items.Count && (items[i].Element is Switch || items[i].Element is CheckBox);
-                    index = IsToggle(label + 1) ? label + 1 : IsToggle(label - 1) ? label - 1 : -1;
+                    // A toggle in the label's own list row first, else the one beside it.
+                    index = items[label].Row >= 0 ? items.FindIndex(s => s.Row == items[label].Row && (s.Element is Switch || s.Element is CheckBox)) : -1;
+                    if (index < 0)
+                        index = IsToggle(label + 1) ? label + 1 : IsToggle(label - 1) ? label - 1 : -1;
                 }
             }
             if (index < 0)
@@ -418,6 +421,21 @@ namespace JalraTro.Phone
         // "pick NAME ITEM": a picker by its title or x:Name, then the item shown as ITEM.
         static void Pick(Screen screen, string argument)
         {
+            foreach (Shown shown in screen.Items.Where(s => s.Element is DatePicker))
+            {
+                foreach (string name in shown.Names.OrderByDescending(n => n.Length))
+                {
+                    if (!argument.StartsWith(name.Trim() + " ", StringComparison.OrdinalIgnoreCase))
+                        continue;
+                    string date = argument.Substring(name.Trim().Length + 1).Trim();
+                    if (!DateTime.TryParse(date, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out DateTime value))
+                        throw new PhoneException($"'{date}' is no date; type it like 12/31/2026.");
+                    var datePicker = (DatePicker)shown.Element;
+                    if (datePicker.IsEnabled)
+                        datePicker.Date = value;
+                    return;
+                }
+            }
             foreach (Shown shown in screen.Items.Where(s => s.Element is Picker))
             {
                 foreach (string name in shown.Names.OrderByDescending(n => n.Length))

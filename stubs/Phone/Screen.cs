@@ -162,7 +162,8 @@ namespace JalraTro.Phone
                     Add(picker, "{" + picker.Title + ": " + selected + "}", row, null, picker.Title);
                     return;
                 case DatePicker datePicker:
-                    Add(datePicker, "{" + datePicker.Date.ToString(datePicker.Format) + "}", row, null);
+                    string dateName = datePicker.StyleId ?? datePicker.AutomationId;
+                    Add(datePicker, "{" + (dateName != null ? dateName + ": " : "") + datePicker.Date.ToString(datePicker.Format) + "}", row, null);
                     return;
                 case WebView webView:
                     string url = webView.Source is UrlWebViewSource source ? source.Url : webView.Source is HtmlWebViewSource ? "html" : "";

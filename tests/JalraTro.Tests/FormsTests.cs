@@ -14,8 +14,7 @@ namespace JalraTro.Tests
 
         static void OpenForms(AppDriver app, string userName, string password)
         {
-            app.LogIn(userName, password);
-            app.Do("tap Allow");
+            app.LogIn(userName, password, "Allow");
             app.Do("flyout");
             app.Do("tap Forms");
         }
@@ -40,6 +39,7 @@ namespace JalraTro.Tests
                 app.Do("type 4.43 2");
                 app.Do("type 4.44 1.55");
                 app.Do($"toggle {Nurse}");
+                app.Do("pick 4.46 03/15/2026");
                 Assert.Contains(Required, app.Do("tap Save and Continue"));
                 app.Do("type Type here... Pollen");
                 app.Do("tap Save and Continue");
@@ -57,6 +57,7 @@ namespace JalraTro.Tests
                 Assert.Contains("[4.43: 2]", reopened);
                 Assert.Contains("[4.44: 1.55]", reopened);
                 Assert.Contains(Nurse + "\n[x]", reopened.Replace("\r", ""));
+                Assert.Contains("{4.46: 03/15/2026}", reopened);
             }
 
             using (var app = new AppDriver())
@@ -123,7 +124,7 @@ namespace JalraTro.Tests
                 Assert.Contains("[4.43: 0]", screen);
                 Assert.Contains("[4.44: 1.62]", screen);
                 Assert.Contains(Nurse + "\n[x]", screen);
-                Assert.Contains("{08/20/2024}", screen);
+                Assert.Contains(": 08/20/2024}", screen);
             }
         }
     }

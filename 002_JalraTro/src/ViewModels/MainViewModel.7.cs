@@ -534,6 +534,7 @@ namespace JalraTro.ViewModels
 
                             var datePicker = new Controls.NullableDatePicker
                             {
+                                AutomationId = $"{FormDetails.ID}.{formItem.ID}",
                                 Format = "MM/dd/yyyy",
                                 PlaceHolder = "Today",
                                 CornerRadius = Device.RuntimePlatform == "iOS" ? 4 : 3,
