@@ -31,6 +31,22 @@ namespace Xamarin.Forms.Platform.Android
         public TElement OldElement { get; private set; }
     }
 
+    // The renderer made for each element.
+    public static class Platform
+    {
+        static readonly System.Runtime.CompilerServices.ConditionalWeakTable<VisualElement, IVisualElementRenderer> renderers = new System.Runtime.CompilerServices.ConditionalWeakTable<VisualElement, IVisualElementRenderer>();
+
+        public static IVisualElementRenderer GetRenderer(VisualElement element)
+        {
+            return renderers.TryGetValue(element, out IVisualElementRenderer renderer) ? renderer : null;
+        }
+
+        internal static void SetRenderer(VisualElement element, IVisualElementRenderer renderer)
+        {
+            renderers.Add(element, renderer);
+        }
+    }
+
     public interface IVisualElementRenderer
     {
         VisualElement Element { get; }

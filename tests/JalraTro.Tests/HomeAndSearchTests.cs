@@ -79,5 +79,20 @@ namespace JalraTro.Tests
                 Assert.Contains("== Gina Park ==", app.Do("tap GINA PARK"));
             }
         }
+
+        [Fact]
+        public void TheSearchBarRendererRemovesTheSearchPlatesUnderline()
+        {
+            using (var app = new AppDriver())
+            {
+                app.LogIn("tsmith", "tom123");
+                var searchBar = (Xamarin.Forms.SearchBar)Xamarin.Forms.Shell.Current.CurrentPage.FindByName("StudentSearchBar");
+
+                var renderer = (JalraTro.Droid.SearchBarRenderer)Xamarin.Forms.Platform.Android.Platform.GetRenderer(searchBar);
+                var plate = renderer.Control.FindViewById(renderer.Resources.GetIdentifier("android:id/search_plate", null, null));
+
+                Assert.Equal(0, ((Android.Graphics.Drawables.ColorDrawable)plate.Background).Color.A);
+            }
+        }
     }
 }
