@@ -132,6 +132,9 @@ namespace JalraTro.Phone
             {
                 case Label label:
                     string text = label.FormattedText != null ? string.Concat(label.FormattedText.Spans.Select(s => s.Text)) : label.Text;
+                    // An HTML label shows its text, as a browser draws it.
+                    if (label.TextType == TextType.Html && text != null)
+                        text = System.Net.WebUtility.HtmlDecode(System.Text.RegularExpressions.Regex.Replace(text, "<[^>]*>", ""));
                     text = Transform(text, label.TextTransform);
                     if (!string.IsNullOrEmpty(text))
                         Add(label, text, row, null, text);
