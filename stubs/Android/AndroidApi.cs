@@ -1,5 +1,6 @@
 // Stand-in for the Android API (Mono.Android and AndroidX.Core): only the types and members the Android head uses.
 using System;
+using Xamarin.Essentials;
 using System.Collections.Generic;
 using System.Reflection;
 using Android.App;

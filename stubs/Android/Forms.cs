@@ -1,5 +1,6 @@
 // Stand-in for Xamarin.Forms.Platform.Android's Forms.Init and the platform services it installs.
 using System;
+using Xamarin.Essentials;
 using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;

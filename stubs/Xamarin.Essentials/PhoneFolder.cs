@@ -1,8 +1,10 @@
-// Stand-in for the phone's app storage behind Xamarin.Essentials: small JSON files in the phone's folder.
+// Stand-in for the phone's storage (Xamarin.Essentials' app storage, and the system's device id and permission answers): small JSON files in the phone's folder.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
+
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Android")]
 
 namespace Xamarin.Essentials
 {

@@ -1,26 +1,10 @@
-using Newtonsoft.Json;
-
 namespace JalraTro.Models
 {
-    public class Semester
+    /// <summary>
+    /// A schedule semester has the shape of a marking period: Id, Name, and the current flag the
+    /// app sets for the selected one.
+    /// </summary>
+    public class Semester : MarkingPeriod
     {
-        public int Id { get; set; }
-
-        public string Name { get; set; }
-
-        /// <summary>
-        /// Set by the app for the selected semester, never read from the server response.
-        /// </summary>
-        [JsonIgnore]
-        public bool IsCurrent { get; set; }
-
-        [JsonIgnore]
-        public double Opacity
-        {
-            get
-            {
-                return IsCurrent ? 1 : 0.65;
-            }
-        }
     }
 }
