@@ -13,6 +13,14 @@ namespace JalraTro.Views
         {
             InitializeComponent();
 
+            // The pieces build their templates from the named controls, so they are plugged in
+            // only now that InitializeComponent has created them.
+            StudentListView.ItemTemplate = new DataTemplate(LoadStudentTemplate);
+            SubNavigationList.ItemTemplate = CreateNavigationItemTemplate();
+            EnrollmentList.ItemTemplate = CreateBuildingSchoolLevelItemTemplate();
+            BindableLayout.SetItemTemplate(MarkingPeriodList, new DataTemplate(CreateMarkingPeriodItem));
+            CourseList.ItemTemplate = CreateCourseItemTemplate();
+
             // Each page instance gets its own view model, created for assignments.
             BindingContext = new MainViewModel(LoadType.Assignments);
         }

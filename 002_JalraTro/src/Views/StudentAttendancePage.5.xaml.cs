@@ -137,7 +137,7 @@ namespace JalraTro.Views
 				// The empty template replaces the items when AbsenceList has no entries, and both
 				// templates receive root so they can reach page-level resources and bindings.
 				BindableLayout.SetEmptyViewTemplate(courseAbsenceListGrid, root.NoPeriodAbsenceTemplate);
-				BindableLayout.SetItemTemplate(courseAbsenceListGrid, new DataTemplate(root.CreateCourseAbsenceRow));
+				BindableLayout.SetItemTemplate(courseAbsenceListGrid, new DataTemplate(() => root.CreateCourseAbsenceRow(courseAbsenceListGrid)));
 				stack.Children.Add(courseAbsenceListGrid);
 
 				var nameScope = new NameScope();

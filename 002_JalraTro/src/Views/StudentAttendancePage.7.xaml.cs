@@ -10,9 +10,9 @@ namespace JalraTro.Views
 
 		/// <summary>
 		/// Builds one absence row: date and reason side by side in row 0, with a 1-unit separator
-		/// beneath them in row 1.
+		/// beneath them in row 1. The list is the card's own absence list, where the row sits.
 		/// </summary>
-		object CreateCourseAbsenceRow()
+		object CreateCourseAbsenceRow(object list)
 		{
 			// The date column sizes to its text and the reason column takes the rest, so long
 			// reasons wrap instead of pushing the date.
@@ -41,10 +41,9 @@ namespace JalraTro.Views
 			Grid.SetColumn(separator, 0);
 			// Spanning both columns makes the separator run under the date and the reason alike.
 			Grid.SetColumnSpan(separator, 2);
-			// The converter receives the row's own item as the value and the CourseAbsenceListGrid
-			// element as its parameter, so it can decide visibility from the row's place in that
-			// list; the lookup happens once, when the template is built.
-			separator.SetBinding(VisualElement.IsVisibleProperty, new Binding(".", BindingMode.Default, (IValueConverter)Application.Current.Resources["SeparatorVisibilityConverter"], this.FindByName<object>("CourseAbsenceListGrid")));
+			// The converter receives the row's own item as the value and the card's list as its
+			// parameter, so it can decide visibility from the row's place in that list.
+			separator.SetBinding(VisualElement.IsVisibleProperty, new Binding(".", BindingMode.Default, (IValueConverter)Application.Current.Resources["SeparatorVisibilityConverter"], list));
 			grid.Children.Add(separator);
 			Label dateLabel = new Label
 			{

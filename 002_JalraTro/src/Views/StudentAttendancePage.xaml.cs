@@ -12,6 +12,17 @@ namespace JalraTro.Views
         public StudentAttendancePage()
         {
             InitializeComponent();
+
+            // The pieces build their templates from the named controls, so they are plugged in
+            // only now that InitializeComponent has created them.
+            StudentListView.ItemTemplate = CreateStudentCellTemplate();
+            SubNavigationList.ItemTemplate = CreateStudentNavigationTemplate();
+            AttendanceTypeListView.ItemTemplate = CreateAttendanceTypeTemplate();
+            BindableLayout.SetItemTemplate(AbsenceListGrid, new DataTemplate(CreateDailyAbsenceRow));
+            BindableLayout.SetEmptyView(AbsenceListGrid, CreateNoDailyAttendanceMsg());
+            BindableLayout.SetItemTemplate(CourseAttendanceList, new DataTemplate(new CourseAttendanceTemplate { root = this }.LoadDataTemplate));
+            BindableLayout.SetEmptyViewTemplate(CourseAttendanceList, new DataTemplate(new NoCourseAttendanceTemplate { root = this }.LoadDataTemplate));
+
             this.BindingContext = new MainViewModel(LoadType.Attendance);
         }
 
@@ -31,8 +42,9 @@ namespace JalraTro.Views
 
         void Switch_Toggled(object sender, EventArgs e)
         {
-            // Only ToggledEventArgs carries the switch's new state; any other args are ignored.
-            if (e is ToggledEventArgs ea) ((MainViewModel)BindingContext).ShowAllCoursesSwitchSelectionCommand.Execute(ea.Value);
+            // Only ToggledEventArgs carries the switch's new state; any other args are ignored. A
+            // switch that only follows the view model (a type change turns it off) runs nothing.
+            if (e is ToggledEventArgs ea && ea.Value != ((MainViewModel)BindingContext).IsShowAllCoursesAttendance) ((MainViewModel)BindingContext).ShowAllCoursesSwitchSelectionCommand.Execute(ea.Value);
         }
     }
 }
