@@ -14,7 +14,7 @@ namespace JalraTro.Views
         /// <summary>
         /// Every read builds a new DataTemplate, so each use gets its own instance.
         /// </summary>
-        private DataTemplate PhoneNumberTemplate => new DataTemplate(() =>
+        public DataTemplate PhoneNumberTemplate => new DataTemplate(() =>
         {
             var phoneLabel = new Label
             {

@@ -16,6 +16,17 @@ namespace JalraTro.Views
 		public StudentContactsPage()
 		{
 			InitializeComponent();
+
+			// The pieces build their templates from the named controls, so they are plugged in
+			// only now that InitializeComponent has created them.
+			StudentListView.ItemTemplate = LoadDataTemplate();
+			SubNavigationList.ItemTemplate = CreateStudentNavigationItemTemplate();
+			BindableLayout.SetItemTemplate(StudentContactMenusList, CreateStudentContactMenuItemTemplate());
+			ContactsList.EmptyTextTemplate = CreateNoContactRecordTemplate();
+			callOrderList.ItemTemplate = new DataTemplate(new ck { parentValues = new object[] { this }, root = this }.LoadDataTemplate);
+			callOrderList.EmptyTextTemplate = NoCallOrderTemplate;
+			BindableLayout.SetItemTemplate(StudentPhoneList, PhoneNumberTemplate);
+
 			BindingContext = new MainViewModel(LoadType.Contacts);
 		}
 
