@@ -276,7 +276,7 @@ namespace JalraTro.Phone
                         return;
                     }
                     Shown target = Find(screen.Flyout, argument) ?? Find(screen.Items, argument) ?? throw new PhoneException($"Nothing '{argument}' on the screen.");
-                    Tap(target);
+                    Tap(target, argument);
                     return;
                 case "type":
                     NoDialog(screen);
@@ -329,9 +329,20 @@ namespace JalraTro.Phone
                 ?? items.FirstOrDefault(s => s.Names.Any(n => n.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0));
         }
 
-        // The tap goes to the innermost element that takes taps, within its list row if it is in one.
-        static void Tap(Shown target)
+        // The tap goes to the innermost element that takes taps, within its list row if it is in one; on a label, to the span holding the tapped text if that span takes taps.
+        static void Tap(Shown target, string text)
         {
+            if (target.Element is Label label && label.FormattedText != null)
+            {
+                Span span = label.FormattedText.Spans.FirstOrDefault(s => !string.IsNullOrEmpty(s.Text) && s.Text.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0
+                    && s.GestureRecognizers.OfType<TapGestureRecognizer>().Any());
+                if (span != null)
+                {
+                    foreach (TapGestureRecognizer tap in span.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
+                        tap.SendTapped(label);
+                    return;
+                }
+            }
             for (Element element = target.Element; element != null && !(element is Page) && !(element is Cell) && !(element is ItemsView) && !(element is ListView); element = element.Parent)
             {
                 if (element is VisualElement visual && !visual.IsEnabled)
