@@ -226,8 +226,7 @@ namespace JalraTro.Views
         }
 
         /// <summary>
-        /// One faculty line of a course row: the name, and the e-mail address that opens a new
-        /// message when tapped.
+        /// One faculty line of a course row: the page's faculty e-mail template.
         /// </summary>
         private sealed partial class cu
         {
@@ -236,24 +235,7 @@ namespace JalraTro.Views
 
             internal object LoadDataTemplate()
             {
-                var label = new Label
-                {
-                    FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label)),
-                    FontFamily = "Roboto-Light"
-                };
-                var formattedText = new FormattedString();
-                var nameSpan = new Span();
-                nameSpan.SetBinding(Span.TextProperty, new Binding("FacultyNameEmailFormatted"));
-                formattedText.Spans.Add(nameSpan);
-                var emailSpan = new Span { TextDecorations = TextDecorations.Underline };
-                emailSpan.SetBinding(Span.TextProperty, new Binding("Email"));
-                var emailTap = new TapGestureRecognizer();
-                emailTap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext.EmailCommand", source: root));
-                emailTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("Email"));
-                emailSpan.GestureRecognizers.Add(emailTap);
-                formattedText.Spans.Add(emailSpan);
-                label.FormattedText = formattedText;
-                return label;
+                return root.CreateFacultyEmailTemplate().CreateContent();
             }
         }
     }
