@@ -459,24 +459,9 @@ namespace JalraTro.Server
                 ViewContact = student.ViewContact,
                 Photo = string.IsNullOrEmpty(student.Photo) ? null : student.Photo,
                 Email = student.Email,
-                StudentAddress = Address(student.Address),
-                StudentPhoneNumbers = student.PhoneNumbers.Select(Phone).ToList(),
-                StudentContacts = student.Contacts.Select(c => new Contact
-                {
-                    FullName = c.FullName,
-                    Relationship = c.Relationship,
-                    Email = c.Email,
-                    CustodyType = c.CustodyType,
-                    Note = c.Note,
-                    IsPrimary = c.IsPrimary,
-                    ReceivesMail = c.ReceivesMail,
-                    IsPickup = c.IsPickup,
-                    IsCustodyAlert = c.IsCustodyAlert,
-                    ParentPortal = c.ParentPortal,
-                    RestrictedView = c.RestrictedView,
-                    Address = Address(c.Address),
-                    PhoneNumbers = c.PhoneNumbers.Select(Phone).ToList()
-                }).ToList(),
+                StudentAddress = student.Address,
+                StudentPhoneNumbers = student.PhoneNumbers,
+                StudentContacts = student.Contacts,
                 StudentCallOrder = student.CallOrder
                     .Select(o => (Order: o, Contact: student.Contacts.FirstOrDefault(c => c.FullName == o.Contact)))
                     .Where(o => o.Contact != null)
@@ -484,7 +469,7 @@ namespace JalraTro.Server
                     {
                         ContactFullName = o.Contact.FullName,
                         Relationship = o.Contact.Relationship,
-                        PhoneNumber = Phone(o.Contact.PhoneNumbers.FirstOrDefault(p => p.PhoneType == o.Order.PhoneType) ?? o.Contact.PhoneNumbers.FirstOrDefault())
+                        PhoneNumber = o.Contact.PhoneNumbers.FirstOrDefault(p => p.PhoneType == o.Order.PhoneType) ?? o.Contact.PhoneNumbers.FirstOrDefault()
                     }).ToList(),
                 AssignmentCourses = assignmentsToday.GroupBy(a => a.Section)
                     .Select(g => (Section: data.FindSection(g.Key), Assignments: g.ToList()))
@@ -511,33 +496,6 @@ namespace JalraTro.Server
             return string.IsNullOrEmpty(section.LastPeriod) || section.LastPeriod == section.Period
                 ? "Period " + section.Period
                 : "Period " + section.Period + "-" + section.LastPeriod;
-        }
-
-        static Address Address(AddressData address)
-        {
-            if (address == null)
-            {
-                return null;
-            }
-            return new Address
-            {
-                StreetNumber = address.StreetNumber,
-                StreetName = address.StreetName,
-                UnitNumber = address.UnitNumber,
-                Address2 = address.Address2,
-                City = address.City,
-                State = address.State,
-                ZipCode = address.ZipCode
-            };
-        }
-
-        static PhoneNumber Phone(PhoneData phone)
-        {
-            if (phone == null)
-            {
-                return null;
-            }
-            return new PhoneNumber { PhoneType = phone.PhoneType, PhoneNumberFormatted = phone.PhoneNumberFormatted, PhoneNumberUnformatted = phone.PhoneNumberUnformatted };
         }
 
         List<Faculty> FacultyOf(Section section)

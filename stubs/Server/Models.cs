@@ -141,7 +141,7 @@ namespace JalraTro.Server.Models
         public bool ParentPortal { get; set; }
         public bool RestrictedView { get; set; }
         public Address Address { get; set; }
-        public List<PhoneNumber> PhoneNumbers { get; set; }
+        public List<PhoneNumber> PhoneNumbers { get; set; } = new List<PhoneNumber>();
     }
 
     public class Address

@@ -239,41 +239,6 @@ namespace JalraTro.Server
         public bool IsRemote { get; set; }
     }
 
-    public class ContactData
-    {
-        public string FullName { get; set; }
-        public string Relationship { get; set; }
-        public string Email { get; set; }
-        public string CustodyType { get; set; }
-        public string Note { get; set; }
-        public bool IsPrimary { get; set; }
-        public bool ReceivesMail { get; set; }
-        public bool IsPickup { get; set; }
-        public bool IsCustodyAlert { get; set; }
-        public bool ParentPortal { get; set; }
-        public bool RestrictedView { get; set; }
-        public AddressData Address { get; set; }
-        public List<PhoneData> PhoneNumbers { get; set; } = new List<PhoneData>();
-    }
-
-    public class AddressData
-    {
-        public string StreetNumber { get; set; }
-        public string StreetName { get; set; }
-        public string UnitNumber { get; set; }
-        public string Address2 { get; set; }
-        public string City { get; set; }
-        public string State { get; set; }
-        public string ZipCode { get; set; }
-    }
-
-    public class PhoneData
-    {
-        public string PhoneType { get; set; }
-        public string PhoneNumberFormatted { get; set; }
-        public string PhoneNumberUnformatted { get; set; }
-    }
-
     public class CallOrderData
     {
         // FullName of one of the student's contacts and the type of the number to call.
@@ -303,9 +268,9 @@ namespace JalraTro.Server
         public bool ViewGrades { get; set; } = true;
         public bool ViewNotifications { get; set; } = true;
         public bool ViewContact { get; set; } = true;
-        public AddressData Address { get; set; }
-        public List<PhoneData> PhoneNumbers { get; set; } = new List<PhoneData>();
-        public List<ContactData> Contacts { get; set; } = new List<ContactData>();
+        public Models.Address Address { get; set; }
+        public List<Models.PhoneNumber> PhoneNumbers { get; set; } = new List<Models.PhoneNumber>();
+        public List<Models.Contact> Contacts { get; set; } = new List<Models.Contact>();
         public List<CallOrderData> CallOrder { get; set; } = new List<CallOrderData>();
 
         [JsonIgnore]
