@@ -62,7 +62,7 @@ namespace JalraTro.Tests
             Assert.Contains("\nSTUDENT HOME\n", screen);
         }
 
-        // J20: a course's teacher page opens over the grades and closes again.
+        // J20: a course's teacher page opens over the grades, reloads, and closes again.
         [Fact]
         public void TeacherPageOpensAndComesBack()
         {
@@ -76,6 +76,9 @@ namespace JalraTro.Tests
 
             screen = driver.Do("tap TeacherPage");
             Assert.Contains("== Teacher Page ==", screen);
+            Assert.Contains("Quiz 8 moved to next Monday.", screen);
+
+            screen = driver.Do("tap Refresh");
             Assert.Contains("Quiz 8 moved to next Monday.", screen);
 
             screen = driver.Do("tap Back");

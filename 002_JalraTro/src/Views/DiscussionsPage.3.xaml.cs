@@ -11,6 +11,7 @@ namespace JalraTro.Views
 {
 	public partial class DiscussionsPage : ContentPage
 	{
+		public IList DataTemplateList { get; }
 
 		View CreateDiscussionTemplate()
 		{

@@ -13,7 +13,6 @@ namespace JalraTro.Views
         private sealed partial class ax
         {
             internal object[] parentValues;
-            internal FacultyParentPage root;
 
             /// <summary>
             /// This builds one student card: a separator line, a header with photo and details, and

@@ -18,7 +18,7 @@ namespace JalraTro.Views
             BindableLayout.SetEmptyViewTemplate(SchoolLevelCycleDayList, NoCycleDayDataTemplate);
             BindableLayout.SetItemTemplate(StudentLocationsList, new DataTemplate(CreateStudentTemplate));
             BindableLayout.SetEmptyViewTemplate(StudentLocationsList, CreateNoStudentFoundTemplate());
-            BindableLayout.SetItemTemplate(SearchRecordsList, new DataTemplate(new ax { parentValues = new object[] { this }, root = this }.LoadDataTemplate));
+            BindableLayout.SetItemTemplate(SearchRecordsList, new DataTemplate(new ax { parentValues = new object[] { this } }.LoadDataTemplate));
             BindableLayout.SetEmptyViewTemplate(SearchRecordsList, CreateNoStudentFoundTemplate());
 
             BindingContext = new FacultyParentViewModel();
@@ -37,7 +37,7 @@ namespace JalraTro.Views
         protected override void OnAppearing()
         {
             base.OnAppearing();
-            DependencyService.Get<IPostNotificationPermissionService>()?.CheckAndRequestPermissions();
+            DependencyService.Get<IPostNotificationPermissionService>().CheckAndRequestPermissions();
             // Resets only when a student is still selected. Otherwise the existing data is kept
             // when the page reappears.
             if (Shell.Current.CurrentItem.Route == "facultyparent" && ((FacultyParentViewModel)BindingContext).Student != null)

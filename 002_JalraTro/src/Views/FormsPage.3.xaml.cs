@@ -10,7 +10,6 @@ namespace JalraTro.Views
         private sealed partial class ba
         {
             internal object[] parentValues;
-            internal FormsPage root;
 
             /// <summary>
             /// Builds one list entry in code: a grid row with the form name, one of two mutually

@@ -35,7 +35,7 @@ protected override void OnAppearing()
 {
     base.OnAppearing();
     // Runs on every appearance, not just the first.
-    DependencyService.Get<IPostNotificationPermissionService>()?.CheckAndRequestPermissions();
+    DependencyService.Get<IPostNotificationPermissionService>().CheckAndRequestPermissions();
     ((ParentViewModel)BindingContext)?.RefreshParentCommand?.Execute(null);
 }
 

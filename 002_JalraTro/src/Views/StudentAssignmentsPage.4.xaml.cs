@@ -1,11 +1,15 @@
 using System;
+using JalraTro.Model.APIResponses.Students;
+using JalraTro.Service;
 using JalraTro.ViewModels.Students;
 using JalraTro.Views.Converter;
+using Xamarin.Common;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace JalraTro.Views
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class StudentAssignmentsPage : ContentPage
     {
         /// <summary>

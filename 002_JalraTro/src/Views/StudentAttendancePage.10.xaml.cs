@@ -4,6 +4,7 @@ using JalraTro.ViewModels.Students;
 
 namespace JalraTro.Views
 {
+	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class StudentAttendancePage : ContentPage
 	{
 		public StudentAttendancePage ()

@@ -4,6 +4,7 @@ using Xamarin.Forms.Xaml;
 
 namespace JalraTro.Views
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class StudentContactsPage : ContentPage
     {
         /// <summary>

@@ -3,6 +3,7 @@ using JalraTro.Resources;
 using JalraTro.ViewModels.Students;
 using System.Linq;
 using Xamarin.CommunityToolkit.Extensions;
+using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -10,6 +11,7 @@ namespace JalraTro.Views
 {
     public partial class StudentContactsPage : ContentPage
     {
+        public ObservableRangeCollection<IGrouping<string, StudentContact>> StudentContactsGrouped { get; set; }
 
         /// <summary>
         /// Every read builds a new DataTemplate, so each use gets its own instance.

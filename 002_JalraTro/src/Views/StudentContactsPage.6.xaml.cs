@@ -8,7 +8,6 @@ namespace JalraTro.Views
         private sealed partial class ck
         {
             internal object[] parentValues;
-            internal StudentContactsPage root;
 
             /// <summary>
             /// Builds one list row in code. The template must return a new cell per call, so

@@ -5,6 +5,7 @@ using Xamarin.Forms.Xaml;
 
 namespace JalraTro.Views
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class StudentContactsPage : ContentPage
     {
         private StudentContactsPage(StudentContactsViewModel viewModel)

@@ -23,7 +23,7 @@ namespace JalraTro.Views
 			SubNavigationList.ItemTemplate = CreateStudentNavigationItemTemplate();
 			BindableLayout.SetItemTemplate(StudentContactMenusList, CreateStudentContactMenuItemTemplate());
 			ContactsList.EmptyTextTemplate = CreateNoContactRecordTemplate();
-			callOrderList.ItemTemplate = new DataTemplate(new ck { parentValues = new object[] { this }, root = this }.LoadDataTemplate);
+			callOrderList.ItemTemplate = new DataTemplate(new ck { parentValues = new object[] { this } }.LoadDataTemplate);
 			callOrderList.EmptyTextTemplate = NoCallOrderTemplate;
 			BindableLayout.SetItemTemplate(StudentPhoneList, PhoneNumberTemplate);
 

@@ -6,7 +6,6 @@ namespace JalraTro.Views {
 
         private sealed partial class StudentCellTemplate {
             internal object[] parentValues;
-            internal StudentDailySchedulePage root;
 
             internal object LoadDataTemplate() {
                 // Returns null when the template is used outside a StudentDailySchedulePage;

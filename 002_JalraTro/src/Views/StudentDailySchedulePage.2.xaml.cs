@@ -3,6 +3,7 @@ using Xamarin.Forms.Xaml;
 
 namespace JalraTro.Views
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class StudentDailySchedulePage : ContentPage
     {
     }

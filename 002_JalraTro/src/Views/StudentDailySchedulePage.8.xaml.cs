@@ -1,9 +1,14 @@
+using JalraTro.Models.Student;
 using JalraTro.Services;
+using JalraTro.Services.Network;
+using JalraTro.Views.Students;
+using JalraTro.Views.Students.ViewModels;
 using Xamarin.CustomControls;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace JalraTro.Views {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class StudentDailySchedulePage : ContentPage {
 
         private DataTemplate CreateSemesterItemTemplate() {

@@ -18,7 +18,7 @@ namespace JalraTro.Views
 
             // The pieces build their templates from the named controls, so they are plugged in
             // only now that InitializeComponent has created them.
-            StudentListView.ItemTemplate = new DataTemplate(new StudentCellTemplate { parentValues = new object[] { this }, root = this }.LoadDataTemplate);
+            StudentListView.ItemTemplate = new DataTemplate(new StudentCellTemplate { parentValues = new object[] { this } }.LoadDataTemplate);
             SubNavigationList.ItemTemplate = CreateClassSearchTemplate();
             EnrollmentList.ItemTemplate = new DataTemplate(LoadBuildingSchoolLevelTemplate);
             CycleDayList.ItemTemplate = CreateScheduleCycleDayTemplate();

@@ -10,7 +10,8 @@ namespace JalraTro.Views
     public partial class StudentPage : ContentPage
     {
         /// <summary>
-        /// Code-behind for the compiled page markup; the constructor only builds its controls.
+        /// Code-behind for the compiled page markup; the constructor builds its controls, plugs in
+        /// their templates and sets the view model.
         /// </summary>
         public StudentPage()
         {
