@@ -27,6 +27,9 @@ namespace JalraTro
             // AppResources.Culture.
             LocalizationResourceManager.Current.PropertyChanged += Current_PropertyChanged;
             LocalizationResourceManager.Current.Init(AppResources.ResourceManager);
+            // A language chosen in an earlier run of the app is applied again.
+            if (Properties.TryGetValue("SelectedLanguageCulture", out object culture))
+                LocalizationResourceManager.Current.CurrentCulture = System.Globalization.CultureInfo.CreateSpecificCulture(culture.ToString());
         }
         private void Current_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {

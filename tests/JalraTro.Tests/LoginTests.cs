@@ -88,6 +88,9 @@ namespace JalraTro.Tests
 
                 Assert.Contains("ESPAÑOL", screen);
                 Assert.Contains("<Iniciar sesión>", app.SaveUrl());
+
+                // The choice is applied again at the next start of the app.
+                Assert.Contains("<Iniciar sesión>", app.Restart());
             }
         }
 

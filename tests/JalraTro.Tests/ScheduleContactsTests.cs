@@ -55,6 +55,26 @@ namespace JalraTro.Tests
             Assert.Contains("- ALGEBRA II |", screen);
         }
 
+        // A semester without courses names itself, and the chosen cycle day, after the no-schedule text.
+        [Fact]
+        public void EmptySemesterNamesItselfAfterTheNoScheduleText()
+        {
+            string data = AppDriver.DataWith(school =>
+            {
+                foreach (JToken course in school["Courses"])
+                    course["Semesters"] = new JArray(1);
+            });
+            using var driver = new AppDriver(data);
+            driver.LogIn("alee", "ann123");
+            driver.Do("tap STUDENT HOME");
+            string screen = driver.Do("tap SCHEDULE");
+            Assert.Contains("\nThere is no schedule to display for Semester 2 B\n", screen);
+
+            driver.Do("tap B");
+            screen = driver.Do("tap All Days");
+            Assert.Contains("\nThere is no schedule to display for Semester 2\n", screen);
+        }
+
         // J26, J27: contacts, call order and student info; an e-mail, a phone number and the icon definitions.
         [Fact]
         public void ContactsCallOrderAndStudentInfo()

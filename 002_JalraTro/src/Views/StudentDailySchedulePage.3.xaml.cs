@@ -62,12 +62,13 @@ namespace JalraTro.Views
                 });
 
                 var spnCycleDaySemesterScheduleName = new Span();
-                // No StringFormat here; the literal " " span below puts the space between this
-                // name and the cycle-day name.
+                // " {0}" separates this name from the translated message, as above; the literal
+                // " " span below puts the space between this name and the cycle-day name.
                 spnCycleDaySemesterScheduleName.SetBinding(Span.TextProperty, new Binding
                 {
                     Source = this,
                     Path = "BindingContext.SelectedSemesterSchedule.Name",
+                    StringFormat = " {0}",
                 });
 
                 var spnCycleDayName = new Span();
