@@ -7,6 +7,7 @@ using System.Linq;
 using System.Reflection;
 using System.Reflection.Metadata;
 using System.Reflection.PortableExecutable;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Android.App;
 using Android.OS;
@@ -320,18 +321,49 @@ namespace JalraTro.Phone
 
         static bool Same(string a, string b) => a != null && string.Equals(a.Trim(), b.Trim(), StringComparison.OrdinalIgnoreCase);
 
-        // An exact name first, else the first whose name contains the text.
+        // "TEXT #N": the text and N; 0 without a number.
+        static string Numbered(string text, out int number)
+        {
+            Match match = Regex.Match(text, @"^(.*\S)\s+#(\d+)$");
+            number = match.Success ? int.Parse(match.Groups[2].Value) : 0;
+            return match.Success ? match.Groups[1].Value : text;
+        }
+
+        // "TEXT #N": the Nth of the things going by that name. Else an exact name, one a command acts on first, else the first whose name contains the text.
         static Shown Find(List<Shown> items, string text)
         {
             if (items == null || text.Length == 0)
                 return null;
-            return items.FirstOrDefault(s => s.Names.Any(n => Same(n, text)))
+            string name = Numbered(text, out int number);
+            return items.FirstOrDefault(s => number > 0 && s.Number == number && Same(s.Names.FirstOrDefault(), name))
+                ?? items.FirstOrDefault(s => s.Number > 0 && s.Names.Any(n => Same(n, text)))
+                ?? items.FirstOrDefault(s => s.Names.Any(n => Same(n, text)))
                 ?? items.FirstOrDefault(s => s.Names.Any(n => n.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0));
+        }
+
+        // "NAME [#N] REST": the one whose name (the longest that fits) starts the argument, the Nth of that name if #N follows, and the rest.
+        static Shown Named(IEnumerable<Shown> items, string argument, out string rest)
+        {
+            var fits = items.SelectMany(s => s.Names.Select(n => (shown: s, name: n.Trim())))
+                .Where(c => Same(c.name, argument) || argument.StartsWith(c.name + " ", StringComparison.OrdinalIgnoreCase))
+                .OrderByDescending(c => c.name.Length)
+                .ToList();
+            rest = "";
+            if (fits.Count == 0)
+                return null;
+            string name = fits[0].name;
+            rest = argument.Length > name.Length ? argument.Substring(name.Length + 1) : "";
+            Match number = Regex.Match(rest, @"^#(\d+)(\s|$)");
+            if (!number.Success)
+                return fits[0].shown;
+            rest = rest.Substring(number.Length);
+            return fits.FirstOrDefault(c => Same(c.name, name) && c.shown.Number == int.Parse(number.Groups[1].Value)).shown;
         }
 
         // The tap goes to the innermost element that takes taps, within its list row if it is in one; on a label, to the span holding the tapped text if that span takes taps.
         static void Tap(Shown target, string text)
         {
+            text = Numbered(text, out _);
             if (target.Element is Label label && label.FormattedText != null)
             {
                 Span span = label.FormattedText.Spans.FirstOrDefault(s => !string.IsNullOrEmpty(s.Text) && s.Text.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0
@@ -367,21 +399,15 @@ namespace JalraTro.Phone
             target.Tap?.Invoke();
         }
 
-        // "type NAME TEXT": NAME is the field's placeholder or x:Name (the longest that fits).
+        // "type NAME [#N] TEXT": NAME is the field's placeholder or x:Name (the longest that fits).
         void Type(Screen screen, string argument)
         {
-            var best = screen.Items.Where(s => s.Element is InputView)
-                .SelectMany(s => s.Names.Select(n => (shown: s, name: n)))
-                .Where(c => Same(c.name, argument) || argument.StartsWith(c.name.Trim() + " ", StringComparison.OrdinalIgnoreCase))
-                .OrderByDescending(c => c.name.Trim().Length)
-                .FirstOrDefault();
-            if (best.shown == null)
-                throw new PhoneException($"No field for '{argument}'.");
-            var input = (InputView)best.shown.Element;
+            Shown field = Named(screen.Items.Where(s => s.Element is InputView), argument, out string text) ?? throw new PhoneException($"No field for '{argument}'.");
+            var input = (InputView)field.Element;
             if (!input.IsEnabled || input.IsReadOnly)
                 throw new PhoneException("That field cannot be edited.");
             Focus(input);
-            input.Text = argument.Length > best.name.Trim().Length ? argument.Substring(best.name.Trim().Length + 1) : "";
+            input.Text = text;
         }
 
         void Focus(VisualElement element)
@@ -399,25 +425,19 @@ namespace JalraTro.Phone
             focused = null;
         }
 
-        // "toggle NAME": a switch or check box by x:Name or AutomationId, or by the text shown next to it.
-        static void Toggle(Screen screen, string name)
+        // "toggle NAME [#N]": a switch or check box by x:Name or AutomationId, or the one of the label with that text (its own row's, or beside it).
+        static void Toggle(Screen screen, string argument)
         {
+            string name = Numbered(argument, out int number);
             List<Shown> items = screen.Items;
-            int index = items.FindIndex(s => (s.Element is Switch || s.Element is CheckBox || s.Element is SwitchCell) && s.Names.Any(n => Same(n, name)));
-            if (index < 0)
+            int index = items.FindIndex(s => (s.Element is Switch || s.Element is CheckBox || s.Element is SwitchCell) && s.Names.Any(n => Same(n, name)) && (number == 0 || s.Number == number));
+            for (int label = 0; index < 0 && label < items.Count; label++)
             {
-                int label = items.FindIndex(s => Same(s.Text, name));
-                if (label >= 0)
-                {
-                    bool IsToggle(int i) => i >= 0 && i < items.Count && (items[i].Element is Switch || items[i].Element is CheckBox);
-                    // A toggle in the label's own list row first, else the one beside it.
-                    index = items[label].Row >= 0 ? items.FindIndex(s => s.Row == items[label].Row && (s.Element is Switch || s.Element is CheckBox)) : -1;
-                    if (index < 0)
-                        index = IsToggle(label + 1) ? label + 1 : IsToggle(label - 1) ? label - 1 : -1;
-                }
+                if (Same(items[label].Text, name) && (number == 0 || items[label].Number == number))
+                    index = JalraTro.Phone.Screen.OwnToggle(items, label);
             }
             if (index < 0)
-                throw new PhoneException($"No switch or check box '{name}'.");
+                throw new PhoneException($"No switch or check box '{argument}'.");
             Element element = items[index].Element;
             if (element is VisualElement visual && !visual.IsEnabled)
                 return;
@@ -429,41 +449,24 @@ namespace JalraTro.Phone
                 cell.On = !cell.On;
         }
 
-        // "pick NAME ITEM": a picker by its title or x:Name, then the item shown as ITEM.
+        // "pick NAME [#N] ITEM": a picker by its title or x:Name, then the item shown as ITEM.
         static void Pick(Screen screen, string argument)
         {
-            foreach (Shown shown in screen.Items.Where(s => s.Element is DatePicker))
+            Shown shown = Named(screen.Items.Where(s => s.Element is DatePicker || s.Element is Picker), argument, out string item) ?? throw new PhoneException($"No picker for '{argument}'.");
+            if (shown.Element is DatePicker datePicker)
             {
-                foreach (string name in shown.Names.OrderByDescending(n => n.Length))
-                {
-                    if (!argument.StartsWith(name.Trim() + " ", StringComparison.OrdinalIgnoreCase))
-                        continue;
-                    string date = argument.Substring(name.Trim().Length + 1).Trim();
-                    if (!DateTime.TryParse(date, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out DateTime value))
-                        throw new PhoneException($"'{date}' is no date; type it like 12/31/2026.");
-                    var datePicker = (DatePicker)shown.Element;
-                    if (datePicker.IsEnabled)
-                        datePicker.Date = value;
-                    return;
-                }
+                if (!DateTime.TryParse(item, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out DateTime value))
+                    throw new PhoneException($"'{item}' is no date; type it like 12/31/2026.");
+                if (datePicker.IsEnabled)
+                    datePicker.Date = value;
+                return;
             }
-            foreach (Shown shown in screen.Items.Where(s => s.Element is Picker))
-            {
-                foreach (string name in shown.Names.OrderByDescending(n => n.Length))
-                {
-                    if (!argument.StartsWith(name.Trim() + " ", StringComparison.OrdinalIgnoreCase))
-                        continue;
-                    var picker = (Picker)shown.Element;
-                    string item = argument.Substring(name.Trim().Length + 1).Trim();
-                    int index = picker.Items.ToList().FindIndex(i => Same(i, item));
-                    if (index < 0)
-                        throw new PhoneException($"No item '{item}' in {name}; it has: {string.Join(", ", picker.Items)}.");
-                    if (picker.IsEnabled)
-                        picker.SelectedIndex = index;
-                    return;
-                }
-            }
-            throw new PhoneException($"No picker for '{argument}'.");
+            var picker = (Picker)shown.Element;
+            int index = picker.Items.ToList().FindIndex(i => Same(i, item));
+            if (index < 0)
+                throw new PhoneException($"No item '{item}' in {picker.Title}; it has: {string.Join(", ", picker.Items)}.");
+            if (picker.IsEnabled)
+                picker.SelectedIndex = index;
         }
 
         // Back: closes a dialog or the menu, else the page handles it, else a modal page closes, else the app goes to the background.

@@ -18,6 +18,8 @@ namespace JalraTro.Phone
         public Element Element;
         public int Row = -1;
         public Action Tap;
+        // Among the things a command can act on that go by its first name, its place in screen order (1, 2...); 0 for the rest.
+        public int Number;
     }
 
     public class Screen
@@ -66,7 +68,54 @@ namespace JalraTro.Phone
                     }
                 }
             }
+            Number(screen.Items);
+            Number(screen.Flyout);
             return screen;
+        }
+
+        // Things a command can act on that go by the same name are told apart by their number; one element shown twice counts once.
+        static void Number(List<Shown> items)
+        {
+            if (items == null)
+                return;
+            var named = new Dictionary<string, List<Element>>(StringComparer.OrdinalIgnoreCase);
+            for (int i = 0; i < items.Count; i++)
+            {
+                if (items[i].Names.Count == 0 || string.IsNullOrWhiteSpace(items[i].Names[0]) || !Acts(items, i))
+                    continue;
+                string name = items[i].Names[0].Trim();
+                if (!named.TryGetValue(name, out List<Element> elements))
+                    named[name] = elements = new List<Element>();
+                if (!elements.Contains(items[i].Element))
+                    elements.Add(items[i].Element);
+                items[i].Number = elements.IndexOf(items[i].Element) + 1;
+            }
+        }
+
+        // A field or picker, something that takes a tap (itself, a parent within its row, a span, or its row), or a label with its own switch or check box.
+        static bool Acts(List<Shown> items, int index)
+        {
+            Shown shown = items[index];
+            if (shown.Tap != null || shown.Element is InputView || shown.Element is Picker || shown.Element is DatePicker || shown.Element is Label && OwnToggle(items, index) >= 0)
+                return true;
+            if (shown.Element is Label label && label.FormattedText != null && label.FormattedText.Spans.Any(s => s.GestureRecognizers.OfType<TapGestureRecognizer>().Any()))
+                return true;
+            for (Element element = shown.Element; element != null && !(element is Page) && !(element is Cell) && !(element is ItemsView) && !(element is ListView); element = element.Parent)
+            {
+                if (element is IButtonController || element is Switch || element is CheckBox || element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
+                    return true;
+            }
+            return false;
+        }
+
+        // The switch or check box of the item's own list row, else (outside lists) the one beside it; -1 if none.
+        public static int OwnToggle(List<Shown> items, int index)
+        {
+            int row = items[index].Row;
+            bool IsToggle(int i) => i >= 0 && i < items.Count && items[i].Row == row && (items[i].Element is Switch || items[i].Element is CheckBox);
+            if (row >= 0)
+                return items.FindIndex(s => s.Row == row && (s.Element is Switch || s.Element is CheckBox));
+            return IsToggle(index + 1) ? index + 1 : IsToggle(index - 1) ? index - 1 : -1;
         }
 
         public override string ToString()
@@ -77,13 +126,13 @@ namespace JalraTro.Phone
             {
                 if (Items[i].Row < 0)
                 {
-                    text.AppendLine(Items[i].Text);
+                    text.AppendLine(Marked(Items[i]));
                     continue;
                 }
                 int row = Items[i].Row;
                 var parts = new List<string>();
                 for (; i < Items.Count && Items[i].Row == row; i++)
-                    parts.Add(Items[i].Text);
+                    parts.Add(Marked(Items[i]));
                 i--;
                 text.AppendLine("- " + string.Join(" | ", parts));
             }
@@ -91,7 +140,7 @@ namespace JalraTro.Phone
             {
                 text.AppendLine("-- menu --");
                 foreach (Shown item in Flyout)
-                    text.AppendLine(item.Text);
+                    text.AppendLine(Marked(item));
             }
             if (Dialog != null)
             {
@@ -104,6 +153,9 @@ namespace JalraTro.Phone
             }
             return text.ToString();
         }
+
+        // The second and later of things going by the same name show their number.
+        static string Marked(Shown shown) => shown.Number > 1 ? shown.Text + " #" + shown.Number : shown.Text;
 
         static string Button(string text, Element element)
         {

@@ -74,6 +74,23 @@ namespace JalraTro.Tests
         }
 
         [Fact]
+        public void ThePersonSelectionTogglesTheBoxOfTheNamedRowWhileTheHeaderNamesThePersonToo()
+        {
+            using (var app = new AppDriver())
+            {
+                OpenForms(app, "blee", "bob123");
+                app.Do("tap Select One");
+                app.Do("tap Carl Lee");
+                app.Do("type Type here... None");
+                app.Do("tap Save and Continue");
+                string screen = app.Do("toggle Carl Lee");
+
+                Assert.Contains("- [ ] | Ann Lee", screen);
+                Assert.Contains("- [ ] | Carl Lee", screen);
+            }
+        }
+
+        [Fact]
         public void ARequiredFieldLeftEmptyBlocksTheSave()
         {
             using (var app = new AppDriver())

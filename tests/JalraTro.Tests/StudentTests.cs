@@ -38,11 +38,11 @@ namespace JalraTro.Tests
 
             screen = driver.Do("tap Q1");
             Assert.Contains("- Algebra II | Marking Period Grade | 88%", screen);
-            Assert.Contains("- Chemistry | Marking Period Grade | 85%", screen);
+            Assert.Contains("- Chemistry | Marking Period Grade #2 | 85%", screen);
 
             driver.Do("tap View All");
             screen = driver.Do("tap CHEMISTRY");
-            Assert.Contains("- Chemistry | Marking Period Grade | 85%", screen);
+            Assert.Contains("- Chemistry #2 | Marking Period Grade | 85%", screen);
             Assert.DoesNotContain("- Algebra II |", screen);
 
             driver.Do("tap Chemistry");
@@ -140,7 +140,7 @@ namespace JalraTro.Tests
 
             driver.Do("tap View All");
             screen = driver.Do("tap ALGEBRA II");
-            Assert.Contains("- Algebra II | Gradebook Average | ", screen);
+            Assert.Contains("- Algebra II #2 | Gradebook Average | ", screen);
             Assert.DoesNotContain("- Chemistry |", screen);
         }
     }
