@@ -399,7 +399,7 @@ namespace JalraTro.Phone
             target.Tap?.Invoke();
         }
 
-        // "type NAME [#N] TEXT": NAME is the field's placeholder or x:Name (the longest that fits).
+        // "type NAME [#N] TEXT": NAME is the field's placeholder, x:Name or the label above it (the longest that fits).
         void Type(Screen screen, string argument)
         {
             Shown field = Named(screen.Items.Where(s => s.Element is InputView), argument, out string text) ?? throw new PhoneException($"No field for '{argument}'.");
@@ -449,7 +449,7 @@ namespace JalraTro.Phone
                 cell.On = !cell.On;
         }
 
-        // "pick NAME [#N] ITEM": a picker by its title or x:Name, then the item shown as ITEM.
+        // "pick NAME [#N] ITEM": a picker by its title, x:Name or the label above it, then the item shown as ITEM.
         static void Pick(Screen screen, string argument)
         {
             Shown shown = Named(screen.Items.Where(s => s.Element is DatePicker || s.Element is Picker), argument, out string item) ?? throw new PhoneException($"No picker for '{argument}'.");

@@ -194,17 +194,23 @@ namespace JalraTro.Phone
                 case Button button:
                     Add(button, Button(Transform(button.Text, button.TextTransform), button), row, null, button.Text);
                     return;
-                case ImageButton imageButton:
-                    Add(imageButton, Button(null, imageButton), row, null);
+                // Image buttons and images that take taps go by their x:Name or AutomationId, else by ImageName.
+                case ImageButton _:
+                case Image _ when ((View)element).GestureRecognizers.OfType<TapGestureRecognizer>().Any():
+                    string imageName = element.AutomationId ?? element.StyleId ?? ImageName(element, ((IImageElement)element).Source);
+                    Add(element, "<" + imageName + ">", row, null, imageName);
                     return;
                 case SearchBar searchBar:
-                    Add(searchBar, Input(searchBar, searchBar.Placeholder, searchBar.Text, false), row, null, searchBar.Placeholder);
+                    string searchName = FieldName(searchBar, searchBar.Placeholder);
+                    Add(searchBar, Input(searchName, searchBar.Text, false), row, null, searchName);
                     return;
                 case Entry entry:
-                    Add(entry, Input(entry, entry.Placeholder, entry.Text, entry.IsPassword), row, null, entry.Placeholder);
+                    string entryName = FieldName(entry, entry.Placeholder);
+                    Add(entry, Input(entryName, entry.Text, entry.IsPassword), row, null, entryName);
                     return;
                 case Editor editor:
-                    Add(editor, Input(editor, editor.Placeholder, editor.Text, false), row, null, editor.Placeholder);
+                    string editorName = FieldName(editor, editor.Placeholder);
+                    Add(editor, Input(editorName, editor.Text, false), row, null, editorName);
                     return;
                 case Switch toggle:
                     Add(toggle, toggle.IsToggled ? "[x]" : "[ ]", row, null);
@@ -217,8 +223,8 @@ namespace JalraTro.Phone
                     Add(picker, "{" + picker.Title + ": " + selected + "}", row, null, picker.Title);
                     return;
                 case DatePicker datePicker:
-                    string dateName = datePicker.StyleId ?? datePicker.AutomationId;
-                    Add(datePicker, "{" + (dateName != null ? dateName + ": " : "") + datePicker.Date.ToString(datePicker.Format) + "}", row, null);
+                    string dateName = FieldName(datePicker, null);
+                    Add(datePicker, "{" + (dateName != null ? dateName + ": " : "") + datePicker.Date.ToString(datePicker.Format) + "}", row, null, dateName);
                     return;
                 case WebView webView:
                     string url = webView.Source is UrlWebViewSource source ? source.Url : webView.Source is HtmlWebViewSource ? "html" : "";
@@ -241,13 +247,37 @@ namespace JalraTro.Phone
                 Walk(child, repeats ? rows++ : row);
         }
 
-        // "[placeholder: text]"; a field without a placeholder goes by its x:Name or AutomationId.
-        static string Input(Element field, string placeholder, string text, bool password)
+        // "[name: text]"
+        static string Input(string name, string text, bool password)
         {
             if (password && text != null)
                 text = new string('*', text.Length);
-            string name = !string.IsNullOrEmpty(placeholder) ? placeholder : field.AutomationId ?? field.StyleId;
             return "[" + name + ": " + text + "]";
+        }
+
+        // A field goes by its placeholder, else its x:Name or AutomationId, else the text of the label right above it (a form field's name).
+        string FieldName(Element field, string placeholder)
+        {
+            Shown above = Items.LastOrDefault();
+            return !string.IsNullOrEmpty(placeholder) ? placeholder : field.AutomationId ?? field.StyleId ?? (above?.Element is Label ? above.Text : null);
+        }
+
+        // An image without a name goes by its ClassId where the code sets one, else its source's file name, else what it is (an icon drawn from a font, or an image).
+        static string ImageName(Element image, ImageSource source)
+        {
+            if (!string.IsNullOrEmpty(image.ClassId))
+                return image.ClassId;
+            switch (source)
+            {
+                case FileImageSource file:
+                    return System.IO.Path.GetFileName(file.File);
+                case UriImageSource uri:
+                    return System.IO.Path.GetFileName(uri.Uri.AbsolutePath);
+                case FontImageSource _:
+                    return "icon";
+                default:
+                    return "image";
+            }
         }
 
         void WalkListView(ListView listView)

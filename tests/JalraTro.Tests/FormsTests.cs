@@ -36,10 +36,10 @@ namespace JalraTro.Tests
                 app.Do("tap Ann Lee");
                 app.Do("tap Select a blood type");
                 app.Do("tap A+");
-                app.Do("type 4.43 2");
-                app.Do("type 4.44 1.55");
+                app.Do("type Number of siblings at this school 2");
+                app.Do("type Height in meters 1.55");
                 app.Do($"toggle {Nurse}");
-                app.Do("pick 4.46 03/15/2026");
+                app.Do("pick Date of last physical exam 03/15/2026");
                 Assert.Contains(Required, app.Do("tap Save and Continue"));
                 app.Do("type Type here... Pollen");
                 app.Do("tap Save and Continue");
@@ -54,10 +54,10 @@ namespace JalraTro.Tests
                 string reopened = app.Do("tap Carl Lee");
                 Assert.Contains("[Type here...: Pollen]", reopened);
                 Assert.Contains("Blood type\nA+", reopened.Replace("\r", ""));
-                Assert.Contains("[4.43: 2]", reopened);
-                Assert.Contains("[4.44: 1.55]", reopened);
+                Assert.Contains("[Number of siblings at this school: 2]", reopened);
+                Assert.Contains("[Height in meters: 1.55]", reopened);
                 Assert.Contains(Nurse + "\n[x]", reopened.Replace("\r", ""));
-                Assert.Contains("{4.46: 03/15/2026}", reopened);
+                Assert.Contains("{Date of last physical exam: 03/15/2026}", reopened);
             }
 
             using (var app = new AppDriver())
@@ -138,8 +138,8 @@ namespace JalraTro.Tests
 
                 Assert.Contains("[Type here...: Peanut allergy]", screen);
                 Assert.Contains("Blood type\nO+", screen);
-                Assert.Contains("[4.43: 0]", screen);
-                Assert.Contains("[4.44: 1.62]", screen);
+                Assert.Contains("[Number of siblings at this school: 0]", screen);
+                Assert.Contains("[Height in meters: 1.62]", screen);
                 Assert.Contains(Nurse + "\n[x]", screen);
                 Assert.Contains(": 08/20/2024}", screen);
             }

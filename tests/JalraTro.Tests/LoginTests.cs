@@ -135,7 +135,7 @@ namespace JalraTro.Tests
                 app.LogIn("tsmith", "tom123");
                 Assert.Contains("-- menu --", app.Do("flyout"));
 
-                Assert.DoesNotContain("-- menu --", app.Do("tap CloseMenu"));
+                Assert.DoesNotContain("-- menu --", app.Do("tap icon"));
             }
         }
     }

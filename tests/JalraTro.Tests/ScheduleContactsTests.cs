@@ -146,7 +146,7 @@ namespace JalraTro.Tests
             string screen = driver.Do("tap Close");
             Assert.DoesNotContain("<Close>", screen);
 
-            screen = driver.Do("tap Photo");
+            screen = driver.Do("tap image");
             Assert.Contains("<Close>", screen);
 
             screen = driver.Do("tap Close");

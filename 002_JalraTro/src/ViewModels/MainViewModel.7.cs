@@ -327,9 +327,6 @@ namespace JalraTro.ViewModels
 
                             var intInput = new Controls.ExtendedEntry
                             {
-                                // Named like the field's other views, as the entry has no
-                                // placeholder.
-                                AutomationId = $"{FormDetails.ID}.{formItem.ID}",
                                 Keyboard = Keyboard.Numeric,
                                 TextColor = Color.FromHex("#003764"),
                                 BackgroundColor = Color.Transparent,
@@ -401,9 +398,6 @@ namespace JalraTro.ViewModels
 
                             var floatInput = new Controls.ExtendedEntry
                             {
-                                // Named like the field's other views, as the entry has no
-                                // placeholder.
-                                AutomationId = $"{FormDetails.ID}.{formItem.ID}",
                                 Keyboard = Keyboard.Numeric,
                                 TextColor = Color.FromHex("#003764"),
                                 BackgroundColor = Color.Transparent,
@@ -534,7 +528,6 @@ namespace JalraTro.ViewModels
 
                             var datePicker = new Controls.NullableDatePicker
                             {
-                                AutomationId = $"{FormDetails.ID}.{formItem.ID}",
                                 Format = "MM/dd/yyyy",
                                 PlaceHolder = "Today",
                                 CornerRadius = Device.RuntimePlatform == "iOS" ? 4 : 3,

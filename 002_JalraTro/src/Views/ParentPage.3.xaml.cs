@@ -130,7 +130,6 @@ namespace JalraTro.Views
 
             var photoButton = new ImageButton
             {
-                AutomationId = "Photo",
                 Aspect = Aspect.AspectFill,
                 WidthRequest = 54,
                 HeightRequest = 60,
