@@ -449,16 +449,19 @@ namespace JalraTro.Phone
                 cell.On = !cell.On;
         }
 
-        // "pick NAME [#N] ITEM": a picker by its title, x:Name or the label above it, then the item shown as ITEM.
-        static void Pick(Screen screen, string argument)
+        // "pick NAME [#N] ITEM": a picker by its title, x:Name or the label above it, then the item shown as ITEM; a date picker takes the date as the user's choice in its dialog does.
+        void Pick(Screen screen, string argument)
         {
             Shown shown = Named(screen.Items.Where(s => s.Element is DatePicker || s.Element is Picker), argument, out string item) ?? throw new PhoneException($"No picker for '{argument}'.");
             if (shown.Element is DatePicker datePicker)
             {
                 if (!DateTime.TryParse(item, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out DateTime value))
                     throw new PhoneException($"'{item}' is no date; type it like 12/31/2026.");
-                if (datePicker.IsEnabled)
-                    datePicker.Date = value;
+                if (!datePicker.IsEnabled)
+                    return;
+                Focus(datePicker);
+                datePicker.SetValueFromRenderer(DatePicker.DateProperty, value);
+                Unfocus();
                 return;
             }
             var picker = (Picker)shown.Element;

@@ -91,6 +91,22 @@ namespace JalraTro.Tests
         }
 
         [Fact]
+        public void ARequiredDateAnsweredWithTheDateItShowsSaves()
+        {
+            using (var app = new AppDriver())
+            {
+                OpenForms(app, "alee", "ann123");
+                Assert.Contains("- TECHNOLOGY USE AGREEMENT | ANN LEE #2 |", app.Screen);
+                app.Do("tap ANN LEE #2");
+                app.Do("toggle I agree to the technology use policy*");
+                app.Do("type Type here... Ann Lee");
+                app.Do("pick Date signed* " + System.DateTime.Today.ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture));
+
+                Assert.Contains("<Confirm>", app.Do("tap Save and Continue"));
+            }
+        }
+
+        [Fact]
         public void ARequiredFieldLeftEmptyBlocksTheSave()
         {
             using (var app = new AppDriver())

@@ -19,6 +19,8 @@ namespace JalraTro.Controls
         public NullableDatePicker()
         {
             DateSelected += (sender, e) => NullableDate = e.NewDate;
+            // The date dialog unfocuses the picker when it closes, so a date confirmed as shown is chosen too.
+            Unfocused += (sender, e) => NullableDate = Date;
         }
 
         public DateTime? NullableDate
