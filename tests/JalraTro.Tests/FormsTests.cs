@@ -158,6 +158,13 @@ namespace JalraTro.Tests
                 Assert.Contains("[Height in meters: 1.62]", screen);
                 Assert.Contains(Nurse + "\n[x]", screen);
                 Assert.Contains(": 08/20/2024}", screen);
+
+                // Saved again as loaded, the date comes back the same.
+                app.Do("tap Save and Continue");
+                app.Do("tap Confirm");
+                app.Do("tap Submit");
+                app.Do("tap Return to Forms");
+                Assert.Contains("{Date of last physical exam: 08/20/2024}", app.Do("tap Dana Garcia"));
             }
         }
     }

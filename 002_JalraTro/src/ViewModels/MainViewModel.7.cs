@@ -521,9 +521,7 @@ namespace JalraTro.ViewModels
                             if (personField != null && DateTime.TryParse(personField.Value, out DateTime pDateValue))
                             {
                                 dateValue = pDateValue;
-                                // Kept as the text an edit gives, so a saved date left as
-                                // loaded is sent the same way.
-                                formItem.Response = pDateValue.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
+                                formItem.Response = dateValue;
                             }
 
                             var datePicker = new Controls.NullableDatePicker
