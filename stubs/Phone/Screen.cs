@@ -18,6 +18,8 @@ namespace JalraTro.Phone
         public Element Element;
         public int Row = -1;
         public Action Tap;
+        // Among the things a command can act on that go by its first name, its place in screen order (1, 2...); 0 for the rest.
+        public int Number;
     }
 
     public class Screen
@@ -66,7 +68,54 @@ namespace JalraTro.Phone
                     }
                 }
             }
+            Number(screen.Items);
+            Number(screen.Flyout);
             return screen;
+        }
+
+        // Things a command can act on that go by the same name are told apart by their number; one element shown twice counts once.
+        static void Number(List<Shown> items)
+        {
+            if (items == null)
+                return;
+            var named = new Dictionary<string, List<Element>>(StringComparer.OrdinalIgnoreCase);
+            for (int i = 0; i < items.Count; i++)
+            {
+                if (items[i].Names.Count == 0 || string.IsNullOrWhiteSpace(items[i].Names[0]) || !Acts(items, i))
+                    continue;
+                string name = items[i].Names[0].Trim();
+                if (!named.TryGetValue(name, out List<Element> elements))
+                    named[name] = elements = new List<Element>();
+                if (!elements.Contains(items[i].Element))
+                    elements.Add(items[i].Element);
+                items[i].Number = elements.IndexOf(items[i].Element) + 1;
+            }
+        }
+
+        // A field or picker, something that takes a tap (itself, a parent within its row, a span, or its row), or a label with its own switch or check box.
+        static bool Acts(List<Shown> items, int index)
+        {
+            Shown shown = items[index];
+            if (shown.Tap != null || shown.Element is InputView || shown.Element is Picker || shown.Element is DatePicker || shown.Element is Label && OwnToggle(items, index) >= 0)
+                return true;
+            if (shown.Element is Label label && label.FormattedText != null && label.FormattedText.Spans.Any(s => s.GestureRecognizers.OfType<TapGestureRecognizer>().Any()))
+                return true;
+            for (Element element = shown.Element; element != null && !(element is Page) && !(element is Cell) && !(element is ItemsView) && !(element is ListView); element = element.Parent)
+            {
+                if (element is IButtonController || element is Switch || element is CheckBox || element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
+                    return true;
+            }
+            return false;
+        }
+
+        // The switch or check box of the item's own list row, else (outside lists) the one beside it; -1 if none.
+        public static int OwnToggle(List<Shown> items, int index)
+        {
+            int row = items[index].Row;
+            bool IsToggle(int i) => i >= 0 && i < items.Count && items[i].Row == row && (items[i].Element is Switch || items[i].Element is CheckBox);
+            if (row >= 0)
+                return items.FindIndex(s => s.Row == row && (s.Element is Switch || s.Element is CheckBox));
+            return IsToggle(index + 1) ? index + 1 : IsToggle(index - 1) ? index - 1 : -1;
         }
 
         public override string ToString()
@@ -77,13 +126,13 @@ namespace JalraTro.Phone
             {
                 if (Items[i].Row < 0)
                 {
-                    text.AppendLine(Items[i].Text);
+                    text.AppendLine(Marked(Items[i]));
                     continue;
                 }
                 int row = Items[i].Row;
                 var parts = new List<string>();
                 for (; i < Items.Count && Items[i].Row == row; i++)
-                    parts.Add(Items[i].Text);
+                    parts.Add(Marked(Items[i]));
                 i--;
                 text.AppendLine("- " + string.Join(" | ", parts));
             }
@@ -91,7 +140,7 @@ namespace JalraTro.Phone
             {
                 text.AppendLine("-- menu --");
                 foreach (Shown item in Flyout)
-                    text.AppendLine(item.Text);
+                    text.AppendLine(Marked(item));
             }
             if (Dialog != null)
             {
@@ -104,6 +153,9 @@ namespace JalraTro.Phone
             }
             return text.ToString();
         }
+
+        // The second and later of things going by the same name show their number.
+        static string Marked(Shown shown) => shown.Number > 1 ? shown.Text + " #" + shown.Number : shown.Text;
 
         static string Button(string text, Element element)
         {
@@ -142,17 +194,23 @@ namespace JalraTro.Phone
                 case Button button:
                     Add(button, Button(Transform(button.Text, button.TextTransform), button), row, null, button.Text);
                     return;
-                case ImageButton imageButton:
-                    Add(imageButton, Button(null, imageButton), row, null);
+                // Image buttons and images that take taps go by their x:Name or AutomationId, else by ImageName.
+                case ImageButton _:
+                case Image _ when ((View)element).GestureRecognizers.OfType<TapGestureRecognizer>().Any():
+                    string imageName = element.AutomationId ?? element.StyleId ?? ImageName(element, ((IImageElement)element).Source);
+                    Add(element, "<" + imageName + ">", row, null, imageName);
                     return;
                 case SearchBar searchBar:
-                    Add(searchBar, Input(searchBar, searchBar.Placeholder, searchBar.Text, false), row, null, searchBar.Placeholder);
+                    string searchName = FieldName(searchBar, searchBar.Placeholder);
+                    Add(searchBar, Input(searchName, searchBar.Text, false), row, null, searchName);
                     return;
                 case Entry entry:
-                    Add(entry, Input(entry, entry.Placeholder, entry.Text, entry.IsPassword), row, null, entry.Placeholder);
+                    string entryName = FieldName(entry, entry.Placeholder);
+                    Add(entry, Input(entryName, entry.Text, entry.IsPassword), row, null, entryName);
                     return;
                 case Editor editor:
-                    Add(editor, Input(editor, editor.Placeholder, editor.Text, false), row, null, editor.Placeholder);
+                    string editorName = FieldName(editor, editor.Placeholder);
+                    Add(editor, Input(editorName, editor.Text, false), row, null, editorName);
                     return;
                 case Switch toggle:
                     Add(toggle, toggle.IsToggled ? "[x]" : "[ ]", row, null);
@@ -165,8 +223,8 @@ namespace JalraTro.Phone
                     Add(picker, "{" + picker.Title + ": " + selected + "}", row, null, picker.Title);
                     return;
                 case DatePicker datePicker:
-                    string dateName = datePicker.StyleId ?? datePicker.AutomationId;
-                    Add(datePicker, "{" + (dateName != null ? dateName + ": " : "") + datePicker.Date.ToString(datePicker.Format) + "}", row, null);
+                    string dateName = FieldName(datePicker, null);
+                    Add(datePicker, "{" + (dateName != null ? dateName + ": " : "") + datePicker.Date.ToString(datePicker.Format) + "}", row, null, dateName);
                     return;
                 case WebView webView:
                     string url = webView.Source is UrlWebViewSource source ? source.Url : webView.Source is HtmlWebViewSource ? "html" : "";
@@ -189,13 +247,37 @@ namespace JalraTro.Phone
                 Walk(child, repeats ? rows++ : row);
         }
 
-        // "[placeholder: text]"; a field without a placeholder goes by its x:Name or AutomationId.
-        static string Input(Element field, string placeholder, string text, bool password)
+        // "[name: text]"
+        static string Input(string name, string text, bool password)
         {
             if (password && text != null)
                 text = new string('*', text.Length);
-            string name = !string.IsNullOrEmpty(placeholder) ? placeholder : field.AutomationId ?? field.StyleId;
             return "[" + name + ": " + text + "]";
+        }
+
+        // A field goes by its placeholder, else its x:Name or AutomationId, else the text of the label right above it (a form field's name).
+        string FieldName(Element field, string placeholder)
+        {
+            Shown above = Items.LastOrDefault();
+            return !string.IsNullOrEmpty(placeholder) ? placeholder : field.AutomationId ?? field.StyleId ?? (above?.Element is Label ? above.Text : null);
+        }
+
+        // An image without a name goes by its ClassId where the code sets one, else its source's file name, else what it is (an icon drawn from a font, or an image).
+        static string ImageName(Element image, ImageSource source)
+        {
+            if (!string.IsNullOrEmpty(image.ClassId))
+                return image.ClassId;
+            switch (source)
+            {
+                case FileImageSource file:
+                    return System.IO.Path.GetFileName(file.File);
+                case UriImageSource uri:
+                    return System.IO.Path.GetFileName(uri.Uri.AbsolutePath);
+                case FontImageSource _:
+                    return "icon";
+                default:
+                    return "image";
+            }
         }
 
         void WalkListView(ListView listView)
