@@ -62,7 +62,8 @@ namespace JalraTro.Tests
             Assert.Contains("\nSTUDENT HOME\n", screen);
         }
 
-        // J20: a course's teacher page opens over the grades, reloads, and closes again.
+        // J20: a course's teacher page opens over the grades, reloads, and closes again; so does a second one,
+        // and the grades page still answers.
         [Fact]
         public void TeacherPageOpensAndComesBack()
         {
@@ -84,6 +85,17 @@ namespace JalraTro.Tests
             screen = driver.Do("tap Back");
             Assert.DoesNotContain("== Teacher Page ==", screen);
             Assert.Contains("GRADES", screen);
+
+            // A second course's teacher page, then another course chosen on the grades page.
+            driver.Do("tap View All");
+            driver.Do("tap ENGLISH 10");
+            driver.Do("tap English 10 #2");
+            screen = driver.Do("tap TeacherPage");
+            Assert.Contains("Reading list: To Kill a Mockingbird, Animal Farm.", screen);
+            driver.Do("tap Back");
+            driver.Do("tap English 10");
+            screen = driver.Do("tap CHEMISTRY");
+            Assert.Contains("- Chemistry #2 | Marking Period Grade | ", screen);
         }
 
         // J16: a parent switches between two children on the home and grades screens.
