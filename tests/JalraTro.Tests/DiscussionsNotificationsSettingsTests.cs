@@ -56,7 +56,9 @@ namespace JalraTro.Tests
 
                 string thread = app.Do("tap Algebra II help");
                 Assert.Contains("ALGEBRA II HELP", thread);
-                Assert.Contains("- Tom Smith: | 2 days ago | Yes, see you Thursday in room 112.", thread);
+                // Tom wrote two days ago at 14:05; before 14:05 that is under 48 hours, "yesterday".
+                string posted = DateTime.Now.TimeOfDay < new TimeSpan(14, 5, 0) ? "yesterday" : "2 days ago";
+                Assert.Contains("- Tom Smith: | " + posted + " | Yes, see you Thursday in room 112.", thread);
 
                 app.Do("type DiscussionMessageEditor Thank you, I will be there.");
                 string replied = app.Do("tap Send");

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -17,7 +18,9 @@ namespace JalraTro.Tests
             Assert.Contains("== Ann Lee ==", screen);
             Assert.Contains("Current Location", screen);
             Assert.Contains("Room 310 (Ms. Wong)", screen);
-            Assert.Contains("Arrived at 8:20 AM", screen);
+            // Ann arrives today at 8:20; before then the home says she will.
+            string arrival = DateTime.Now < DateTime.Today.AddHours(8).AddMinutes(20) ? "Will arrive" : "Arrived";
+            Assert.Contains(arrival + " at 8:20 AM", screen);
             Assert.Contains("Due Today: Homework set 12", screen);
 
             screen = driver.Do("tap Show Other Locations");
