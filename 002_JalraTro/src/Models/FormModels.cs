@@ -18,7 +18,7 @@ namespace JalraTro.Models
             return await RestService.PostAsync<UserDefinedFormResults>("/WebAPI.mvc/Mobile/JalraTro/GetUserDefinedForms", string.Empty);
         }
 
-        public static async Task SaveUserDefinedForm(int userDefinedFormID, List<UserDefinedFormPersonField> personFormFields, List<int> personUserDefinedScreenIds)
+        public static async Task<UserDefinedFormResults> SaveUserDefinedForm(int userDefinedFormID, List<UserDefinedFormPersonField> personFormFields, List<int> personUserDefinedScreenIds)
         {
             var model = new
             {
@@ -27,9 +27,7 @@ namespace JalraTro.Models
                 personUserDefinedScreenIds = personUserDefinedScreenIds
             };
 
-            // The response is awaited but discarded, so callers get no success or failure result
-            // from this method.
-            await RestService.PostAsync<UserDefinedFormResults>("/WebAPI.mvc/Mobile/JalraTro/SaveUserDefinedForm", model);
+            return await RestService.PostAsync<UserDefinedFormResults>("/WebAPI.mvc/Mobile/JalraTro/SaveUserDefinedForm", model);
         }
     }
 

@@ -206,6 +206,7 @@ namespace JalraTro.Shared
                 OnPropertyChanged("AllowMicrosoftLogin");
                 OnPropertyChanged("AllowSsoLogin");
                 OnPropertyChanged("AllowIdentityServerLogin");
+                OnPropertyChanged("AllowForgotPassword");
             }
         }
 
@@ -530,13 +531,13 @@ namespace JalraTro.Shared
         }
 
         /// <summary>
-        /// Returns null when there is no current application.
+        /// Returns null when there is no current application or no stored header.
         /// </summary>
         public string AuthHeader
         {
             get
             {
-                return Application.Current?.Properties["AuthHeader"]?.ToString();
+                return Application.Current != null && Application.Current.Properties.TryGetValue("AuthHeader", out object authHeader) ? authHeader?.ToString() : null;
             }
 
             set
@@ -573,7 +574,7 @@ namespace JalraTro.Shared
         /// </summary>
         public static string GetAuthHeader()
         {
-            return Application.Current?.Properties["AuthHeader"]?.ToString();
+            return Application.Current != null && Application.Current.Properties.TryGetValue("AuthHeader", out object authHeader) ? authHeader?.ToString() : null;
         }
 
         /// <summary>
@@ -1626,7 +1627,7 @@ namespace JalraTro.Shared
         }
 
         /// <summary>
-        /// Takes its colour from the "TimesBg" resource.
+        /// Takes its colour from the "ClockBg" resource.
         /// </summary>
         public FontImageSource ClockImageSource
         {
@@ -1637,14 +1638,14 @@ namespace JalraTro.Shared
                     Glyph = "\uF017",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 19,
-                    Color = (Color)Application.Current.Resources["TimesBg"]
+                    Color = (Color)Application.Current.Resources["ClockBg"]
                 };
                 return DisableLeftArrowFontAwesome;
             }
         }
 
         /// <summary>
-        /// Takes its colour from the "ClockBg" resource.
+        /// Takes its colour from the "TimesBg" resource.
         /// </summary>
         public FontImageSource TimesImageSource
         {
@@ -1655,7 +1656,7 @@ namespace JalraTro.Shared
                     Glyph = "\uF00D",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 19,
-                    Color = (Color)Application.Current.Resources["ClockBg"]
+                    Color = (Color)Application.Current.Resources["TimesBg"]
                 };
                 return DisableLeftArrowFontAwesome;
             }

@@ -1272,7 +1272,10 @@ namespace JalraTro.ViewModels
                 if (!Student.ViewSchedule)
                 {
                     StudentSubNavigationList.Remove(LocalizationResourceManager.Current.GetValue("ScheduleLabel"));
-                    SelectedStudentSubNavigation = null;
+                    if (SelectedStudentSubNavigation == LocalizationResourceManager.Current.GetValue("ScheduleLabel"))
+                    {
+                        SelectedStudentSubNavigation = null;
+                    }
                 }
 
                 if (!Student.ViewAttendance)

@@ -384,11 +384,11 @@ namespace JalraTro.ViewModels
 
                 IsBusy = false;
 
-                if (isValidUrl && KeepLoggedIn && !string.IsNullOrEmpty(UserName) && !string.IsNullOrEmpty(Password))
+                if (isValidUrl && AllowLogin && KeepLoggedIn && !string.IsNullOrEmpty(UserName) && !string.IsNullOrEmpty(Password))
                 {
                     Login();
                 }
-                else if (isValidUrl && KeepLoggedIn && !string.IsNullOrEmpty(UserName) && !string.IsNullOrEmpty(GoogleToken))
+                else if (isValidUrl && AllowLogin && KeepLoggedIn && !string.IsNullOrEmpty(UserName) && !string.IsNullOrEmpty(GoogleToken))
                 {
                     Login(true, GoogleToken);
                 }
@@ -396,6 +396,10 @@ namespace JalraTro.ViewModels
                 {
                     Password = string.Empty;
                 }
+            }
+            else
+            {
+                IsBusy = false;
             }
         }
 

@@ -481,9 +481,8 @@ namespace JalraTro.ViewModels
             set
             {
                 personTitle = value;
-                // The initials are the first two characters of the title; a one-character title
-                // makes Substring throw.
-                PersonTitleInitials = !string.IsNullOrWhiteSpace(personTitle) ? personTitle.Substring(0, 2) : string.Empty;
+                // The initials are the first two characters of the title, or its only one.
+                PersonTitleInitials = !string.IsNullOrWhiteSpace(personTitle) ? personTitle.Substring(0, Math.Min(2, personTitle.Length)) : string.Empty;
                 OnPropertyChanged("PersonTitle");
             }
         }

@@ -23,13 +23,13 @@ namespace JalraTro.ViewModels
             FormsCollection = new ObservableCollection<UserDefinedForm>();
             var results = await FormModel.GetForms();
             base.DisplayPostError(results.ResponseMessage);
-            if (results.ResponseMessage.IsSuccessStatusCode && results.Forms != null && results.Forms.Any())
+            if (results.ResponseMessage.IsSuccessStatusCode && results.Forms != null && results.Forms.Any(x => x.ID == form.ID))
             {
                 // Forms with the most persons come first in the dropdown.
                 var forms = results.Forms.OrderByDescending(x => x.FormPersonsCount).ToList();
                 FormsCollection = new ObservableCollection<UserDefinedForm>(forms);
-                // First throws when the reloaded list has no form with this ID; a form that
-                // vanished server-side ends the command here, leaving IsBusy set.
+                // The reloaded list holds this form; one that vanished server-side leaves the
+                // fields as they are, as a failed reload does.
                 FormDetails = FormsCollection.First(x => x.ID == form.ID);
                 FormsTitle = FormDetails.Name;
 
@@ -71,7 +71,7 @@ namespace JalraTro.ViewModels
                         {
                             // Each field's hidden validation label is found by its ClassId pattern
                             // "ValMsg.{formId}.{fieldId}"; already visible labels are skipped.
-                            var view = FormFieldsStackLayout.Children.FirstOrDefault(x => !x.IsVisible && x.ClassId.Contains($"ValMsg.{FormDetails.ID}.{formItem.ID}"));
+                            var view = FormFieldsStackLayout.Children.FirstOrDefault(x => !x.IsVisible && x.ClassId.EndsWith($"ValMsg.{FormDetails.ID}.{formItem.ID}"));
                             if (view != null)
                             {
                                 view.IsVisible = true;
@@ -84,9 +84,8 @@ namespace JalraTro.ViewModels
                 // remain; labels shown above stay visible after the user fills a field.
                 if (FormDetails.Fields.Where(x => x.Required && (x.Response == null || string.IsNullOrWhiteSpace(x.Response.ToString()))).Count() == 0)
                 {
-                    // Assumes CurrentSelectedPersonDetail and Persons are set; the person chosen
-                    // earlier is preselected.
-                    if (FormDetails.Persons.Any(x => x.ID == FormDetails.CurrentSelectedPersonDetail.ID))
+                    // Assumes Persons is set; the person chosen earlier, if any, is preselected.
+                    if (FormDetails.Persons.Any(x => x.ID == FormDetails.CurrentSelectedPersonDetail?.ID))
                     {
                         FormDetails.Persons.FirstOrDefault(x => x.ID == FormDetails.CurrentSelectedPersonDetail.ID).IsPersonSelected = true;
                     }
@@ -150,9 +149,13 @@ namespace JalraTro.ViewModels
                 });
             }
 
-            // The save result is not inspected, so the success view shows whatever the server
-            // returns.
-            await FormModel.SaveUserDefinedForm(FormDetails.ID, formPersonsFields, selectedPersonsID);
+            // A save the server refuses shows its error and leaves the person selection open.
+            var results = await FormModel.SaveUserDefinedForm(FormDetails.ID, formPersonsFields, selectedPersonsID);
+            DisplayPostError(results.ResponseMessage);
+            if (!results.ResponseMessage.IsSuccessStatusCode)
+            {
+                return;
+            }
 
             PersonTitleVisibility = false;
             FormPersonSelectionVisibility = false;

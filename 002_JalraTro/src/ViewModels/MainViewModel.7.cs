@@ -25,21 +25,20 @@ namespace JalraTro.ViewModels
         /// </summary>
         private async Task GenerateFormFields()
         {
-            // When there are no fields, the existing inputs are left on screen untouched.
+            // Old inputs and their handlers are dropped before the rebuild, so each field
+            // appears only once and a form with no fields shows none.
+            FormFieldsStackLayout.Children.Clear();
             if (FormDetails != null && FormDetails.Fields != null && FormDetails.Fields.Any())
             {
                 List<UserDefinedFormPersonField> userDefinedFormPersonFields = new List<UserDefinedFormPersonField>();
                 // When the selected person has no entry in Persons, the list stays empty and every
                 // field falls back to its type's default. If that person's PersonFields is null,
                 // the null-conditional lookup below yields no saved answer either.
-                if (FormDetails.Persons.Any() && FormDetails.Persons.Any(x => x.ID == FormDetails.CurrentSelectedPersonDetail.ID))
+                if (FormDetails.Persons.Any() && FormDetails.Persons.Any(x => x.ID == FormDetails.CurrentSelectedPersonDetail?.ID))
                 {
                     userDefinedFormPersonFields = FormDetails.Persons.FirstOrDefault(x => x.ID == FormDetails.CurrentSelectedPersonDetail.ID)?.PersonFields;
                 }
 
-                // Old inputs and their handlers are dropped before the rebuild, so each field
-                // appears only once.
-                FormFieldsStackLayout.Children.Clear();
                 // This 1-based counter feeds the "1. " number labels and decides where dividers
                 // go.
                 var i = 1;
@@ -47,6 +46,9 @@ namespace JalraTro.ViewModels
                 foreach (var formItem in FormDetails.Fields)
                 {
                     var personField = userDefinedFormPersonFields?.FirstOrDefault(x => x.FormFieldID == formItem.ID);
+                    // No answer carries over from the person shown before.
+                    formItem.Response = null;
+                    formItem.ResponseDropDownID = null;
                     var fieldNumberLabel = new Xamarin.Forms.Label
                     {
                         Text = $"{i}. ",
@@ -148,7 +150,7 @@ namespace JalraTro.ViewModels
                             {
                                 lblLimit = new Xamarin.Forms.Label
                                 {
-                                    Text = $"{0}/{formItem.Limit.Value}"
+                                    Text = $"{textValue.Length}/{formItem.Limit.Value}"
                                             ,
                                     TextColor = Color.FromHex("#5F5F5F"),
                                     FontFamily = "Roboto-Regular",
@@ -442,15 +444,17 @@ namespace JalraTro.ViewModels
                                 {
                                     if (currentText.Contains("."))
                                     {
-                                        formItem.Response = currentText;
-                                        floatInput.Text = currentText;
-                                        if (formItem.Limit != null)
+                                        // Digits around a single dot; any other text rolls the
+                                        // edit back to the previous text.
+                                        var isFloat = currentText.Split('.').Length == 2 && currentText.Replace(".", string.Empty).All(char.IsDigit);
+                                        formItem.Response = isFloat ? currentText : previousText;
+                                        floatInput.Text = isFloat ? currentText : previousText;
+                                        if (isFloat && formItem.Limit != null)
                                         {
-                                            // Only the part after the first dot is counted against
+                                            // Only the part after the dot is counted against
                                             // Limit here. For "3.14159" with Limit 2, the fraction
                                             // is five digits long, so the edit is rolled back to
-                                            // the previous text. Once a dot is present, no
-                                            // character check is made.
+                                            // the previous text.
                                             var totalFloatValues = currentText.Split('.')[1].Length;
 
                                             if (totalFloatValues > formItem.Limit.Value)

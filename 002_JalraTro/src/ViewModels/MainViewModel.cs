@@ -330,13 +330,13 @@ namespace JalraTro.ViewModels
         {
             if (Student != null)
             {
-                // false means fetch the student again before rebuilding. This path does not check
-                // the result for null or empty, so First() throws when no records come back.
+                // false means fetch the student again before rebuilding; when no records come back,
+                // the student already loaded is kept.
                 if (!isExecuted)
                 {
                     StudentRecordList<StudentRecord> result = await StudentRecordModel.GetStudents(Student.StudentPersonGuid);
                     DisplayPostError(result.ResponseMessage);
-                    Student = result.StudentRecords.First();
+                    Student = result.StudentRecords?.FirstOrDefault() ?? Student;
                 }
                 StudentCurrentLocation = null;
                 StudentAlternateLocations = null;

@@ -9,7 +9,6 @@ using Xamarin.Forms.Xaml;
 
 namespace JalraTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class StudentAssignmentsPage : ContentPage
     {
         /// <summary>

@@ -71,8 +71,9 @@ namespace JalraTro.Views
                     HorizontalOptions = LayoutOptions.End
                 };
                 roomNumberLabel.SetBinding(Label.TextProperty, "RoomNumberFormatted");
-                // Shown only when there is no formatted room text, so the room label and the
-                // period-with-room label never show together in column 1 of row 0.
+                // Shown only when there is formatted room text (the converter gives true for text),
+                // so the room label and the period-with-room label never show together in column 1
+                // of row 0.
                 roomNumberLabel.SetBinding(VisualElement.IsVisibleProperty, new Binding("RoomNumberFormatted", converter: stringNullOrEmpty));
                 courseGrid.Children.Add(roomNumberLabel, 1, 0);
 
@@ -112,8 +113,8 @@ namespace JalraTro.Views
                     HorizontalOptions = LayoutOptions.End
                 };
                 periodWithRoomLabel.SetBinding(Label.TextProperty, "PeriodFormatted");
-                // Takes the same cell as the room label but with the opposite condition: with a
-                // room, the period takes row 0; without one, it drops to row 1 and the room label
+                // Takes the same cell as the room label but with the opposite condition: without a
+                // room, the period takes row 0; with one, it drops to row 1 and the room label
                 // takes row 0.
                 periodWithRoomLabel.SetBinding(VisualElement.IsVisibleProperty, new Binding("RoomNumberFormatted", converter: stringNotNullOrEmpty));
                 courseGrid.Children.Add(periodWithRoomLabel, 1, 0);
