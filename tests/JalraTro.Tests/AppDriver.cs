@@ -4,6 +4,7 @@ using System.Linq;
 using JalraTro.Phone;
 using JalraTro.Server;
 using Microsoft.AspNetCore.Builder;
+using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json.Linq;
 
 namespace JalraTro.Tests
@@ -28,6 +29,11 @@ namespace JalraTro.Tests
         }
 
         public int Port { get; }
+
+        /// <summary>
+        /// The running server's records, for a change made on the server while the app runs.
+        /// </summary>
+        public SchoolData Data => server.Services.GetRequiredService<SchoolState>().Data;
 
         /// <summary>
         /// A copy of the server's data file with a change, for a server set up another way.

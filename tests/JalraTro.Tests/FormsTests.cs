@@ -38,6 +38,7 @@ namespace JalraTro.Tests
                 app.Do("tap A+");
                 app.Do("type Number of siblings at this school 2");
                 app.Do("type Height in meters 1.55");
+                Assert.Contains("[Height in meters: 1.55]", app.Do("type Height in meters 1.5.5"));
                 app.Do($"toggle {Nurse}");
                 app.Do("pick Date of last physical exam 03/15/2026");
                 Assert.Contains(Required, app.Do("tap Save and Continue"));
@@ -103,6 +104,33 @@ namespace JalraTro.Tests
                 app.Do("pick Date signed* " + System.DateTime.Today.ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture));
 
                 Assert.Contains("<Confirm>", app.Do("tap Save and Continue"));
+            }
+        }
+
+        [Fact]
+        public void AFormTheServerChangedWhileOpenReloadsAndARefusedSaveShowsWhy()
+        {
+            using (var app = new AppDriver())
+            {
+                OpenForms(app, "blee", "bob123");
+                app.Do("tap Select One");
+                app.Do("tap Carl Lee");
+                app.Data.Forms.First(f => f.ID == 4).Persons.RemoveAll(p => p.Student == "1002");
+                string reloaded = app.Do("tap RefreshForm");
+                app.Do("type Type here... Pollen");
+                string persons = app.Do("tap Save and Continue");
+                app.Do("toggle Ann Lee");
+                app.Do("tap Back");
+                app.Data.Forms.RemoveAll(f => f.ID == 4);
+                string vanished = app.Do("tap RefreshForm");
+                app.Do("tap Save and Continue");
+                app.Do("tap Confirm");
+                string refused = app.Do("tap Submit");
+
+                Assert.DoesNotContain("the app stopped", reloaded + persons + vanished + refused);
+                Assert.Contains("- [ ] | Ann Lee", persons);
+                Assert.Contains("Not Found: no such form", refused);
+                Assert.DoesNotContain("Your form has been submitted successfully.", refused);
             }
         }
 

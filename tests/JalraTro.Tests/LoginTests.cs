@@ -57,6 +57,11 @@ namespace JalraTro.Tests
                 app.Do("tap Log In");
 
                 Assert.Contains("== Ann Lee ==", app.Restart());
+
+                // A server older than the minimum keeps the saved login from going in.
+                app.Data.Settings.VersioningInfo.CurrentSchoolToolVersion = "19.5.0-0";
+                Assert.Contains("20.0.0", app.Restart());
+                Assert.Contains("== Login ==", app.Do("tap OK"));
             }
         }
 

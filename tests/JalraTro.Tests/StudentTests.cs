@@ -65,6 +65,23 @@ namespace JalraTro.Tests
             Assert.Contains("\nSTUDENT HOME\n", screen);
         }
 
+        // J17: back on the home while the server no longer finds the student, the app says why and keeps her.
+        [Fact]
+        public void StudentHomeKeepsTheStudentTheServerNoLongerSends()
+        {
+            using var driver = new AppDriver();
+            driver.LogIn("alee", "ann123");
+            driver.Do("tap STUDENT HOME");
+            driver.Do("tap GRADES");
+            driver.Data.Students.RemoveAll(s => s.StudentID == "1001");
+            driver.Do("tap GRADES");
+            string screen = driver.Do("tap STUDENT HOME");
+
+            Assert.DoesNotContain("the app stopped", screen);
+            Assert.Contains("Not Found: no such student", screen);
+            Assert.Contains("Current Location", driver.Do("tap OK"));
+        }
+
         // J20: a course's teacher page opens over the grades, reloads, and closes again; so does a second one,
         // and the grades page still answers.
         [Fact]
