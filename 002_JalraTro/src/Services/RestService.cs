@@ -71,9 +71,10 @@ namespace JalraTro.Services
                 {
                     Content = new StringContent(body is string text ? text : JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json")
                 };
-                if (authorized && Application.Current != null && Application.Current.Properties.TryGetValue("AuthHeader", out object authHeader) && authHeader != null)
+                string authHeader = authorized ? Base.GetAuthHeader() : null;
+                if (authHeader != null)
                 {
-                    request.Headers.TryAddWithoutValidation("Authorization", authHeader.ToString());
+                    request.Headers.TryAddWithoutValidation("Authorization", authHeader);
                 }
                 HttpResponseMessage response = await client.SendAsync(request);
                 string content = await response.Content.ReadAsStringAsync();

@@ -537,7 +537,7 @@ namespace JalraTro.Shared
         {
             get
             {
-                return Application.Current != null && Application.Current.Properties.TryGetValue("AuthHeader", out object authHeader) ? authHeader?.ToString() : null;
+                return GetAuthHeader();
             }
 
             set
