@@ -340,7 +340,7 @@ namespace JalraTro.ViewModels
                     {
                         try
                         {
-                            string latestVersionNumber = await FlexNetService.GetLatestVersionNumber();
+                            string latestVersionNumber = await CrossLatestVersion.Current.GetLatestVersionNumber();
 
                             Version latestVer = !String.IsNullOrEmpty(latestVersionNumber) ? new Version(latestVersionNumber) : new Version();
                             Version currentVer = new Version(CrossLatestVersion.Current.InstalledVersionNumber);
