@@ -116,7 +116,7 @@ namespace JalraTro.ViewModels
                             UserData.Name = homeResults.FullName;
                             // A null ShowForms counts as false and a null due count as zero, so
                             // the menu hides forms rather than failing on a missing value.
-                            UserData.ShowForms = homeResults.ShowForms.HasValue && homeResults.ShowForms.Value ? true : false;
+                            UserData.ShowForms = homeResults.ShowForms.HasValue && homeResults.ShowForms.Value;
                             UserData.TotalFormsDueCount = homeResults.TotalFormsDueCount.HasValue ? homeResults.TotalFormsDueCount.Value : 0;
                             OnPropertyChanged(nameof(UserData));
                             // An empty or missing cycle-day list leaves the previous
@@ -243,35 +243,35 @@ namespace JalraTro.ViewModels
                         // Prefers the first cycle day that has a primary locator entry; otherwise
                         // the first cycle day supplies the building level and cycle day with no
                         // period details.
-                        var slcd = record.StudentBuildingSchoolLevelCycleDays.FirstOrDefault(x => x.HasLocatorText && x.LocatorText.Any(y => y.IsPrimary));
-                        if (slcd == null)
-                            slcd = record.StudentBuildingSchoolLevelCycleDays.First();
-                        student.BuildingSchoolLevelText = slcd.BuildingSchoolLevelText;
-                        student.CycleDay = slcd.CycleDay;
-                        if (slcd.HasLocatorText)
+                        var studentBuildingSchoolLevelCycleDay = record.StudentBuildingSchoolLevelCycleDays.FirstOrDefault(x => x.HasLocatorText && x.LocatorText.Any(y => y.IsPrimary));
+                        if (studentBuildingSchoolLevelCycleDay == null)
+                            studentBuildingSchoolLevelCycleDay = record.StudentBuildingSchoolLevelCycleDays.First();
+                        student.BuildingSchoolLevelText = studentBuildingSchoolLevelCycleDay.BuildingSchoolLevelText;
+                        student.CycleDay = studentBuildingSchoolLevelCycleDay.CycleDay;
+                        if (studentBuildingSchoolLevelCycleDay.HasLocatorText)
                         {
-                            if (slcd.LocatorText.Count(x => x.IsPrimary) > 0)
+                            if (studentBuildingSchoolLevelCycleDay.LocatorText.Count(x => x.IsPrimary) > 0)
                             {
-                                var slct = slcd.LocatorText.First(x => x.IsPrimary);
+                                var primaryLocatorText = studentBuildingSchoolLevelCycleDay.LocatorText.First(x => x.IsPrimary);
                                 // The primary locator entry's cycle day overrides the one taken
                                 // from the cycle-day record.
-                                student.CycleDay = slct.CycleDay;
+                                student.CycleDay = primaryLocatorText.CycleDay;
                                 // A daily absence note wins over a period absence note;
                                 // whitespace-only notes count as absent, leaving null.
-                                student.AbsenceLocatorText = !string.IsNullOrWhiteSpace(slct.DailyAbsenceLocatorText) ? slct.DailyAbsenceLocatorText : !string.IsNullOrWhiteSpace(slct.PeriodAbsenceLocatorText) ? slct.PeriodAbsenceLocatorText : null;
+                                student.AbsenceLocatorText = !string.IsNullOrWhiteSpace(primaryLocatorText.DailyAbsenceLocatorText) ? primaryLocatorText.DailyAbsenceLocatorText : !string.IsNullOrWhiteSpace(primaryLocatorText.PeriodAbsenceLocatorText) ? primaryLocatorText.PeriodAbsenceLocatorText : null;
                                 // Course, period and room are filled only when there is no absence
                                 // note, so an absent student shows just the note.
                                 if (string.IsNullOrWhiteSpace(student.AbsenceLocatorText))
                                 {
                                     // Remote classes show "Remote - Algebra" when a course name
                                     // exists and "Remote" alone otherwise.
-                                    student.CourseName = slct.IsRemote ? !string.IsNullOrWhiteSpace(slct.CourseName) ? $"Remote - {slct.CourseName}" : "Remote" : slct.CourseName;
-                                    student.PeriodFormattedText = $"{slct.PeriodName} ({slct.PeriodTime})";
+                                    student.CourseName = primaryLocatorText.IsRemote ? !string.IsNullOrWhiteSpace(primaryLocatorText.CourseName) ? $"Remote - {primaryLocatorText.CourseName}" : "Remote" : primaryLocatorText.CourseName;
+                                    student.PeriodFormattedText = $"{primaryLocatorText.PeriodName} ({primaryLocatorText.PeriodTime})";
                                     // With a room this reads "Room 101 (Smith)"; without one only
                                     // the teacher names are shown.
-                                    student.RoomTeacherFormattedText = !string.IsNullOrWhiteSpace(slct.Room)
-                                                                        ? $"Room {slct.Room} ({slct.TeacherNames})" :
-                                                                        slct.TeacherNames;
+                                    student.RoomTeacherFormattedText = !string.IsNullOrWhiteSpace(primaryLocatorText.Room)
+                                                                        ? $"Room {primaryLocatorText.Room} ({primaryLocatorText.TeacherNames})" :
+                                                                        primaryLocatorText.TeacherNames;
                                 }
                                 // Set whenever a primary entry exists, even if only an absence
                                 // note was filled in.
@@ -290,11 +290,11 @@ namespace JalraTro.ViewModels
         {
             IsBusy = true;
             IsStudentSearchVisible = false;
-            var homeResults = await SearchRecordModel.Search(text);
-            DisplayPostError(homeResults.ResponseMessage);
+            var searchResults = await SearchRecordModel.Search(text);
+            DisplayPostError(searchResults.ResponseMessage);
             // Search results go to SearchRecords through the list overload, leaving
             // StudentLocations untouched.
-            LoadStudents(homeResults.Students);
+            LoadStudents(searchResults.Students);
             IsSearchRecordVisible = false;
             SearchClickedIconSource = IsStudentSearchVisible ? SearchSelectedImageSource : FindImageSource;
             IsBusy = false;
@@ -318,25 +318,25 @@ namespace JalraTro.ViewModels
                     student.Photo = record.Photo;
                     if (record.StudentBuildingSchoolLevelCycleDays != null && record.StudentBuildingSchoolLevelCycleDays.Count > 0)
                     {
-                        var slcd = record.StudentBuildingSchoolLevelCycleDays.FirstOrDefault(x => x.HasLocatorText && x.LocatorText.Any(y => y.IsPrimary));
-                        if (slcd == null)
-                            slcd = record.StudentBuildingSchoolLevelCycleDays.First();
-                        student.BuildingSchoolLevelText = slcd.BuildingSchoolLevelText;
-                        student.CycleDay = slcd.CycleDay;
-                        if (slcd.HasLocatorText)
+                        var studentBuildingSchoolLevelCycleDay = record.StudentBuildingSchoolLevelCycleDays.FirstOrDefault(x => x.HasLocatorText && x.LocatorText.Any(y => y.IsPrimary));
+                        if (studentBuildingSchoolLevelCycleDay == null)
+                            studentBuildingSchoolLevelCycleDay = record.StudentBuildingSchoolLevelCycleDays.First();
+                        student.BuildingSchoolLevelText = studentBuildingSchoolLevelCycleDay.BuildingSchoolLevelText;
+                        student.CycleDay = studentBuildingSchoolLevelCycleDay.CycleDay;
+                        if (studentBuildingSchoolLevelCycleDay.HasLocatorText)
                         {
-                            if (slcd.LocatorText.Count(x => x.IsPrimary) > 0)
+                            if (studentBuildingSchoolLevelCycleDay.LocatorText.Count(x => x.IsPrimary) > 0)
                             {
-                                var slct = slcd.LocatorText.First(x => x.IsPrimary);
-                                student.CycleDay = slct.CycleDay;
-                                student.AbsenceLocatorText = !string.IsNullOrWhiteSpace(slct.DailyAbsenceLocatorText) ? slct.DailyAbsenceLocatorText : !string.IsNullOrWhiteSpace(slct.PeriodAbsenceLocatorText) ? slct.PeriodAbsenceLocatorText : null;
+                                var primaryLocatorText = studentBuildingSchoolLevelCycleDay.LocatorText.First(x => x.IsPrimary);
+                                student.CycleDay = primaryLocatorText.CycleDay;
+                                student.AbsenceLocatorText = !string.IsNullOrWhiteSpace(primaryLocatorText.DailyAbsenceLocatorText) ? primaryLocatorText.DailyAbsenceLocatorText : !string.IsNullOrWhiteSpace(primaryLocatorText.PeriodAbsenceLocatorText) ? primaryLocatorText.PeriodAbsenceLocatorText : null;
                                 if (string.IsNullOrWhiteSpace(student.AbsenceLocatorText))
                                 {
-                                    student.CourseName = slct.IsRemote ? !string.IsNullOrWhiteSpace(slct.CourseName) ? $"Remote - {slct.CourseName}" : "Remote" : slct.CourseName;
-                                    student.PeriodFormattedText = $"{slct.PeriodName} ({slct.PeriodTime})";
-                                    student.RoomTeacherFormattedText = !string.IsNullOrWhiteSpace(slct.Room)
-                                                                        ? $"Room {slct.Room} ({slct.TeacherNames})" :
-                                                                        slct.TeacherNames;
+                                    student.CourseName = primaryLocatorText.IsRemote ? !string.IsNullOrWhiteSpace(primaryLocatorText.CourseName) ? $"Remote - {primaryLocatorText.CourseName}" : "Remote" : primaryLocatorText.CourseName;
+                                    student.PeriodFormattedText = $"{primaryLocatorText.PeriodName} ({primaryLocatorText.PeriodTime})";
+                                    student.RoomTeacherFormattedText = !string.IsNullOrWhiteSpace(primaryLocatorText.Room)
+                                                                        ? $"Room {primaryLocatorText.Room} ({primaryLocatorText.TeacherNames})" :
+                                                                        primaryLocatorText.TeacherNames;
                                 }
                                 student.HasLocatorText = true;
                             }

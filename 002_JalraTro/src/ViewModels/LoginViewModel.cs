@@ -202,9 +202,8 @@ namespace JalraTro.ViewModels
                         IdentityToken = result?.IdentityToken;
                         IdentityServerLogin();
                     }
-                    catch (Exception ex)
+                    catch (Exception)
                     {
-                        _ = ex;
                         await Application.Current.MainPage.DisplayAlert(LocalizationResourceManager.Current.GetValue("ErrorLabel"), (AllowIdentityServerLogin ? LocalizationResourceManager.Current.GetValue("IdentityServerAuthenticationUnavailableMsgLabel") : LocalizationResourceManager.Current.GetValue("MicrosoftAuthenticationUnavailableMsgLabel")), LocalizationResourceManager.Current.GetValue("OkayLabel"));
                     }
                       
@@ -294,12 +293,12 @@ namespace JalraTro.ViewModels
 
             if (!IsValidUrl && UserUrl != "https://")
             {
-                ApplicationInfo loginResults = await LoginModel.GetSchoolToolApplicationInfo();
-                IsValidUrl = loginResults.ResponseMessage.IsSuccessStatusCode;
+                ApplicationInfo applicationInfo = await LoginModel.GetSchoolToolApplicationInfo();
+                IsValidUrl = applicationInfo.ResponseMessage.IsSuccessStatusCode;
 
                 if (!IsValidUrl)
                 {
-                    SaveUrlErrorMessage = loginResults.ResponseMessage.ReasonPhrase;
+                    SaveUrlErrorMessage = applicationInfo.ResponseMessage.ReasonPhrase;
                     OnPropertyChanged("SaveUrlErrorMessage");
                 }
             }
@@ -316,20 +315,20 @@ namespace JalraTro.ViewModels
                 SaveUrlErrorMessage = string.Empty;
                 OnPropertyChanged("SaveUrlErrorMessage");
 
-                ApplicationInfo loginResults = await LoginModel.GetSchoolToolApplicationInfo();
-                bool isValidUrl = loginResults.ResponseMessage.IsSuccessStatusCode;
+                ApplicationInfo applicationInfo = await LoginModel.GetSchoolToolApplicationInfo();
+                bool isValidUrl = applicationInfo.ResponseMessage.IsSuccessStatusCode;
 
                 if (isValidUrl)
                 {
                     AllowLogin = true;
-                    AllowGoogleLogin = loginResults.AllowGoogleLogin;
-                    AllowMicrosoftLogin = loginResults.AllowMicrosoftLogin;
-                    AllowForgotPassword = loginResults.ShowForgotPassword == true ? true : false;
-                    IdentityServerUri = loginResults.IdentityServerUri;
-                    AllowIdentityServerLogin = !string.IsNullOrWhiteSpace(loginResults.IdentityServerAuthority);
-                    IdentityServerAuthority = loginResults.IdentityServerAuthority;
+                    AllowGoogleLogin = applicationInfo.AllowGoogleLogin;
+                    AllowMicrosoftLogin = applicationInfo.AllowMicrosoftLogin;
+                    AllowForgotPassword = applicationInfo.ShowForgotPassword == true;
+                    IdentityServerUri = applicationInfo.IdentityServerUri;
+                    AllowIdentityServerLogin = !string.IsNullOrWhiteSpace(applicationInfo.IdentityServerAuthority);
+                    IdentityServerAuthority = applicationInfo.IdentityServerAuthority;
 
-                    if (Constants.MIN_SCHOOLTOOL_VERSION.CompareTo(loginResults.VersioningInfo.GetCurrentSchoolToolVersion ) > 0)
+                    if (Constants.MIN_SCHOOLTOOL_VERSION.CompareTo(applicationInfo.VersioningInfo.GetCurrentSchoolToolVersion ) > 0)
                     {
                         AllowGoogleLogin = AllowLogin = false;
                         AllowMicrosoftLogin = AllowLogin = false;
@@ -346,7 +345,7 @@ namespace JalraTro.ViewModels
                             Version currentVer = new Version(CrossLatestVersion.Current.InstalledVersionNumber);
 
                             bool isNewVersionAvailable = latestVer.CompareTo(currentVer) > 0;
-                            bool isCriticalUpdateAvailable = (String.IsNullOrEmpty(loginResults.VersioningInfo.LowestAppVersionCompatible)) ? false : currentVer.CompareTo(loginResults.VersioningInfo.GetLowestAppVersionCompatible) < 0;
+                            bool isCriticalUpdateAvailable = (String.IsNullOrEmpty(applicationInfo.VersioningInfo.LowestAppVersionCompatible)) ? false : currentVer.CompareTo(applicationInfo.VersioningInfo.GetLowestAppVersionCompatible) < 0;
 
                             if (isNewVersionAvailable && !isCriticalUpdateAvailable)
                             {
@@ -378,7 +377,7 @@ namespace JalraTro.ViewModels
                 }
                 else
                 {
-                    SaveUrlErrorMessage = loginResults.ResponseMessage.ReasonPhrase;
+                    SaveUrlErrorMessage = applicationInfo.ResponseMessage.ReasonPhrase;
                     OnPropertyChanged("SaveUrlErrorMessage");
                 }
 

@@ -39,17 +39,13 @@ namespace JalraTro.ViewModels
 
                     // Fetches the discussion first so the reply can be addressed to its first
                     // member's PersonGuid; with no members, no reply is sent.
-                    var messageResult = await DiscussionsModel.GetDiscussion(discussionId);
-
-                    var discussion = messageResult;
+                    var discussion = await DiscussionsModel.GetDiscussion(discussionId);
                     // Errors are surfaced before the success check, so a failed fetch shows its
                     // message and then leaves the draft text untouched.
                     DisplayPostError(discussion.ResponseMessage);
                     if (discussion.ResponseMessage.IsSuccessStatusCode && discussion != null && discussion.PeerDiscussionMembers != null && discussion.PeerDiscussionMembers.Any())
                     {
-                        messageResult = await DiscussionsModel.SendDiscussionReply(discussion.PeerDiscussionMembers.First().PersonGuid, DiscussionMessage, discussionId);
-
-                        discussion = messageResult;
+                        discussion = await DiscussionsModel.SendDiscussionReply(discussion.PeerDiscussionMembers.First().PersonGuid, DiscussionMessage, discussionId);
                         DisplayPostError(discussion.ResponseMessage);
                         if (discussion.ResponseMessage.IsSuccessStatusCode)
                         {
@@ -135,8 +131,7 @@ namespace JalraTro.ViewModels
             else
             {
                 IsBusy = true;
-                var messageResult = await DiscussionsModel.GetDiscussion(record.ID);
-                var discussion = messageResult;
+                var discussion = await DiscussionsModel.GetDiscussion(record.ID);
                 DisplayPostError(discussion.ResponseMessage);
                 if (discussion.ResponseMessage.IsSuccessStatusCode)
                 {

@@ -416,7 +416,6 @@ namespace JalraTro.ViewModels
             {
                 StudentContacts = null;
             }
-            await Task.CompletedTask;
             IsBusy = false;
         }
 
@@ -724,7 +723,7 @@ namespace JalraTro.ViewModels
                     PersonTitle = formDetails.FormPersonDetail != null ? formDetails.FormPersonDetail.PersonName : string.Empty;
                     // The form's default person becomes the current person, and the title is empty
                     // when there is none.
-                    FormDetails.CurrentSelectedPersonDetail = formDetails.FormPersonDetail != null ? formDetails.FormPersonDetail : null;
+                    FormDetails.CurrentSelectedPersonDetail = formDetails.FormPersonDetail;
                     PersonTitleVisibility = true;
                     FormFieldsVisibility = true;
                     await GenerateFormFields();
@@ -797,7 +796,7 @@ namespace JalraTro.ViewModels
                     // 3; a ClassId without a dot or with non-numeric parts makes int.Parse or the
                     // index throw inside the command.
                     int formId = int.Parse(formFieldData.ClassId.Split('.')[0]);
-                    int formFieldRank = int.Parse(formFieldData.ClassId.Split('.')[1]);
+                    int formFieldId = int.Parse(formFieldData.ClassId.Split('.')[1]);
                     if (FormDetails != null && FormDetails.ID == formId && FormDetails.Fields != null && FormDetails.Fields.Any())
                     {
                         // The section and the label inside it share the dropdown item's ClassId;
@@ -815,7 +814,7 @@ namespace JalraTro.ViewModels
                                     // The second part of the ClassId is matched against the field
                                     // ID, not its position, and the loop stops at the first match
                                     // so only one field gets the response.
-                                    if (field.ID == formFieldRank)
+                                    if (field.ID == formFieldId)
                                     {
                                         field.Response = formFieldData.Name;
                                         field.ResponseDropDownID = formFieldData.ID;
@@ -827,12 +826,12 @@ namespace JalraTro.ViewModels
                         // The validation label uses the same ids with a "DropDownValMsg." prefix,
                         // e.g. "DropDownValMsg.12.3", so it is looked up among the outer layout's
                         // children rather than inside the field section.
-                        var labelRequiredField = FormFieldsStackLayout.Children.FirstOrDefault(x => x.ClassId == $"DropDownValMsg.{formId}.{formFieldRank}") as Label;
+                        var labelRequiredField = FormFieldsStackLayout.Children.FirstOrDefault(x => x.ClassId == $"DropDownValMsg.{formId}.{formFieldId}") as Label;
                         if (labelRequiredField != null)
                         {
                             // The required-field message stays visible only while the chosen item
                             // has no name, so picking a named item hides it.
-                            labelRequiredField.IsVisible = formFieldData.Name == null || string.IsNullOrWhiteSpace(formFieldData.Name.ToString());
+                            labelRequiredField.IsVisible = formFieldData.Name == null || string.IsNullOrWhiteSpace(formFieldData.Name);
                         }
                     }
                 });

@@ -571,7 +571,7 @@ namespace JalraTro.ViewModels
                                 if (args.PropertyName == nameof(datePicker.NullableDate))
                                 {
                                     var date = ((Controls.NullableDatePicker)sender).NullableDate;
-                                    formItem.Response = date != null ? date?.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture) : null;
+                                    formItem.Response = date?.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
 
                                     // For required fields, the hint appears only once the date has
                                     // been cleared after building.

@@ -409,17 +409,17 @@ namespace JalraTro.ViewModels
             if (gradeCourse != null)
             {
                 Guid studentGuid = Student.StudentPersonGuid;
-                var studentBuildingSchoolLevelCycleDayGuid = SelectedStudentBuildingSchoolLevelCycleDayForGrade.Building_SchoolLevel_ID;
+                var buildingSchoolLevelId = SelectedStudentBuildingSchoolLevelCycleDayForGrade.Building_SchoolLevel_ID;
                 // The course filter is null, so every course is fetched and matched by CourseID
                 // below.
-                var scheduleResult = await StudentGradesModel.GetStudentGradesList(studentGuid, studentBuildingSchoolLevelCycleDayGuid, SelectedMarkingPeriodGrade?.Id, null);
+                var gradesResults = await StudentGradesModel.GetStudentGradesList(studentGuid, buildingSchoolLevelId, SelectedMarkingPeriodGrade?.Id, null);
 
-                DisplayPostError(scheduleResult.ResponseMessage);
-                if (scheduleResult.ResponseMessage.IsSuccessStatusCode)
+                DisplayPostError(gradesResults.ResponseMessage);
+                if (gradesResults.ResponseMessage.IsSuccessStatusCode)
                 {
-                    if (scheduleResult.GradeCourses != null && scheduleResult.GradeCourses.Any())
+                    if (gradesResults.GradeCourses != null && gradesResults.GradeCourses.Any())
                     {
-                        GradeCourseInfoRecord = scheduleResult.GradeCourses.FirstOrDefault(x => x.CourseID == gradeCourse.CourseID && x.IsAllowTeacherPages);
+                        GradeCourseInfoRecord = gradesResults.GradeCourses.FirstOrDefault(x => x.CourseID == gradeCourse.CourseID && x.IsAllowTeacherPages);
                     }
                 }
             }

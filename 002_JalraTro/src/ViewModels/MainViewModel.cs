@@ -149,11 +149,11 @@ namespace JalraTro.ViewModels
             {
                 // The shell route carries the student id. A non-numeric route skips the lookup and
                 // leaves the current student in place.
-                bool isStudentWillNotNull = int.TryParse(Shell.Current.CurrentItem.Route, out var id);
+                bool hasRouteStudentId = int.TryParse(Shell.Current.CurrentItem.Route, out var id);
                 // The student is fetched again only when the routed id differs from the loaded
                 // student and the record list exists. Repeating the load for the same route costs
                 // no request.
-                if (isStudentWillNotNull && (base.Student == null || base.Student.StudentID != id.ToString()) && StudentRecords != null)
+                if (hasRouteStudentId && (base.Student == null || base.Student.StudentID != id.ToString()) && StudentRecords != null)
                 {
                     // int.Parse throws on a non-numeric StudentID in the records. The catch below
                     // then swallows the error and the student stays unchanged.
