@@ -35,7 +35,7 @@ namespace JalraTro.Models
                 StringBuilder sb = new StringBuilder();
                 // Starts with the course name alone; the faculty part and its " | " are added only
                 // when names exist, e.g. "Biology | Smith".
-                sb.Append(String.Format("{0}", CourseName));
+                sb.Append(CourseName);
                 if (!String.IsNullOrWhiteSpace(FacultyNames))
                 {
                     sb.Append(string.Format(" | {0}", FacultyNames));
@@ -50,7 +50,7 @@ namespace JalraTro.Models
             get
             {
                 StringBuilder sb = new StringBuilder();
-                sb.Append(String.Format("{0}", ScoreMaxPoints));
+                sb.Append(ScoreMaxPoints);
                 if(!String.IsNullOrWhiteSpace(Attributes))
                 {
                     // Attributes are bracketed only when present, e.g. "8/10 [Late]".

@@ -43,7 +43,7 @@ public class BaseCollapsiblePanelModel : Shared.Base, INotifyPropertyChanged
     public FontImageSource ChevronSource => new FontImageSource
     {
         Glyph = ShowCollapsiblePanel ? "\uF077" : "\uF078",
-        FontFamily = (string)(OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
+        FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
         Size = 20,
         Color = Color.White
     };
@@ -52,7 +52,7 @@ public class BaseCollapsiblePanelModel : Shared.Base, INotifyPropertyChanged
     public FontImageSource ChevronBlueSource => new FontImageSource
     {
         Glyph = ShowCollapsiblePanel ? "\uF077" : "\uF078",
-        FontFamily = (string)(OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
+        FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
         Size = 20,
         Color = (Color)Application.Current.Resources["NavigationPrimary"]
     };

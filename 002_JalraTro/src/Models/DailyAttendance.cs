@@ -29,11 +29,11 @@ namespace JalraTro.Models
                 // the date, e.g. "03/14 9:05 AM" versus "03/14".
                 if (!IsAbsentRecordType)
                 {
-                    return string.Format("{0}", DateAbsentAsDateTime.ToString("MM/dd h:mm tt"));
+                    return DateAbsentAsDateTime.ToString("MM/dd h:mm tt");
                 }
                 else
                 {
-                    return string.Format("{0}", DateAbsentAsDateTime.ToString("MM/dd"));
+                    return DateAbsentAsDateTime.ToString("MM/dd");
                 }
             }
         }
@@ -195,7 +195,7 @@ namespace JalraTro.Models
             {
                 // Throws when DateAbsent is null or unparseable, like
                 // DailyAttendance.DateAbsentAsDateTime.
-                return string.Format("{0}", DateTime.Parse(DateAbsent).ToString("MM/dd"));
+                return DateTime.Parse(DateAbsent).ToString("MM/dd");
             }
         }
     }

@@ -52,14 +52,7 @@ namespace JalraTro.Models
             {
                 // A form counts as due only while the server lists at least one person for it;
                 // FormsDueCount plays no part here.
-                if (Persons != null && Persons.Any())
-                {
-                    return true;
-                }
-                else
-                {
-                    return false;
-                }
+                return Persons != null && Persons.Any();
             }
         }
         [JsonIgnore]
@@ -69,14 +62,7 @@ namespace JalraTro.Models
             {
                 // HasFormDue is checked first, so Persons is known to be non-null before Count is
                 // read.
-                if (HasFormDue && Persons.Count == 1)
-                {
-                    return true;
-                }
-                else
-                {
-                    return false;
-                }
+                return HasFormDue && Persons.Count == 1;
             }
         }
 
@@ -85,14 +71,7 @@ namespace JalraTro.Models
         {
             get
             {
-                if (HasFormDue && Persons.Count > 1)
-                {
-                    return true;
-                }
-                else
-                {
-                    return false;
-                }
+                return HasFormDue && Persons.Count > 1;
             }
         }
 
@@ -105,9 +84,7 @@ namespace JalraTro.Models
                 // view must use CurrentSelectedPersonDetail instead.
                 if (HasFormDueForSinglePerson)
                 {
-                    var form = Persons.First();
-
-                    return form;
+                    return Persons.First();
                 }
                 else
                 {

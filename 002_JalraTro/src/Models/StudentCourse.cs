@@ -22,9 +22,7 @@ namespace JalraTro.Models
                 ClassSection_ID = classSectionId
             };
 
-            var response = await RestService.PostAsync<CourseInfoRecord>("/WebAPI.mvc/Mobile/mobile/GetCourseInfo", request);
-
-            return response;
+            return await RestService.PostAsync<CourseInfoRecord>("/WebAPI.mvc/Mobile/mobile/GetCourseInfo", request);
         }
     }
 

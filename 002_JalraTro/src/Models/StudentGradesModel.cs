@@ -302,7 +302,7 @@ namespace JalraTro.Models
                 // Exactly one of the four font setters is real for any Bold/Italic pair; the
                 // others are empty Setter placeholders so the collection initializer keeps a fixed
                 // shape.
-                var newStyle = new Xamarin.Forms.Style(typeof(Label))
+                return new Xamarin.Forms.Style(typeof(Label))
                 {
                     Setters ={
                         Bold && Italic? new Setter{Property = Label.FontFamilyProperty, Value = "Roboto-MediumItalic"}:new Setter(), 
@@ -313,7 +313,6 @@ namespace JalraTro.Models
                         Depth > 1? new Setter{Property = View.MarginProperty, Value = new Thickness(Depth * 5, 0, 0, 0)} : new Setter()
                     }
                 };
-                return newStyle;
             }
         }
 

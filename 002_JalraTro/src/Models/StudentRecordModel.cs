@@ -90,10 +90,9 @@ namespace JalraTro.Models
             {
                 // Decoding is deferred until the stream is requested; a null or invalid base64
                 // Photo throws then, not here.
-                var image = ImageSource.FromStream(
+                return ImageSource.FromStream(
                     () => new MemoryStream(Convert.FromBase64String(Photo))
                 );
-                return image;
             }
         }
 
@@ -216,10 +215,9 @@ namespace JalraTro.Models
             {
                 // Same deferred decoding as StudentRecord.PhotoImageSource; a new stream is made
                 // on each request.
-                var image = ImageSource.FromStream(
+                return ImageSource.FromStream(
                     () => new MemoryStream(Convert.FromBase64String(Photo))
                 );
-                return image;
             }
         }
     }

@@ -141,8 +141,7 @@ namespace JalraTro.Models
                 // Blank entries are skipped, e.g. ["A", "", "C"] gives "Days A, C"; if every entry
                 // is blank the result is "Days " with nothing after it.
                 return string.Format("Days {0}", string.Join(", ", OfferedCycleDays
-                    .Where(p => !string.IsNullOrWhiteSpace(p))
-                    .Select(p => { return p; })));
+                    .Where(p => !string.IsNullOrWhiteSpace(p))));
 
             }
         }

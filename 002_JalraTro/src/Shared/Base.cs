@@ -390,18 +390,18 @@ namespace JalraTro.Shared
             {
                 if (Application.Current.Properties.ContainsKey("SelectedLanguageCulture"))
                 {
-                    string str = string.Empty;
+                    string languageName = string.Empty;
                     switch (Application.Current.Properties["SelectedLanguageCulture"].ToString())
                     {
                         case "en":
-                            str = "English";
+                            languageName = "English";
                             break;
 
                         case "es":
-                            str = "Español";
+                            languageName = "Español";
                             break;
                     }
-                    return str.ToUpper();
+                    return languageName.ToUpper();
                 }
                 return "ENGLISH";
             }
@@ -865,14 +865,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource MenuImageFontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF0C9",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 24,
                     Color = (Color)Application.Current.Resources["NavigationSecondary"]
                 };
-                return MenuImageFontAwesome;
             }
         }
 
@@ -880,14 +879,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource BackImageFontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF053",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 24,
                     Color = (Color)Application.Current.Resources["NavigationSecondary"]
                 };
-                return BackImageFontAwesome;
             }
         }
 
@@ -895,14 +893,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource RefreshImageFontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF2F1",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 24,
                     Color = (Color)Application.Current.Resources["NavigationSecondary"]
                 };
-                return RefreshImageFontAwesome;
             }
         }
 
@@ -910,14 +907,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource FindImageFontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF002",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 24,
                     Color = (Color)Application.Current.Resources["NavigationPrimary"]
                 };
-                return FindImageFontAwesome;
             }
         }
 
@@ -925,14 +921,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource FindImageFontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF002",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 24,
                     Color = (Color)Application.Current.Resources["NavigationSecondary"]
                 };
-                return FindImageFontAwesome;
             }
         }
 
@@ -940,14 +935,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource HomeImageFontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF015",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 24,
                     Color = (Color)Application.Current.Resources["NavigationPrimary"]
                 };
-                return HomeImageFontAwesome;
             }
         }
 
@@ -959,13 +953,12 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource HomeImageFontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF015",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 24
                 };
-                return HomeImageFontAwesome;
             }
         }
 
@@ -973,14 +966,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource StudentImageFontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF007",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 24,
                     Color = (Color)Application.Current.Resources["NavigationPrimary"]
                 };
-                return StudentImageFontAwesome;
             }
         }
 
@@ -991,13 +983,12 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource StudentImageFontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF007",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 24
                 };
-                return StudentImageFontAwesome;
             }
         }
 
@@ -1005,14 +996,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource ScheduleImageFontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF073",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 24,
                     Color = (Color)Application.Current.Resources["NavigationUnselectedPrimary"]
                 };
-                return ScheduleImageFontAwesome;
             }
         }
 
@@ -1023,13 +1013,12 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource ScheduleImageFontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF073",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 24
                 };
-                return ScheduleImageFontAwesome;
             }
         }
 
@@ -1041,14 +1030,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource GradesImageFontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uE901",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["CustomSchoolTool"],
                     Size = 24,
                     Color = (Color)Application.Current.Resources["NavigationUnselectedPrimary"]
                 };
-                return GradesImageFontAwesome;
             }
         }
 
@@ -1059,13 +1047,12 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource GradesImageFontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uE901",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["CustomSchoolTool"],
                     Size = 24
                 };
-                return GradesImageFontAwesome;
             }
         }
 
@@ -1076,14 +1063,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource AssignmentsImageFontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uE900",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["CustomSchoolTool"],
                     Size = 24,
                     Color = (Color)Application.Current.Resources["NavigationUnselectedPrimary"]
                 };
-                return AssignmentsImageFontAwesome;
             }
         }
 
@@ -1094,13 +1080,12 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource AssignmentsImageFontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uE900",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["CustomSchoolTool"],
                     Size = 24
                 };
-                return AssignmentsImageFontAwesome;
             }
         }
 
@@ -1108,14 +1093,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource AttendanceImageFontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF46C",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 24,
                     Color = (Color)Application.Current.Resources["NavigationUnselectedPrimary"]
                 };
-                return AttendanceImageFontAwesome;
             }
         }
 
@@ -1126,13 +1110,12 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource AttendanceImageFontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF46C",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 24
                 };
-                return AttendanceImageFontAwesome;
             }
         }
 
@@ -1140,14 +1123,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource DiscussionsImageFontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF4B6",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 24,
                     Color = (Color)Application.Current.Resources["NavigationPrimary"]
                 };
-                return DiscussionsImageFontAwesome;
             }
         }
 
@@ -1155,14 +1137,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource SettingsImageFontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF013",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 24,
                     Color = (Color)Application.Current.Resources["NavigationPrimary"]
                 };
-                return SettingsImageFontAwesome;
             }
         }
 
@@ -1170,14 +1151,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource NotificationFontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF0F3",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 24,
                     Color = (Color)Application.Current.Resources["NavigationPrimary"]
                 };
-                return NotificationFontAwesome;
             }
         }
 
@@ -1185,14 +1165,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource NotificationFontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF4A6",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 24,
                     Color = (Color)Application.Current.Resources["NavigationSecondary"]
                 };
-                return NotificationFontAwesome;
             }
         }
 
@@ -1200,14 +1179,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource HelpImageFontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF059",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 24,
                     Color = (Color)Application.Current.Resources["NavigationPrimary"]
                 };
-                return HelpImageFontAwesome;
             }
         }
 
@@ -1215,14 +1193,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource SignoutFontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF2F5",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 24,
                     Color = (Color)Application.Current.Resources["NavigationPrimary"]
                 };
-                return SignoutFontAwesome;
             }
         }
 
@@ -1230,14 +1207,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource LoginFontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF2F6",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 24,
                     Color = (Color)Application.Current.Resources["NavigationPrimary"]
                 };
-                return LoginFontAwesome;
             }
         }
 
@@ -1245,14 +1221,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource AlertImageFontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF0F3",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 24,
                     Color = (Color)Application.Current.Resources["NavigationPrimary"]
                 };
-                return AlertImageFontAwesome;
             }
         }
 
@@ -1260,14 +1235,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource EditUrlImageFontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF044",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 24,
                     Color = (Color)Application.Current.Resources["NavigationPrimary"]
                 };
-                return EditUrlImageFontAwesome;
             }
         }
 
@@ -1275,14 +1249,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource SaveUrlImageFontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF054",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 24,
                     Color = (Color)Application.Current.Resources["NavigationSecondary"]
                 };
-                return SaveUrlImageFontAwesome;
             }
         }
 
@@ -1290,14 +1263,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource SaveUrlImageFontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF1D8",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 24,
                     Color = (Color)Application.Current.Resources["NavigationPrimary"]
                 };
-                return SaveUrlImageFontAwesome;
             }
         }
 
@@ -1305,14 +1277,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource FontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF500",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 24,
                     Color = (Color)Application.Current.Resources["NavigationSecondary"]
                 };
-                return FontAwesome;
             }
         }
 
@@ -1320,14 +1291,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource FontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF015",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 24,
                     Color = (Color)Application.Current.Resources["TextBlueSecondary"]
                 };
-                return FontAwesome;
             }
         }
 
@@ -1339,14 +1309,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource FontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF0E0",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 32,
                     Color = (Color)Application.Current.Resources["TextBlueSecondary"]
                 };
-                return FontAwesome;
             }
         }
 
@@ -1354,14 +1323,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource FontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF357",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 32,
                     Color = (Color)Application.Current.Resources["TextBlueSecondary"]
                 };
-                return FontAwesome;
             }
         }
 
@@ -1369,14 +1337,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource FontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF456",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 32,
                     Color = (Color)Application.Current.Resources["TextBlueSecondary"]
                 };
-                return FontAwesome;
             }
         }
 
@@ -1384,14 +1351,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource FontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF108",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 32,
                     Color = (Color)Application.Current.Resources["TextBlueSecondary"]
                 };
-                return FontAwesome;
             }
         }
 
@@ -1399,14 +1365,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource FontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF30D",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 32,
                     Color = (Color)Application.Current.Resources["TextBlueSecondary"]
                 };
-                return FontAwesome;
             }
         }
 
@@ -1414,14 +1379,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource NotificationFontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF0F3",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 24,
                     Color = (Color)Application.Current.Resources["NavigationSecondary"]
                 };
-                return NotificationFontAwesome;
             }
         }
 
@@ -1429,14 +1393,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource NotificationFontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF0F3",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 24,
                     Color = (Color)Application.Current.Resources["NavigationPrimary"]
                 };
-                return NotificationFontAwesome;
             }
         }
 
@@ -1444,14 +1407,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource NavigateTeacherFontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF51C",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 24,
                     Color = (Color)Application.Current.Resources["NavigationPrimary"]
                 };
-                return NavigateTeacherFontAwesome;
             }
         }
 
@@ -1459,14 +1421,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource FacultyEmailsFontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF0E0",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 24,
                     Color = (Color)Application.Current.Resources["NavigationPrimary"]
                 };
-                return FacultyEmailsFontAwesome;
             }
         }
 
@@ -1477,14 +1438,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource PhotoBlankImageFontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF007",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 64,
                     Color = (Color)Application.Current.Resources["LayoutPrimaryBackground"]
                 };
-                return PhotoBlankImageFontAwesome;
             }
         }
 
@@ -1492,14 +1452,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource DownArrowFontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF078",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 18,
                     Color = (Color)Application.Current.Resources["NavigationSecondary"]
                 };
-                return DownArrowFontAwesome;
             }
         }
 
@@ -1507,14 +1466,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource InfoFontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF05A",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 24,
                     Color = (Color)Application.Current.Resources["NavigationSecondary"]
                 };
-                return InfoFontAwesome;
             }
         }
 
@@ -1522,14 +1480,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource CloseFontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF00D",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 24,
                     Color = (Color)Application.Current.Resources["NavigationSecondary"]
                 };
-                return CloseFontAwesome;
             }
         }
 
@@ -1537,14 +1494,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource ContactFontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF2B9",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 24,
                     Color = (Color)Application.Current.Resources["NavigationPrimary"]
                 };
-                return ContactFontAwesome;
             }
         }
 
@@ -1552,14 +1508,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource TeacherFontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF63D",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 24,
                     Color = (Color)Application.Current.Resources["NavigationSecondary"]
                 };
-                return TeacherFontAwesome;
             }
         }
 
@@ -1570,14 +1525,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource LeftArrowFontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF053",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 13,
                     Color = (Color)Application.Current.Resources["NavigationPrimary"]
                 };
-                return LeftArrowFontAwesome;
             }
         }
 
@@ -1585,14 +1539,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource RightArrowFontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF054",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 13,
                     Color = (Color)Application.Current.Resources["NavigationPrimary"]
                 };
-                return RightArrowFontAwesome;
             }
         }
 
@@ -1600,14 +1553,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource DisableLeftArrowFontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF053",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 13,
                     Color = (Color)Application.Current.Resources["NavigationUnselectedSecondary"]
                 };
-                return DisableLeftArrowFontAwesome;
             }
         }
 
@@ -1615,14 +1567,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource DisableLeftArrowFontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF00C",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 19,
                     Color = (Color)Application.Current.Resources["CheckBg"]
                 };
-                return DisableLeftArrowFontAwesome;
             }
         }
 
@@ -1633,14 +1584,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource DisableLeftArrowFontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF017",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 19,
                     Color = (Color)Application.Current.Resources["ClockBg"]
                 };
-                return DisableLeftArrowFontAwesome;
             }
         }
 
@@ -1651,14 +1601,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource DisableLeftArrowFontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF00D",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 19,
                     Color = (Color)Application.Current.Resources["TimesBg"]
                 };
-                return DisableLeftArrowFontAwesome;
             }
         }
 
@@ -1666,14 +1615,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource SearchFontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF002",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 24,
                     Color = (Color)Application.Current.Resources["NavigationPrimary"]
                 };
-                return SearchFontAwesome;
             }
         }
 
@@ -1681,14 +1629,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource SearchSelectedFontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF002",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 24,
                     Color = (Color)Application.Current.Resources["LayoutLightBlueBackground"]
                 };
-                return SearchSelectedFontAwesome;
             }
         }
 
@@ -1696,14 +1643,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource LocationImageFontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF3C5",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 24,
                     Color = (Color)Application.Current.Resources["NavigationPrimary"]
                 };
-                return LocationImageFontAwesome;
             }
         }
 
@@ -1711,14 +1657,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource FontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF500",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 24,
                     Color = (Color)Application.Current.Resources["NavigationPrimary"]
                 };
-                return FontAwesome;
             }
         }
 
@@ -1726,14 +1671,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource FontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF0E0",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 24,
                     Color = (Color)Application.Current.Resources["TextBlueSecondary"]
                 };
-                return FontAwesome;
             }
         }
 
@@ -1741,14 +1685,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource FontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF00D",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 24,
                     Color = (Color)Application.Current.Resources["TimesBg"]
                 };
-                return FontAwesome;
             }
         }
 
@@ -1756,14 +1699,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource FontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF017",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 24,
                     Color = (Color)Application.Current.Resources["ClockBg"]
                 };
-                return FontAwesome;
             }
         }
 
@@ -1771,14 +1713,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource FontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF5D5",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 24,
                     Color = (Color)Application.Current.Resources["TextBluePrimary"]
                 };
-                return FontAwesome;
             }
         }
 
@@ -1786,14 +1727,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource FontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF054",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 11,
                     Color = (Color)Application.Current.Resources["TextBlueSecondary"]
                 };
-                return FontAwesome;
             }
         }
 
@@ -1804,14 +1744,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource FontAwesome = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF3C5",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 21,
                     Color = Color.White
                 };
-                return FontAwesome;
             }
         }
 
@@ -1819,14 +1758,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource CrossImage = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF057",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 36,
                     Color = (Color)Application.Current.Resources["TimesBg"]
                 };
-                return CrossImage;
             }
         }
 
@@ -1834,14 +1772,13 @@ namespace JalraTro.Shared
         {
             get
             {
-                FontImageSource CheckedImage = new FontImageSource()
+                return new FontImageSource()
                 {
                     Glyph = "\uF058",
                     FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"],
                     Size = 36,
                     Color = (Color)Application.Current.Resources["CheckBg"]
                 };
-                return CheckedImage;
             }
         }
     }
