@@ -24,7 +24,7 @@ namespace JalraTro.Views
                 // can be applied in code; the bound text then follows the translation source for
                 // the user's language.
                 noMessageLabel.SetBinding(Label.TextProperty,
-                    ((IMarkupExtension<BindingBase>)new TranslateExtension { Text = "NoMessageFoundMsgLabel" }).ProvideValue(null));
+                    new TranslateExtension { Text = "NoMessageFoundMsgLabel" }.ProvideValue(null));
                 return new ViewCell { View = noMessageLabel };
             });
         }

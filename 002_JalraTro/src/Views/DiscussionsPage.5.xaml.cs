@@ -6,53 +6,53 @@ namespace JalraTro.Views
 {
     public partial class DiscussionsPage : ContentPage
     {
-        object LoadDataTemplate()
+        DataTemplate CreateMessageTemplate()
         {
             // The factory runs once for each cell the list creates, so every post gets its own set
             // of views and none are shared between rows.
-            var template = new DataTemplate(() =>
+            return new DataTemplate(() =>
             {
-                var columnDefinition = new ColumnDefinition();
-                columnDefinition.Width = new GridLength(1, GridUnitType.Star);
-                var columnDefinition2 = new ColumnDefinition();
+                var nameColumn = new ColumnDefinition();
+                nameColumn.Width = new GridLength(1, GridUnitType.Star);
+                var dateColumn = new ColumnDefinition();
                 // The Auto date column is measured first, and the Star column gets what is left,
                 // so a long name wraps rather than pushing the time off screen.
-                columnDefinition2.Width = new GridLength(0, GridUnitType.Auto);
-                var rowDefinition = new RowDefinition();
-                rowDefinition.Height = new GridLength(0, GridUnitType.Auto);
-                var rowDefinition2 = new RowDefinition();
-                rowDefinition2.Height = new GridLength(0, GridUnitType.Auto);
-                var label = new Label();
-                label.FontFamily = "Roboto-Regular";
-                label.FontSize = (Double)new FontSizeConverter().ConvertFromInvariantString("Medium");
+                dateColumn.Width = new GridLength(0, GridUnitType.Auto);
+                var headerRow = new RowDefinition();
+                headerRow.Height = new GridLength(0, GridUnitType.Auto);
+                var messageRow = new RowDefinition();
+                messageRow.Height = new GridLength(0, GridUnitType.Auto);
+                var personNameLabel = new Label();
+                personNameLabel.FontFamily = "Roboto-Regular";
+                personNameLabel.FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label));
                 // Adds a trailing colon, so a PersonName of "Teacher" shows as "Teacher:".
-                label.SetBinding(Label.TextProperty, new Binding("PersonName", stringFormat: "{0}:"));
+                personNameLabel.SetBinding(Label.TextProperty, new Binding("PersonName", stringFormat: "{0}:"));
                 // Resource lookups throw if the key is absent from the application resources, so
                 // these keys must stay defined.
-                label.TextColor = (Color)Application.Current.Resources["TextBluePrimary"];
-                Grid.SetRow(label, 0);
-                Grid.SetColumn(label, 0);
-                var label2 = new Label();
-                label2.FontSize = (Double)new FontSizeConverter().ConvertFromInvariantString("Micro");
+                personNameLabel.TextColor = (Color)Application.Current.Resources["TextBluePrimary"];
+                Grid.SetRow(personNameLabel, 0);
+                Grid.SetColumn(personNameLabel, 0);
+                var dateLabel = new Label();
+                dateLabel.FontSize = Device.GetNamedSize(NamedSize.Micro, typeof(Label));
                 // NoWrap keeps the time on one line so the Auto column stays one line tall.
-                label2.LineBreakMode = LineBreakMode.NoWrap;
-                label2.HorizontalTextAlignment = (TextAlignment)new TextAlignmentConverter().ConvertFromInvariantString("End");
-                label2.TextColor = (Color)Application.Current.Resources["TextGrey"];
-                label2.SetBinding(Label.TextProperty, new Binding("DisplayDateTime"));
-                label2.FontFamily = "Roboto-Regular";
-                Grid.SetRow(label2, 0);
-                Grid.SetColumn(label2, 1);
-                var label3 = new Label();
-                label3.FontSize = (Double)new FontSizeConverter().ConvertFromInvariantString("Small");
-                label3.TextColor = (Color)Application.Current.Resources["TextBluePrimary"];
-                label3.SetBinding(Label.TextProperty, new Binding("Text"));
+                dateLabel.LineBreakMode = LineBreakMode.NoWrap;
+                dateLabel.HorizontalTextAlignment = TextAlignment.End;
+                dateLabel.TextColor = (Color)Application.Current.Resources["TextGrey"];
+                dateLabel.SetBinding(Label.TextProperty, new Binding("DisplayDateTime"));
+                dateLabel.FontFamily = "Roboto-Regular";
+                Grid.SetRow(dateLabel, 0);
+                Grid.SetColumn(dateLabel, 1);
+                var messageLabel = new Label();
+                messageLabel.FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label));
+                messageLabel.TextColor = (Color)Application.Current.Resources["TextBluePrimary"];
+                messageLabel.SetBinding(Label.TextProperty, new Binding("Text"));
                 // The message is rendered as HTML, which is why posts may carry formatting.
-                label3.TextType = TextType.Html;
-                Grid.SetRow(label3, 1);
+                messageLabel.TextType = TextType.Html;
+                Grid.SetRow(messageLabel, 1);
                 // The message spans both columns so it uses the full width under the name and
                 // time.
-                Grid.SetColumnSpan(label3, 2);
-                label3.FontFamily = "Roboto-Light";
+                Grid.SetColumnSpan(messageLabel, 2);
+                messageLabel.FontFamily = "Roboto-Light";
                 var boxView = new BoxView();
                 boxView.HorizontalOptions = LayoutOptions.FillAndExpand;
                 boxView.Color = (Color)Application.Current.Resources["BorderPrimary"];
@@ -65,13 +65,13 @@ namespace JalraTro.Views
                 grid.Padding = new Thickness(16, 0);
                 grid.RowSpacing = 3;
                 grid.ColumnSpacing = 10;
-                grid.ColumnDefinitions.Add(columnDefinition);
-                grid.ColumnDefinitions.Add(columnDefinition2);
-                grid.RowDefinitions.Add(rowDefinition);
-                grid.RowDefinitions.Add(rowDefinition2);
-                grid.Children.Add(label);
-                grid.Children.Add(label2);
-                grid.Children.Add(label3);
+                grid.ColumnDefinitions.Add(nameColumn);
+                grid.ColumnDefinitions.Add(dateColumn);
+                grid.RowDefinitions.Add(headerRow);
+                grid.RowDefinitions.Add(messageRow);
+                grid.Children.Add(personNameLabel);
+                grid.Children.Add(dateLabel);
+                grid.Children.Add(messageLabel);
                 var stackLayout = new StackLayout();
                 stackLayout.Spacing = 0;
                 stackLayout.Children.Add(grid);
@@ -83,7 +83,6 @@ namespace JalraTro.Views
                     View = stackLayout
                 };
             });
-            return template;
         }
     }
 }

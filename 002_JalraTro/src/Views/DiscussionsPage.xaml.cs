@@ -17,7 +17,7 @@ namespace JalraTro.Views
             InitializeComponent();
             BindableLayout.SetItemTemplate(DiscussionsList, new DataTemplate(CreateDiscussionTemplate));
             BindableLayout.SetEmptyViewTemplate(DiscussionsList, NoDiscussionsTemplate);
-            MessagesList.ItemTemplate = (DataTemplate)LoadDataTemplate();
+            MessagesList.ItemTemplate = CreateMessageTemplate();
             MessagesList.EmptyTextTemplate = CreateNoMessageFoundTemplate();
             BindableLayout.SetItemTemplate(ParticipantsList, ParticipantNameTemplate);
             BindableLayout.SetEmptyViewTemplate(ParticipantsList, NoParticipantTemplate);

@@ -33,7 +33,7 @@ namespace JalraTro.Views {
                 var translate = new TranslateExtension { Text = "NoStudentFoundMsgLabel" };
                 // The translation is applied as a binding rather than a fixed string, so the
                 // message can follow a change of language after it is shown.
-                messageLabel.SetBinding(Label.TextProperty, ((IMarkupExtension<BindingBase>)translate).ProvideValue(null));
+                messageLabel.SetBinding(Label.TextProperty, translate.ProvideValue(null));
                 messageLabel.HorizontalOptions = LayoutOptions.Center;
                 layout.Children.Add(messageLabel);
 

@@ -10,7 +10,7 @@ namespace JalraTro.Views
 {
     public partial class FacultyParentPage : global::Xamarin.Forms.ContentPage
     {
-        private sealed partial class ax
+        private sealed partial class SearchRecordTemplate
         {
             internal object[] parentValues;
 
@@ -149,7 +149,7 @@ namespace JalraTro.Views
                 var todaySpan = new Span { FontSize = smallSize, FontFamily = "Roboto-Medium" };
                 // The translation binding is created without a service provider. It binds to the
                 // localized text for the key rather than to the student item.
-                todaySpan.SetBinding(Span.TextProperty, ((IMarkupExtension<BindingBase>)new TranslateExtension { Text = "TodayLabel" }).ProvideValue(null));
+                todaySpan.SetBinding(Span.TextProperty, new TranslateExtension { Text = "TodayLabel" }.ProvideValue(null));
                 var separatorSpan = new Span { FontSize = smallSize, Text = ":", FontFamily = "Roboto-Medium" };
                 var cycleDaySpan = new Span { FontSize = smallSize, FontFamily = "Roboto-Light" };
                 cycleDaySpan.SetBinding(Span.TextProperty, new Binding("CycleDay"));

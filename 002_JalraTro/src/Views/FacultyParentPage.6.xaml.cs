@@ -29,11 +29,10 @@ namespace JalraTro.Views
 			};
 			layout.Children.Add(messageLabel);
 
-			global::Xamarin.Forms.ViewCell cell = new global::Xamarin.Forms.ViewCell
+			return new global::Xamarin.Forms.ViewCell
 			{
 				View = layout
 			};
-			return cell;
 		}
 	}
 }

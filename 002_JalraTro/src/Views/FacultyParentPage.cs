@@ -196,7 +196,7 @@ namespace JalraTro.Views
             // The localized "Today" text is a binding produced by the translation extension. It is
             // applied with SetBinding rather than assigned, so it can follow later changes to the
             // translated value. ProvideValue is called with no service provider.
-            todaySpan.SetBinding(Span.TextProperty, ((IMarkupExtension<BindingBase>)new TranslateExtension { Text = "TodayLabel" }).ProvideValue(null));
+            todaySpan.SetBinding(Span.TextProperty, new TranslateExtension { Text = "TodayLabel" }.ProvideValue(null));
             cycleDayText.Spans.Add(todaySpan);
 
             var separatorSpan = new Span

@@ -18,7 +18,7 @@ namespace JalraTro.Views
             BindableLayout.SetEmptyViewTemplate(SchoolLevelCycleDayList, NoCycleDayDataTemplate);
             BindableLayout.SetItemTemplate(StudentLocationsList, new DataTemplate(CreateStudentTemplate));
             BindableLayout.SetEmptyViewTemplate(StudentLocationsList, CreateNoStudentFoundTemplate());
-            BindableLayout.SetItemTemplate(SearchRecordsList, new DataTemplate(new ax { parentValues = new object[] { this } }.LoadDataTemplate));
+            BindableLayout.SetItemTemplate(SearchRecordsList, new DataTemplate(new SearchRecordTemplate { parentValues = new object[] { this } }.LoadDataTemplate));
             BindableLayout.SetEmptyViewTemplate(SearchRecordsList, CreateNoStudentFoundTemplate());
 
             BindingContext = new FacultyParentViewModel();

@@ -7,7 +7,7 @@ namespace JalraTro.Views
 {
     public partial class FormsPage : ContentPage
     {
-        private sealed partial class ba
+        private sealed partial class FormItemTemplate
         {
             internal object[] parentValues;
 
@@ -225,8 +225,7 @@ namespace JalraTro.Views
             /// </summary>
             private static BindingBase Translate(string key)
             {
-                var extension = new TranslateExtension { Text = key };
-                return ((IMarkupExtension<BindingBase>)extension).ProvideValue(null);
+                return new TranslateExtension { Text = key }.ProvideValue(null);
             }
         }
     }

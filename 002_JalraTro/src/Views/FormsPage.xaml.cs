@@ -16,7 +16,7 @@ namespace JalraTro.Views
             InitializeComponent();
             // The pieces' templates bind through the page's names, so they are joined once the
             // XAML has made them.
-            BindableLayout.SetItemTemplate(FormsListGrid, new DataTemplate(new ba { parentValues = new object[] { this } }.LoadDataTemplate));
+            BindableLayout.SetItemTemplate(FormsListGrid, new DataTemplate(new FormItemTemplate { parentValues = new object[] { this } }.LoadDataTemplate));
             BindableLayout.SetEmptyViewTemplate(FormsListGrid, CreateNoFormsTemplate());
             BindableLayout.SetItemTemplate(FormPersonsMenuStackLayout, CreatePersonLinkTemplate());
             BindableLayout.SetItemTemplate(FormDropdownItemsStackLayout, FormDropDownItemTemplate());

@@ -193,7 +193,7 @@ namespace JalraTro.Views
             // This text comes from the translation extension, not from the student item. It is
             // always the fixed "TodayLabel" entry.
             todaySpan.SetBinding(Span.TextProperty,
-                ((IMarkupExtension<BindingBase>)new TranslateExtension { Text = "TodayLabel" }).ProvideValue(null));
+                new TranslateExtension { Text = "TodayLabel" }.ProvideValue(null));
 
             var cycleDaySpan = new Span
             {

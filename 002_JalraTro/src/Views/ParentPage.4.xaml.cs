@@ -8,7 +8,7 @@ namespace JalraTro.Views
         /// Builds one list row per call; returns object, so it fits a DataTemplate factory that
         /// needs a fresh cell for each item.
         /// </summary>
-        object loadView()
+        object CreateMessageCell()
         {
             var cell = new ViewCell();
             var view = new StackLayout()

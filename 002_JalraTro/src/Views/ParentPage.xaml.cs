@@ -17,7 +17,7 @@ namespace JalraTro.Views
         public ParentPage()
         {
             InitializeComponent();
-            MessagesList.ItemTemplate = new DataTemplate(loadView);
+            MessagesList.ItemTemplate = new DataTemplate(CreateMessageCell);
             BindableLayout.SetItemTemplate(StudentLocationsList, CreateStudentItemTemplate());
             BindableLayout.SetEmptyViewTemplate(StudentLocationsList, CreateNoStudentTemplate());
             BindingContext = new ParentViewModel();

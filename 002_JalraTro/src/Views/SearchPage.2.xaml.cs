@@ -34,7 +34,7 @@ namespace JalraTro.Views
                     HorizontalOptions = LayoutOptions.Center
                 };
                 var translation = new TranslateExtension { Text = "NoCycleDayDataAvaialbleMsgLabel" };
-                messageLabel.SetBinding(Label.TextProperty, ((IMarkupExtension<BindingBase>)translation).ProvideValue(null));
+                messageLabel.SetBinding(Label.TextProperty, translation.ProvideValue(null));
 
                 var layout = new StackLayout();
                 layout.Children.Add(separator);

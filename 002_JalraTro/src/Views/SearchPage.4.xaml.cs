@@ -205,7 +205,7 @@ namespace JalraTro.Views
             // Gets a binding from the translation extension instead of a fixed string, so the span
             // follows the localized TodayLabel resource. ProvideValue is called with a null
             // service provider.
-            todaySpan.SetBinding(Span.TextProperty, ((IMarkupExtension<BindingBase>)new TranslateExtension { Text = "TodayLabel" }).ProvideValue(null));
+            todaySpan.SetBinding(Span.TextProperty, new TranslateExtension { Text = "TodayLabel" }.ProvideValue(null));
             cycleDayText.Spans.Add(todaySpan);
 
             var separatorSpan = new Span

@@ -20,12 +20,12 @@ namespace JalraTro.Views
             // Tapped event args or binding context may be null during page setup.
             if (e != null && BindingContext != null)
             {
-                var schoolYear = e.Item as Menu;
+                var menu = e.Item as Menu;
                 // Items that are not Menu are ignored.
-                if (schoolYear != null)
+                if (menu != null)
                 {
                     var converter = new SchedulingConverter();
-                    SchoolYear = schoolYear.Text.Replace("SCHOOL_YEAR_", "");
+                    SchoolYear = menu.Text.Replace("SCHOOL_YEAR_", "");
                     (this.BindingContext as StudentAssignmentsPageViewModel).SelectedMarkingPeriodInfo = converter.Convert(SchoolYear, typeof(SchedulingMarkingPeriod), null, null) as SchedulingMarkingPeriod;
                 }
             }

@@ -19,10 +19,7 @@ namespace JalraTro.Views
                 TextColor = (Color)Application.Current.Resources["TextBluePrimary"],
                 HorizontalOptions = LayoutOptions.Center
             };
-            // The cast selects the generic ProvideValue, which returns a BindingBase that
-            // SetBinding accepts; a null service provider is passed because no XAML context exists
-            // here.
-            var translation = (IMarkupExtension<BindingBase>)new TranslateExtension { Text = "NoDailyAttendanceMsgLabel" };
+            var translation = new TranslateExtension { Text = "NoDailyAttendanceMsgLabel" };
             // Binding the text, rather than assigning a string, keeps the message tied to the
             // translation source.
             label.SetBinding(Label.TextProperty, translation.ProvideValue(null));

@@ -52,7 +52,7 @@ namespace JalraTro.Views
             var dateLabel = new Label
             {
                 FontFamily = "Roboto-Light",
-                FontSize = (double)new FontSizeConverter().ConvertFromInvariantString("Small"),
+                FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label)),
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 TextTransform = TextTransform.Uppercase,
@@ -74,7 +74,7 @@ namespace JalraTro.Views
             var reasonLabel = new Label
             {
                 FontFamily = "Roboto-Light",
-                FontSize = (double)new FontSizeConverter().ConvertFromInvariantString("Small"),
+                FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label)),
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 VerticalTextAlignment = TextAlignment.Center,

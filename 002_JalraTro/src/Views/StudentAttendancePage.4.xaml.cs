@@ -33,7 +33,7 @@ namespace JalraTro.Views
 				var translation = new TranslateExtension { Text = "NoCourseAttendanceMsgLabel" };
 				// The translation extension yields a binding rather than a string, so the text can
 				// follow language changes.
-				label.SetBinding(Label.TextProperty, ((IMarkupExtension<BindingBase>)translation).ProvideValue(null));
+				label.SetBinding(Label.TextProperty, translation.ProvideValue(null));
 				label.HorizontalOptions = LayoutOptions.Center;
 
 				frame.Content = label;

@@ -100,7 +100,7 @@ namespace JalraTro.Views
 				// ProvideValue is given a null service provider here; the translated text is bound
 				// under the key AbsentLabel.
 				absentLabel.SetBinding(Label.TextProperty,
-					((IMarkupExtension<BindingBase>)new TranslateExtension { Text = "AbsentLabel" }).ProvideValue(null));
+					new TranslateExtension { Text = "AbsentLabel" }.ProvideValue(null));
 				absentGrid.Children.Add(absentLabel, 1, 0);
 
 				var absentCountLabel = new Label

@@ -27,7 +27,7 @@ namespace JalraTro.Views
 			var translate = new TranslateExtension { Text = "NoPeriodAbsenceMsgLabel" };
 			// Binds Text through the translation extension instead of setting a fixed string, so
 			// the notice follows the translated value.
-			label.SetBinding(Label.TextProperty, ((IMarkupExtension<BindingBase>)translate).ProvideValue(null));
+			label.SetBinding(Label.TextProperty, translate.ProvideValue(null));
 			label.HorizontalOptions = LayoutOptions.Center;
 
 			return label;

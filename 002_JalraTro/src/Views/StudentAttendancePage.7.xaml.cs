@@ -48,11 +48,11 @@ namespace JalraTro.Views
 			Label dateLabel = new Label
 			{
 				FontFamily = "Roboto-Light",
-				FontSize = (double)new FontSizeConverter().ConvertFromInvariantString("Small"),
+				FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label)),
 				VerticalOptions = LayoutOptions.FillAndExpand,
 				HorizontalOptions = LayoutOptions.FillAndExpand,
 				TextTransform = TextTransform.Uppercase,
-				VerticalTextAlignment = (TextAlignment)new TextAlignmentConverter().ConvertFromInvariantString("Center"),
+				VerticalTextAlignment = TextAlignment.Center,
 				TextColor = (Color)Application.Current.Resources["TextBluePrimary"],
 				Margin = new Thickness(12, 0, 0, 0),
 				LineBreakMode = LineBreakMode.NoWrap
@@ -60,22 +60,22 @@ namespace JalraTro.Views
 			Grid.SetRow(dateLabel, 0);
 			Grid.SetColumn(dateLabel, 0);
 			// NoWrap keeps the date on one line; the reason label wraps instead.
-			dateLabel.SetBinding(Label.TextProperty, new Binding("DateTimeAbsent", BindingMode.Default, null, null, null));
+			dateLabel.SetBinding(Label.TextProperty, new Binding("DateTimeAbsent"));
 			grid.Children.Add(dateLabel);
 			Label reasonLabel = new Label
 			{
 				FontFamily = "Roboto-Light",
-				FontSize = (double)new FontSizeConverter().ConvertFromInvariantString("Small"),
+				FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label)),
 				VerticalOptions = LayoutOptions.FillAndExpand,
 				HorizontalOptions = LayoutOptions.FillAndExpand,
-				VerticalTextAlignment = (TextAlignment)new TextAlignmentConverter().ConvertFromInvariantString("Center"),
+				VerticalTextAlignment = TextAlignment.Center,
 				TextColor = (Color)Application.Current.Resources["TextBluePrimary"],
 				Margin = new Thickness(12, 0, 0, 0),
 				LineBreakMode = LineBreakMode.WordWrap
 			};
 			Grid.SetRow(reasonLabel, 0);
 			Grid.SetColumn(reasonLabel, 1);
-			reasonLabel.SetBinding(Label.TextProperty, new Binding("ReasonText", BindingMode.Default, null, null, null));
+			reasonLabel.SetBinding(Label.TextProperty, new Binding("ReasonText"));
 			grid.Children.Add(reasonLabel);
 			return grid;
 		}

@@ -36,7 +36,7 @@ namespace JalraTro.Views
             // its localized label.
             if (model.UserData.IsParent && model.StudentList != null || (!string.IsNullOrWhiteSpace(model.SelectedStudentSubNavigation) && model.SelectedStudentSubNavigation != LocalizationResourceManager.Current.GetValue("AttendenceLabel")))
             {
-                ((MainViewModel)BindingContext).Load(LoadType.Attendance, "-1");
+                model.Load(LoadType.Attendance, "-1");
             }
         }
 

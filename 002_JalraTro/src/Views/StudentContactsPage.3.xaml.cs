@@ -28,7 +28,7 @@ namespace JalraTro.Views
 
                 var translation = new TranslateExtension { Text = "NoContactRecordFoundMsgLabel" };
                 // Bound rather than set once, so the message can follow the translation's value.
-                messageLabel.SetBinding(Label.TextProperty, ((IMarkupExtension<BindingBase>)translation).ProvideValue(null));
+                messageLabel.SetBinding(Label.TextProperty, translation.ProvideValue(null));
 
                 var layout = new StackLayout();
                 layout.Children.Add(messageLabel);

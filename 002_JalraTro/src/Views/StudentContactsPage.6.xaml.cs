@@ -5,7 +5,7 @@ namespace JalraTro.Views
 {
     public partial class StudentContactsPage : ContentPage
     {
-        private sealed partial class ck
+        private sealed partial class CallOrderTemplate
         {
             internal object[] parentValues;
 
@@ -45,7 +45,7 @@ namespace JalraTro.Views
                 var stackLayout = new StackLayout { Spacing = 5.0 };
                 Grid.SetColumn(stackLayout, 1);
 
-                var label2 = new Label
+                var contactNameLabel = new Label
                 {
                     FontSize = Device.GetNamedSize(NamedSize.Large, typeof(Label)),
                     FontFamily = "Roboto-Regular",
@@ -53,20 +53,20 @@ namespace JalraTro.Views
                     LineBreakMode = LineBreakMode.WordWrap,
                     TextColor = (Color)FindResource("TextBluePrimary")
                 };
-                label2.SetBinding(Label.TextProperty, "ContactFullName");
-                stackLayout.Children.Add(label2);
+                contactNameLabel.SetBinding(Label.TextProperty, "ContactFullName");
+                stackLayout.Children.Add(contactNameLabel);
 
-                var label3 = new Label
+                var relationshipLabel = new Label
                 {
                     FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label)),
                     FontFamily = "Roboto-Regular",
                     TextTransform = TextTransform.Uppercase,
                     TextColor = (Color)FindResource("TextBluePrimary")
                 };
-                label3.SetBinding(Label.TextProperty, "Relationship");
-                stackLayout.Children.Add(label3);
+                relationshipLabel.SetBinding(Label.TextProperty, "Relationship");
+                stackLayout.Children.Add(relationshipLabel);
 
-                var label4 = new Label
+                var phoneNumberLabel = new Label
                 {
                     FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label)),
                     TextDecorations = TextDecorations.Underline,
@@ -74,11 +74,11 @@ namespace JalraTro.Views
                     LineBreakMode = LineBreakMode.NoWrap,
                     TextColor = (Color)FindResource("TextBluePrimary")
                 };
-                label4.SetBinding(Label.TextProperty, "PhoneNumber.PhoneTypeNumberFormatted");
+                phoneNumberLabel.SetBinding(Label.TextProperty, "PhoneNumber.PhoneTypeNumberFormatted");
                 // The number label is shown or hidden according to the same formatted number it
                 // displays, through StringNullOrEmptyBoolConverter, so a contact with no number
                 // leaves no empty underlined line.
-                label4.SetBinding(VisualElement.IsVisibleProperty, new Binding("PhoneNumber.PhoneTypeNumberFormatted",
+                phoneNumberLabel.SetBinding(VisualElement.IsVisibleProperty, new Binding("PhoneNumber.PhoneTypeNumberFormatted",
                     converter: (IValueConverter)FindResource("StringNullOrEmptyBoolConverter")));
 
                 var tapGestureRecognizer = new TapGestureRecognizer { NumberOfTapsRequired = 1 };
@@ -90,8 +90,8 @@ namespace JalraTro.Views
                 // The command receives the unformatted number while the label shows the formatted
                 // one, so display formatting never reaches the call.
                 tapGestureRecognizer.SetBinding(TapGestureRecognizer.CommandParameterProperty, "PhoneNumber.PhoneNumberUnformatted");
-                label4.GestureRecognizers.Add(tapGestureRecognizer);
-                stackLayout.Children.Add(label4);
+                phoneNumberLabel.GestureRecognizers.Add(tapGestureRecognizer);
+                stackLayout.Children.Add(phoneNumberLabel);
 
                 grid.Children.Add(stackLayout);
                 viewCell.View = grid;

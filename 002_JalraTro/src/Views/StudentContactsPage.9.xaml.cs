@@ -8,7 +8,7 @@ namespace JalraTro.Views
         /// Builds one ViewCell per student: a round initial badge followed by the full name,
         /// truncated at the tail when it runs long.
         /// </summary>
-        private DataTemplate LoadDataTemplate()
+        private DataTemplate CreateStudentTemplate()
         {
             return
                new DataTemplate(() =>
@@ -20,8 +20,8 @@ namespace JalraTro.Views
                        VerticalOptions = LayoutOptions.CenterAndExpand,
                        TextTransform = TextTransform.Uppercase,
                        TextColor = (Color)Application.Current.Resources["NavigationSecondary"],
-                       VerticalTextAlignment = (TextAlignment)(new TextAlignmentConverter()).ConvertFromInvariantString("Center"),
-                       HorizontalTextAlignment = (TextAlignment)(new TextAlignmentConverter()).ConvertFromInvariantString("Center")
+                       VerticalTextAlignment = TextAlignment.Center,
+                       HorizontalTextAlignment = TextAlignment.Center
                    };
                    label.SetBinding(Label.TextProperty, "FullName");
 
@@ -71,8 +71,8 @@ namespace JalraTro.Views
                    {
                        TextColor = (Color)Application.Current.Resources["TextBluePrimary"],
                        TextTransform = TextTransform.Uppercase,
-                       HorizontalTextAlignment = (TextAlignment)(new TextAlignmentConverter()).ConvertFromInvariantString("Center"),
-                       VerticalTextAlignment = (TextAlignment)(new TextAlignmentConverter()).ConvertFromInvariantString("Center")
+                       HorizontalTextAlignment = TextAlignment.Center,
+                       VerticalTextAlignment = TextAlignment.Center
                    };
                    initialLabel.SetBinding(Label.TextProperty, "NameInitial");
 
@@ -94,12 +94,10 @@ namespace JalraTro.Views
                    studentSelectionLayout.Children.Add(labelFrame);
                    studentSelectionLayout.Children.Add(label);
 
-                   ViewCell viewCell = new ViewCell
+                   return new ViewCell
                    {
                        View = studentSelectionLayout
                    };
-
-                   return viewCell;
                });
         }
     }

@@ -19,11 +19,11 @@ namespace JalraTro.Views
 
 			// The pieces build their templates from the named controls, so they are plugged in
 			// only now that InitializeComponent has created them.
-			StudentListView.ItemTemplate = LoadDataTemplate();
+			StudentListView.ItemTemplate = CreateStudentTemplate();
 			SubNavigationList.ItemTemplate = CreateStudentNavigationItemTemplate();
 			BindableLayout.SetItemTemplate(StudentContactMenusList, CreateStudentContactMenuItemTemplate());
 			ContactsList.EmptyTextTemplate = CreateNoContactRecordTemplate();
-			callOrderList.ItemTemplate = new DataTemplate(new ck { parentValues = new object[] { this } }.LoadDataTemplate);
+			callOrderList.ItemTemplate = new DataTemplate(new CallOrderTemplate { parentValues = new object[] { this } }.LoadDataTemplate);
 			callOrderList.EmptyTextTemplate = NoCallOrderTemplate;
 			BindableLayout.SetItemTemplate(StudentPhoneList, PhoneNumberTemplate);
 

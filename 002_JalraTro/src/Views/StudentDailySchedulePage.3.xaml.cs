@@ -10,7 +10,7 @@ namespace JalraTro.Views
         /// Builds the template for the "no schedule" area. Exactly one of the two stacks shows: one
         /// when SelectedSemesterSchedule is set, the other when it is null.
         /// </summary>
-        private DataTemplate LoadDataTemplate()
+        private DataTemplate CreateNoScheduleTemplate()
         {
             return new DataTemplate(() =>
             {
@@ -140,7 +140,7 @@ namespace JalraTro.Views
         {
             // ProvideValue is called with a null service provider, so this works only while the
             // extension does not need one.
-            return ((IMarkupExtension<BindingBase>)new TranslateExtension { Text = key }).ProvideValue(null);
+            return new TranslateExtension { Text = key }.ProvideValue(null);
         }
 
         private static Span TranslatedSpan(string key)

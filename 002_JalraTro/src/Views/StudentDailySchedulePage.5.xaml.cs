@@ -10,7 +10,7 @@ namespace JalraTro.Views
 {
     public partial class StudentDailySchedulePage : ContentPage
     {
-        private sealed partial class ct
+        private sealed partial class CourseItemTemplate
         {
             internal object[] parentValues;
             internal StudentDailySchedulePage root;
@@ -93,7 +93,7 @@ namespace JalraTro.Views
                 facultyList.SetBinding(BindableLayout.ItemsSourceProperty, "Faculty");
                 facultyList.SetBinding(VisualElement.IsVisibleProperty, "HasFaculty");
                 var facultyTemplate = new DataTemplate();
-                var facultyItem = new cu();
+                var facultyItem = new FacultyItemTemplate();
                 // This template's own chain goes first so that FindResource in the faculty item
                 // checks the nearest element's resources before the outer ones.
                 facultyItem.parentValues = WithParents(facultyTemplate, facultyList, courseGrid, container);
@@ -229,7 +229,7 @@ namespace JalraTro.Views
         /// <summary>
         /// One faculty line of a course row: the page's faculty e-mail template.
         /// </summary>
-        private sealed partial class cu
+        private sealed partial class FacultyItemTemplate
         {
             internal object[] parentValues;
             internal StudentDailySchedulePage root;

@@ -11,7 +11,7 @@ namespace JalraTro.Views
         {
             return new DataTemplate(() =>
             {
-                Label studentDailySchedule = new Label()
+                Label facultyEmailLabel = new Label()
                 {
                     VerticalOptions = LayoutOptions.Center,
                     HorizontalOptions = LayoutOptions.FillAndExpand,
@@ -44,7 +44,7 @@ namespace JalraTro.Views
                 emailSpan.GestureRecognizers.Add(emailTapGesture);
 
                 // The span order sets the reading order: name first, then the underlined address.
-                studentDailySchedule.FormattedText = new FormattedString()
+                facultyEmailLabel.FormattedText = new FormattedString()
                 {
                     Spans =
                     {
@@ -53,12 +53,12 @@ namespace JalraTro.Views
                     }
                 };
 
-                return studentDailySchedule;
+                return facultyEmailLabel;
             });
         }
 
         // Class Data Template
-        private DataTemplate CreateClassSearchTemplate()
+        private DataTemplate CreateStudentNavigationTemplate()
         {
             return new DataTemplate(() =>
             {

@@ -19,11 +19,11 @@ namespace JalraTro.Views
             // The pieces build their templates from the named controls, so they are plugged in
             // only now that InitializeComponent has created them.
             StudentListView.ItemTemplate = new DataTemplate(new StudentCellTemplate { parentValues = new object[] { this } }.LoadDataTemplate);
-            SubNavigationList.ItemTemplate = CreateClassSearchTemplate();
+            SubNavigationList.ItemTemplate = CreateStudentNavigationTemplate();
             EnrollmentList.ItemTemplate = new DataTemplate(LoadBuildingSchoolLevelTemplate);
             CycleDayList.ItemTemplate = CreateScheduleCycleDayTemplate();
-            BindableLayout.SetItemTemplate(ScheduleCourseGrid, new DataTemplate(new ct { parentValues = new object[] { this }, root = this }.LoadDataTemplate));
-            BindableLayout.SetEmptyViewTemplate(ScheduleCourseGrid, LoadDataTemplate());
+            BindableLayout.SetItemTemplate(ScheduleCourseGrid, new DataTemplate(new CourseItemTemplate { parentValues = new object[] { this }, root = this }.LoadDataTemplate));
+            BindableLayout.SetEmptyViewTemplate(ScheduleCourseGrid, CreateNoScheduleTemplate());
 
             // The same instance serves as the page's BindingContext and is kept in _viewModel, so
             // code-behind and XAML bindings share one state.

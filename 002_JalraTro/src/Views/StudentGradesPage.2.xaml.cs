@@ -5,7 +5,7 @@ namespace JalraTro.Views {
     
     public partial class StudentGradesPage : global::Xamarin.Forms.ContentPage {
         
-        private sealed partial class da {
+        private sealed partial class MarkingPeriodItemTemplate {
 
             internal object LoadDataTemplate() {
                 global::Xamarin.Forms.StackLayout layout = new global::Xamarin.Forms.StackLayout();

@@ -19,7 +19,7 @@ namespace JalraTro.Views
 
                 var messageSpan = new Span();
                 messageSpan.SetBinding(Span.TextProperty,
-                    ((IMarkupExtension<BindingBase>)new TranslateExtension { Text = "NoGradeToDisplayForMsgLabel" }).ProvideValue(null));
+                    new TranslateExtension { Text = "NoGradeToDisplayForMsgLabel" }.ProvideValue(null));
                 formattedText.Spans.Add(messageSpan);
 
                 var markingPeriodSpan = new Span();

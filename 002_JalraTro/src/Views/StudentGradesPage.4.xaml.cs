@@ -4,7 +4,7 @@ namespace JalraTro.Views
 {
 	public partial class StudentGradesPage : ContentPage
 	{
-		sealed partial class DataTemplateFactory
+		private sealed partial class DataTemplateFactory
 		{
 			internal sealed class FacultyEmailTemplate
 			{

@@ -8,9 +8,9 @@ namespace JalraTro.Views
     /// </summary>
     public partial class StudentGradesPage : global::Xamarin.Forms.ContentPage
     {
-        private sealed partial class dc
+        private sealed partial class DataTemplateFactory
         {
-            internal sealed partial class df
+            internal sealed partial class DescriptorItemTemplate
             {
                 internal object[] parentValues;
 

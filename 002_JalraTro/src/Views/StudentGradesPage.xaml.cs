@@ -26,7 +26,7 @@ namespace JalraTro.Views
             // through the page.
             FacultyTemplate = new DataTemplate(new DataTemplateFactory.FacultyEmailTemplate { parentValues = new object[] { this }, root = this }.LoadDataTemplate);
             CommentTemplate = new DataTemplate(new DataTemplateFactory.PlainTextTemplate { parentValues = new object[] { this }, root = this }.LoadDataTemplate);
-            DescriptorTemplate = new DataTemplate(new dc.df { parentValues = new object[] { this } }.LoadDataTemplate);
+            DescriptorTemplate = new DataTemplate(new DataTemplateFactory.DescriptorItemTemplate { parentValues = new object[] { this } }.LoadDataTemplate);
 
             // Each page instance gets its own view model.
             BindingContext = new MainViewModel(LoadType.Grades);

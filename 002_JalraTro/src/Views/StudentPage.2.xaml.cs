@@ -96,7 +96,7 @@ namespace JalraTro.Views
 			// VerticalOptions Start pins it to the top of that span.
 			locatorIconLabel.SetValue(Grid.RowSpanProperty, 4);
 			locatorIconLabel.Text = "\uf3c5";
-            locatorIconLabel.FontFamily = (string)(OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"];
+            locatorIconLabel.FontFamily = (OnPlatform<string>)Application.Current.Resources["FontAwesomeFontFamily"];
 			locatorIconLabel.FontSize = Device.GetNamedSize(NamedSize.Large, typeof(Label));
 			locatorIconLabel.TextColor = (Color)Application.Current.Resources["TextBluePrimary"];
 			locatorIconLabel.TextTransform = TextTransform.Uppercase;
@@ -212,7 +212,7 @@ namespace JalraTro.Views
 		{
 			// The extension is invoked directly with no service provider. It yields a binding, so
 			// the text is not a fixed string copied once.
-			return ((IMarkupExtension<BindingBase>)new TranslateExtension { Text = text }).ProvideValue(null);
+			return new TranslateExtension { Text = text }.ProvideValue(null);
 		}
     }
 }

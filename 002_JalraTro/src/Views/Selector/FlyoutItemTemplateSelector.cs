@@ -14,9 +14,9 @@ namespace JalraTro.Views.Selector
         protected override DataTemplate OnSelectTemplate(object item, BindableObject container)
         {
             // Exact type match, so a subclass of Tab is not treated as a Tab.
-            bool ismainTemplate = item.GetType() == typeof(Tab);
+            bool isTab = item.GetType() == typeof(Tab);
 
-            if(ismainTemplate && ((Tab)item).Route != "student")
+            if(isTab && ((Tab)item).Route != "student")
             {
                 return FlyoutItemSecondaryTemplate;
             }
