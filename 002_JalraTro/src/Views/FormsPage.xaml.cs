@@ -14,7 +14,7 @@ namespace JalraTro.Views
         public FormsPage()
         {
             InitializeComponent();
-            // The pieces' templates bind through the page's names, so they are joined once the
+            // The partial files' templates bind through the page's names, so they are joined once the
             // XAML has made them.
             BindableLayout.SetItemTemplate(FormsListGrid, new DataTemplate(new FormItemTemplate { parentValues = new object[] { this } }.LoadDataTemplate));
             BindableLayout.SetEmptyViewTemplate(FormsListGrid, CreateNoFormsTemplate());

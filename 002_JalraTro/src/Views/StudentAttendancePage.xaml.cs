@@ -13,7 +13,7 @@ namespace JalraTro.Views
         {
             InitializeComponent();
 
-            // The pieces build their templates from the named controls, so they are plugged in
+            // The partial files build their templates from the named controls, so they are plugged in
             // only now that InitializeComponent has created them.
             StudentListView.ItemTemplate = CreateStudentCellTemplate();
             SubNavigationList.ItemTemplate = CreateStudentNavigationTemplate();

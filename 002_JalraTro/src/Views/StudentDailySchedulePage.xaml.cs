@@ -16,7 +16,7 @@ namespace JalraTro.Views
             // bindings attach to.
             InitializeComponent();
 
-            // The pieces build their templates from the named controls, so they are plugged in
+            // The partial files build their templates from the named controls, so they are plugged in
             // only now that InitializeComponent has created them.
             StudentListView.ItemTemplate = new DataTemplate(new StudentCellTemplate { parentValues = new object[] { this } }.LoadDataTemplate);
             SubNavigationList.ItemTemplate = CreateStudentNavigationTemplate();

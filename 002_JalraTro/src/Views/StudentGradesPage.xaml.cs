@@ -14,7 +14,7 @@ namespace JalraTro.Views
             // below reaches them.
             InitializeComponent();
 
-            // The pieces build their templates from the named controls, so they are plugged in
+            // The partial files build their templates from the named controls, so they are plugged in
             // only now that InitializeComponent has created them.
             StudentListView.ItemTemplate = CreateStudentCellTemplate();
             SubNavigationList.ItemTemplate = CreateStudentNavigationTemplate();

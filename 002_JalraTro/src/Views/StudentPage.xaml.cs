@@ -18,7 +18,7 @@ namespace JalraTro.Views
             // Must run first, since named controls stay null until it returns.
             InitializeComponent();
 
-            // The pieces build their templates from the named controls, so they are plugged in
+            // The partial files build their templates from the named controls, so they are plugged in
             // only now that InitializeComponent has created them.
             MessagesList.ItemTemplate = new DataTemplate(new MessageItemTemplate().LoadDataTemplate);
             StudentListView.ItemTemplate = new DataTemplate(new StudentItemTemplate { root = this }.LoadDataTemplate);
