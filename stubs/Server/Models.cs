@@ -1,4 +1,4 @@
-// Stand-in for the school server's answer shapes: the app's model classes (002_JalraTro/src/Models), with only the members the server sends.
+// Stand-in for the school server's answer shapes: the app's model classes (JalraTro/Models), with only the members the server sends.
 using System;
 using System.Collections.Generic;
 using System.Net;
